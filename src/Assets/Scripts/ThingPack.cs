@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ThingPack
+{
+	public ThingType thingType;
+	public int countMin;
+	public int countMax;
+
+	public ThingPack(ThingType thingType, int countMin, int countMax)
+	{
+		this.thingType = thingType;
+		this.countMin = countMin;
+		this.countMax = countMax;
+	}
+
+}
