@@ -2764,10 +2764,10 @@ public class General : MonoBehaviour
     }
 
     public void CreateCreateThingRequest(int xx, int yy, ThingType tthingType, Circle tcircle, Player tplayer,
-        WallPoint wallPoint, int ignoreFreePlaceFinding, int wasBought, int selectResultingThing,
-        string textBubbleText, int textBubbleDuration, Thing addToThisThingsNoTargetSpawnedThings,
-        int preLevelUpPermaId, int makeBoss, int usedUpResources, int gainExtraLives, int gainXp,
-        List<int> controlGroups, Traits traits, ThingType resourceThingType = null, int resourceAmount = 0)
+        WallPoint wallPoint, int ignoreFreePlaceFinding = 0, int wasBought = 0, int selectResultingThing = 0,
+        string textBubbleText = "", int textBubbleDuration = 0, Thing addToThisThingsNoTargetSpawnedThings = null,
+        int preLevelUpPermaId = 0, int makeBoss = 0, int usedUpResources = 0, int gainExtraLives = 0, int gainXp = 0,
+        List<int> controlGroups = null, Traits traits = null, ThingType resourceThingType = null, int resourceAmount = 0)
     {
         if(tcircle == null)
         {

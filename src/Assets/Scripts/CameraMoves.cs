@@ -1,4 +1,5 @@
 using UnityEngine;
+using Cursor = ConstantsAndTools;
 
 public class CameraMoves : MonoBehaviour {
 

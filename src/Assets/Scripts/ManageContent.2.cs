@@ -496,6 +496,9 @@ public class ThingType
 
 public class ResourceType
 {
+    public const int WOOD = 0;
+    public const int FOOD = 1;
+    public const int GOLD = 2;
     public int id;
     public string name;
     public string technicalName;

@@ -5,18 +5,8 @@ using System;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 
-public class ManageContent : MonoBehaviour
+public partial class ManageContent : MonoBehaviour
 {
-    public General general;
-    public LocalizationManager localizationManager;
-    public List<Race> racesRecommendedForAI;
-    public List<PlayerType> playerTypes;
-    public List<ThingType> thingTypes;
-    public List<ResourceType> resourceTypes;
-    public List<TerrainType> terrainTypes;
-    public List<MonsterHuntType> monsterHuntTypes;
-    public List<Race> races;
-    public List<GameMode> gameModes;
 
     void CreateMonsterHunts()
     {

@@ -215,7 +215,7 @@ public class GenerateMap : MonoBehaviour {
         if (p == null) {
             Debug.Log ("Create active palyers start things player null!!!");
         }
-        foreach (StartThings st in p.race.startThings) {
+        foreach (ThingPack st in p.race.startThings) {
             int rInt = general.rnd.Range (st.countMin, st.countMax + 1);
             for (int iiii = 0; iiii < rInt; iiii++) {
 
@@ -381,7 +381,7 @@ public class GenerateMap : MonoBehaviour {
         general.connections.Clear ();
     }
 
-    public Thing CreateThing (int xx, int yy, ThingType tthingType, Circle tcircle, Player tplayer, WallPoint wallPoint,int ignoreFreePlaceFinding, int wasBought,int forceFreePlaceFindingForMobiles = 0) {
+    public Thing CreateThing (int xx, int yy, ThingType tthingType, Circle tcircle, Player tplayer, WallPoint wallPoint,int ignoreFreePlaceFinding = 0, int wasBought = 0,int forceFreePlaceFindingForMobiles = 0) {
 
         Vector3 tpos;
         if (wallPoint == null) {

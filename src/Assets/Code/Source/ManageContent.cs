@@ -505,6 +505,10 @@ public partial class ManageContent : MonoBehaviour {
         return null;
     }
 
+    public Sprite LoadImg(string filePath) {
+        return LoadImg(filePath, null, new Vector2(0.5f, 0.5f));
+    }
+
     public Sprite LoadImg(string filePath, Sprite defaultSprite, Vector2 pivot, int custom = 0) {
         if (custom > 0) {
 

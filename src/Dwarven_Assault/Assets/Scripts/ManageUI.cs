@@ -2462,7 +2462,7 @@ public class ManageUI : MonoBehaviour {
         }
         return HasResourcesForThisAction(tTT.prices, tplayer);
     }
-    public List<int> GetPricesForActionButton(int type, Thing owningThing, int furtherType)
+    public List<int> GetPricesForActionButton(int type, Thing owningThing, int furtherType = 0)
     {
         List<int> tre = new List<int>();
         for (int i = 0; i < manageContent.resourceTypes.Count; i++)

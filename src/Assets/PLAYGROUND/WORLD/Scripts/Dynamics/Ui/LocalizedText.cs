@@ -1,17 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class LocalizationOption
-{
-    public string name;
-    public string fname;
-    public LocalizationOption(string fname, string name)
-    {
-        this.name = name;
-        this.fname = fname;
-    }
-}
-
 public class LocalizedText : MonoBehaviour
 {
     GameObject manager;

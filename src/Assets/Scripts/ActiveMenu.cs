@@ -1,0 +1,7 @@
+// Values of ManageUI.activeMenu.
+using UnityEngine;
+
+public class ActiveMenu
+{
+    public const int NA = ConstantsAndTools.NOMENUS;
+}

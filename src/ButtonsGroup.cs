@@ -1,0 +1,8 @@
+// Button groups of the build/action panel, numbered as ManageUI.SwitchToButtonsGroup handles them.
+using UnityEngine;
+
+public enum ButtonsGroup
+{
+	Basic = 0,
+	Technologies = 7
+}

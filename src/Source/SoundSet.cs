@@ -1,0 +1,13 @@
+// The death-sound sets of thing types, numbered as Thing's death-sound switch plays them.
+using UnityEngine;
+
+public enum SoundSet
+{
+    PLAYER = 0,
+    MECHANICAL = 1,
+    GOBLIN = 2,
+    MERMAID = 3,
+    LIVING_THING = 4,
+    BUILDING = 5,
+    FROG = 6
+}

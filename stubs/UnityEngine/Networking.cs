@@ -1,0 +1,228 @@
+// Part of the stand-in for the Unity engine (not Unity itself): the UNet high-level API, written from the
+// calls the game scripts make. No transport: [Command] and [ClientRpc] methods are plain method calls,
+// which is what a single-process host does. NetworkWriter/NetworkReader use UNet's byte format.
+using System;
+using System.Globalization;
+using System.Text;
+
+namespace UnityEngine.Networking
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public class CommandAttribute : Attribute { public int channel; }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public class ClientRpcAttribute : Attribute { public int channel; }
+
+    public struct NetworkInstanceId : IEquatable<NetworkInstanceId>
+    {
+        public NetworkInstanceId(uint value) { Value = value; }
+
+        public uint Value { get; }
+
+        public static NetworkInstanceId Invalid => new NetworkInstanceId(uint.MaxValue);
+
+        public static bool operator ==(NetworkInstanceId a, NetworkInstanceId b) => a.Value == b.Value;
+        public static bool operator !=(NetworkInstanceId a, NetworkInstanceId b) => a.Value != b.Value;
+        public bool Equals(NetworkInstanceId other) => Value == other.Value;
+        public override bool Equals(object obj) => obj is NetworkInstanceId n && Equals(n);
+        public override int GetHashCode() => (int)Value;
+
+        // Like UNet: the bare number.
+        public override string ToString() => Value.ToString(CultureInfo.InvariantCulture);
+    }
+
+    public class NetworkIdentity : MonoBehaviour
+    {
+        private static uint lastNetId;
+        private NetworkInstanceId _netId;
+
+        // Ids count up from 1 (the server's first spawned object is 1).
+        public NetworkInstanceId netId
+        {
+            get { if (_netId.Value == 0) _netId = new NetworkInstanceId(++lastNetId); return _netId; }
+        }
+
+        // Set by whoever plays the network (UNet sets them when spawning); the stand-in lets the host set them.
+        public bool isServer { get; set; }
+        public bool isClient { get; set; }
+        public bool isLocalPlayer { get; set; }
+        public bool hasAuthority { get; set; }
+
+        // Not Unity API: start numbering from 1 again (for a new session or a test).
+        public static void ResetNetIds() { lastNetId = 0; }
+
+        private void Awake() { _ = netId; }
+    }
+
+    public class NetworkBehaviour : MonoBehaviour
+    {
+        private NetworkIdentity Identity => GetComponent<NetworkIdentity>();
+
+        public bool isServer => Identity != null && Identity.isServer;
+        public bool isClient => Identity != null && Identity.isClient;
+        public bool isLocalPlayer => Identity != null && Identity.isLocalPlayer;
+        public bool hasAuthority => Identity != null && Identity.hasAuthority;
+        public NetworkInstanceId netId => Identity != null ? Identity.netId : new NetworkInstanceId(0);
+    }
+
+    public class NetworkManager : MonoBehaviour
+    {
+    }
+
+    public class NetworkManagerHUD : MonoBehaviour
+    {
+        public NetworkManager manager;
+        public bool showGUI = true;
+        public int offsetX;
+        public int offsetY;
+    }
+
+    public class NetworkWriter
+    {
+        private byte[] buffer = new byte[64];
+        private int position;
+
+        public short Position => (short)position;
+
+        public byte[] ToArray()
+        {
+            byte[] result = new byte[position];
+            Array.Copy(buffer, result, position);
+            return result;
+        }
+
+        public void SeekZero() { position = 0; }
+
+        public void Write(byte value)
+        {
+            if (position == buffer.Length) Array.Resize(ref buffer, buffer.Length * 2);
+            buffer[position++] = value;
+        }
+
+        public void Write(sbyte value) { Write((byte)value); }
+        public void Write(bool value) { Write((byte)(value ? 1 : 0)); }
+        public void Write(char value) { Write((ushort)value); }
+        public void Write(short value) { Write((ushort)value); }
+        public void Write(ushort value) { WriteLittleEndian(value, 2); }
+        public void Write(int value) { Write((uint)value); }
+        public void Write(uint value) { WriteLittleEndian(value, 4); }
+        public void Write(long value) { Write((ulong)value); }
+        public void Write(ulong value) { WriteLittleEndian(value, 8); }
+        public void Write(float value) { Write(BitConverter.SingleToUInt32Bits(value)); }
+        public void Write(double value) { Write(BitConverter.DoubleToUInt64Bits(value)); }
+        public void Write(NetworkInstanceId value) { WritePackedUInt32(value.Value); }
+
+        // A ushort byte count, then the UTF-8 bytes; null is written like "".
+        public void Write(string value)
+        {
+            if (value == null) { Write((ushort)0); return; }
+            byte[] bytes = Encoding.UTF8.GetBytes(value);
+            if (bytes.Length >= 32768) throw new IndexOutOfRangeException("Serialize(string) too long: " + bytes.Length);
+            Write((ushort)bytes.Length);
+            foreach (byte b in bytes) Write(b);
+        }
+
+        // UNet's variable-length encoding: 1 byte up to 240, 2 up to 2287, 3 up to 67823, then 4 or 5.
+        public void WritePackedUInt32(uint value)
+        {
+            if (value <= 240) { Write((byte)value); return; }
+            if (value <= 2287)
+            {
+                Write((byte)((value - 240) / 256 + 241));
+                Write((byte)((value - 240) % 256));
+                return;
+            }
+            if (value <= 67823)
+            {
+                Write((byte)249);
+                Write((byte)((value - 2288) / 256));
+                Write((byte)((value - 2288) % 256));
+                return;
+            }
+            if (value <= 16777215)
+            {
+                Write((byte)250);
+                WriteLittleEndian(value, 3);
+                return;
+            }
+            Write((byte)251);
+            WriteLittleEndian(value, 4);
+        }
+
+        private void WriteLittleEndian(ulong value, int byteCount)
+        {
+            for (int i = 0; i < byteCount; i++) Write((byte)(value >> (8 * i)));
+        }
+    }
+
+    public class NetworkReader
+    {
+        private readonly byte[] buffer;
+        private int position;
+
+        public NetworkReader(byte[] buffer) { this.buffer = buffer; }
+        public NetworkReader(NetworkWriter writer) : this(writer.ToArray()) { }
+
+        public uint Position => (uint)position;
+        public int Length => buffer.Length;
+
+        public void SeekZero() { position = 0; }
+
+        public byte ReadByte()
+        {
+            if (position >= buffer.Length) throw new IndexOutOfRangeException("NetworkReader:ReadByte out of range");
+            return buffer[position++];
+        }
+
+        public sbyte ReadSByte() => (sbyte)ReadByte();
+        public bool ReadBoolean() => ReadByte() == 1;
+        public char ReadChar() => (char)ReadUInt16();
+        public short ReadInt16() => (short)ReadUInt16();
+        public ushort ReadUInt16() => (ushort)ReadLittleEndian(2);
+        public int ReadInt32() => (int)ReadUInt32();
+        public uint ReadUInt32() => (uint)ReadLittleEndian(4);
+        public long ReadInt64() => (long)ReadUInt64();
+        public ulong ReadUInt64() => ReadLittleEndian(8);
+        public float ReadSingle() => BitConverter.UInt32BitsToSingle(ReadUInt32());
+        public double ReadDouble() => BitConverter.UInt64BitsToDouble(ReadUInt64());
+        public NetworkInstanceId ReadNetworkId() => new NetworkInstanceId(ReadPackedUInt32());
+
+        public string ReadString()
+        {
+            ushort count = ReadUInt16();
+            if (count == 0) return "";
+            if (position + count > buffer.Length) throw new IndexOutOfRangeException("NetworkReader:ReadString out of range");
+            string s = Encoding.UTF8.GetString(buffer, position, count);
+            position += count;
+            return s;
+        }
+
+        public uint ReadPackedUInt32()
+        {
+            byte a0 = ReadByte();
+            if (a0 < 241) return a0;
+            byte a1 = ReadByte();
+            if (a0 <= 248) return (uint)(240 + 256 * (a0 - 241) + a1);
+            byte a2 = ReadByte();
+            if (a0 == 249) return (uint)(2288 + 256 * a1 + a2);
+            byte a3 = ReadByte();
+            if (a0 == 250) return (uint)(a1 | (a2 << 8) | (a3 << 16));
+            byte a4 = ReadByte();
+            if (a0 == 251) return (uint)(a1 | (a2 << 8) | (a3 << 16) | (a4 << 24));
+            throw new IndexOutOfRangeException("ReadPackedUInt32() failure: " + a0);
+        }
+
+        private ulong ReadLittleEndian(int byteCount)
+        {
+            ulong value = 0;
+            for (int i = 0; i < byteCount; i++) value |= (ulong)ReadByte() << (8 * i);
+            return value;
+        }
+    }
+}
+
+namespace UnityEngine.Networking.Types
+{
+    // Placeholder: the scripts only write `using UnityEngine.Networking.Types;`.
+    internal class NetworkTypesPlaceholder { }
+}
