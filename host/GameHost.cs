@@ -42,7 +42,7 @@ public static class GameHost
     {
         if (commandLine == null) return;
         string line = commandLine.Trim();
-        if (line.Length == 0 || line.StartsWith("#")) return;
+        if (line.Length == 0) return;
         Out.WriteLine("> " + line);
         if (Ended) { Out.WriteLine("the game has ended"); return; }
         string[] a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -182,32 +182,31 @@ public static class GameHost
         var buttons = new StringBuilder();
         var texts = new StringBuilder();
         var sprites = new StringBuilder();
-        var labels = new HashSet<Text>();
+        var inButtons = new HashSet<GameObject>();
         List<GameObject> all = ActiveObjects();
         foreach (GameObject go in all)
         {
             Button b = go.GetComponent<Button>();
             if (b == null || !b.enabled) continue;
-            Transform t = go.transform.Find("Text");
-            Text label = t != null ? t.GetComponent<Text>() : null;
-            if (label != null) labels.Add(label);
+            foreach (Text t in go.GetComponentsInChildren<Text>()) inButtons.Add(t.gameObject);
             Rect r = ScreenRect(go);
             buttons.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} \"{1}\" at {2:0},{3:0} size {4:0}x{5:0}{6}",
-                go.name, label != null && label.gameObject.activeInHierarchy ? OneLine(label.text) : "",
-                r.x + r.width / 2, r.y + r.height / 2, r.width, r.height, b.interactable ? "" : " (not interactable)"));
+                go.name, OneLine(LabelOf(go) ?? ""), r.x + r.width / 2, r.y + r.height / 2, r.width, r.height,
+                b.interactable ? "" : " (not interactable)"));
         }
         Camera cam = Camera.main;
         foreach (GameObject go in all)
         {
             Text text = go.GetComponent<Text>();
-            if (text != null && text.enabled && !labels.Contains(text) && text.color.a > 0 && !string.IsNullOrWhiteSpace(text.text))
-                texts.AppendLine("  " + go.name + ": " + OneLine(text.text));
+            if (text != null && text.enabled && !inButtons.Contains(go) && text.color.a > 0 && !string.IsNullOrWhiteSpace(text.text))
+                texts.AppendLine("  " + TextName(go) + ": " + OneLine(text.text));
             SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
             if (sr != null && sr.enabled && sr.sprite != null && cam != null)
             {
                 Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+                string sprite = sr.sprite.name != "" || sr.sprite.texture == null ? sr.sprite.name : sr.sprite.texture.name;
                 if (p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height)
-                    sprites.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} [{1}] at {2:0},{3:0}", go.name, sr.sprite.name, p.x, p.y));
+                    sprites.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} [{1}] at {2:0},{3:0}", TextName(go), sprite, p.x, p.y));
             }
         }
         var s = new StringBuilder();
@@ -215,6 +214,15 @@ public static class GameHost
         s.Append("texts:\n").Append(texts);
         s.Append("sprites:\n").Append(sprites);
         return s.ToString().Replace("\r\n", "\n");
+    }
+
+    // An object's name, after its parent's when the name alone says little ("Text", "Visual", ...).
+    static string TextName(GameObject go)
+    {
+        string n = go.name;
+        Transform parent = go.transform.parent;
+        bool generic = n.StartsWith("Text") || n == "Label" || n == "Title" || n == "Visual" || n.EndsWith("(Clone)");
+        return generic && parent != null ? parent.name + "/" + n : n;
     }
 
     // ---- helpers ----
@@ -281,9 +289,12 @@ public static class GameHost
         return v;
     }
 
-    // Runs engine work; an exception that comes out of it is printed, as Unity's console would show it.
+    // Runs engine work. An exception that comes out of it is printed (type, message, first stack lines), as
+    // Unity's console shows it; for those the engine caught and logged in one line (thrown by an Awake,
+    // Update, ...) the first stack lines follow.
     static void Guard(Action work)
     {
+        int logged = Engine.exceptions.Count;
         try
         {
             work();
@@ -291,9 +302,25 @@ public static class GameHost
         catch (Exception e)
         {
             Exception inner = e is System.Reflection.TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-            Out.WriteLine(inner.GetType().FullName + ": " + inner.Message);
-            string[] stack = (inner.StackTrace ?? "").Split('\n');
-            for (int i = 0; i < stack.Length && i < 6; i++) Out.WriteLine("  " + stack[i].Trim());
+            Out.WriteLine("Exception: " + inner.GetType().Name + ": " + inner.Message);
+            Stack(inner);
+        }
+        for (int i = logged; i < Engine.exceptions.Count; i++)
+        {
+            Out.WriteLine("  stack of " + Engine.exceptions[i].GetType().Name + ":");
+            Stack(Engine.exceptions[i]);
+        }
+    }
+
+    static void Stack(Exception e)
+    {
+        string[] stack = (e.StackTrace ?? "").Split('\n');
+        for (int i = 0, shown = 0; i < stack.Length && shown < 5; i++)
+        {
+            string line = stack[i].Trim();
+            if (line.Length == 0 || line.StartsWith("at System.")) continue;
+            Out.WriteLine("    " + line);
+            shown++;
         }
     }
 }

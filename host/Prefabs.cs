@@ -19,7 +19,7 @@ public class GamePrefabs
     // The UNet player object (PlayerNet + NetworkIdentity) that a NetworkManager spawns for each connection.
     public static GameObject PlayerNetPrefab { get; private set; }
 
-    public static GamePrefabs Build(Transform thingsGroup)
+    public static GamePrefabs Build()
     {
         GamePrefabs p = new GamePrefabs();
         p.BuildWorldPrefabs();
@@ -123,7 +123,15 @@ public class GamePrefabs
         thing = Prefab("Thing", "Thing");
         Add<AudioSource>(thing);
         Add<CircleCollider2D>(thing);
-        Add<PolygonCollider2D>(thing);
+        // One wall collider per side of a circle (WallPoint.circleAreaToSplit: 0 right, 1 top, 2 left, 3 bottom).
+        for (int side = 0; side < 4; side++)
+        {
+            float hw = side % 2 == 0 ? 0.3f : 2f, hh = side % 2 == 0 ? 1.5f : 0.3f;
+            Add<PolygonCollider2D>(thing).points = new[]
+            {
+                new Vector2(-hw, -hh), new Vector2(hw, -hh), new Vector2(hw, hh), new Vector2(-hw, hh),
+            };
+        }
         Transform visualGroup = WorldObj("VisualGroup", thing.transform).transform;
         Add<Animator>(SpriteObj("Visual", visualGroup).gameObject);
         foreach (string name in new[] { "Shadow", "OwnerSprite", "BossFakeText", "VisualFreeze", "Selection", "CarringResource" })
@@ -165,11 +173,11 @@ public class GamePrefabs
             SpriteObj(name + "Base", SpriteObj(name, c, "CircleElement").transform, "CircleElement");
         SpriteObj("NotDiscoveredMark", c);
         GameObject flagGroup = WorldObj("FlagGroup", c);
+        // FlagFlag (a click on the flag) takes the circle from its grandparent: it sits on FlagPole.
         SpriteRenderer pole = SpriteObj("FlagPole", flagGroup.transform);
-        SpriteRenderer flag = SpriteObj("FlagFlag", pole.transform);
-        Add<ManualAnimation>(flag.gameObject);
-        Add<CircleCollider2D>(flag.gameObject);
-        Add<FlagFlag>(flag.gameObject);
+        Add<CircleCollider2D>(pole.gameObject);
+        Add<FlagFlag>(pole.gameObject);
+        Add<ManualAnimation>(SpriteObj("FlagFlag", pole.transform).gameObject);
         SpriteObj("FlagShadow", flagGroup.transform);
         Add<Flag>(flagGroup);
         Transform clouds = WorldObj("CloudsGroup", c).transform;

@@ -35,7 +35,7 @@ public static class GameScene
         BuildInGameMenu(canvas);
         BuildOverlays(canvas);
         Obj("EventSystem").AddComponent<EventSystem>();
-        BuildManager(GamePrefabs.Build(thingsGroup.transform));
+        BuildManager(GamePrefabs.Build());
     }
 
     // ---- world: camera, sky, parents of spawned objects ----
@@ -242,7 +242,7 @@ public static class GameScene
         Add<Image>(go);
         Toggle toggle = Add<Toggle>(go);
         MainMenuButtons mmb = Add<MainMenuButtons>(go);
-        LabelLocal("Label", go.transform, 0, 0, 360, 50, label);
+        LabelLocal(name + "Label", go.transform, 0, 0, 360, 50, label);
         UnityEngine.Events.UnityAction call = handler(mmb);
         toggle.onValueChanged.AddListener(_ => call());
         return toggle;
@@ -454,14 +454,16 @@ public static class GameScene
         Add<IntroVideo>(video);
         VideoPlayer player = Add<VideoPlayer>(video);
         player.clip = new VideoClip { name = "intro", length = 3.0 };
-        Add<ForwardButtonCaller>(MenuButton("CloseIntroVideoButton", intro, 1800, 60, 200, 60, "Skip", b => b.CloseIntroVideo).gameObject);
+        Add<ForwardButtonCaller>(MenuButton("CloseIntroVideoButton", intro, 1800, 60, 200, 60, "Skip", b => b.CloseIntroVideo, clickSound: false).gameObject);
 
         // The tooltip's text starts as a line of the widest length (ManageUI reads it as the wrap width)
-        // and transparent, as HideToolTip leaves it.
+        // and transparent, as HideToolTip leaves it; it never takes the mouse's clicks.
         Image tip = Img("ToolTipGroup", canvas, CX, CY, 420, 120);
         tip.color = new Color(0, 0, 0, 0);
+        tip.raycastTarget = false;
         Text tipText = Label("Text", tip.transform, CX, CY, 400, 100, "Tooltips wrap at the length of this line.");
         tipText.color = new Color(0, 0, 0, 0);
+        tipText.raycastTarget = false;
     }
 
     // ---- the Manager ----

@@ -70,9 +70,10 @@ public static class SceneKit
 
     // A menu button as the scene held them: RectTransform, Image, Button, MainMenuButtons, a child "Text"
     // (Text) with its label; onClick calls MainMenuButtons.CustomMouseDown (the click sound the scene's
-    // pointer-down trigger played) and then the handler chosen by `handler` (null = no handler).
+    // pointer-down trigger played; not for buttons the game presses itself) and then the handler chosen by
+    // `handler` (null = no handler).
     public static MainMenuButtons MenuButton(string name, Transform parent, float cx, float cy, float w, float h,
-        string label, Func<MainMenuButtons, UnityAction> handler, string tag = null, int nr = 0)
+        string label, Func<MainMenuButtons, UnityAction> handler, string tag = null, int nr = 0, bool clickSound = true)
     {
         GameObject go = UI(name, parent, cx, cy, w, h, tag);
         Add<Image>(go);
@@ -80,7 +81,7 @@ public static class SceneKit
         MainMenuButtons mmb = Add<MainMenuButtons>(go);
         mmb.nr = nr;
         LabelLocal("Text", go.transform, 0, 0, w, h, label);
-        button.onClick.AddListener(mmb.CustomMouseDown);
+        if (clickSound) button.onClick.AddListener(mmb.CustomMouseDown);
         if (handler != null) button.onClick.AddListener(handler(mmb));
         return mmb;
     }

@@ -52,8 +52,12 @@ namespace UnityEngine
             Input.NextFrame();
             // 3. mouse on colliders
             MouseMessages();
-            // 4. UI click
-            if (Input.GetMouseButtonDown(0)) UnityEngine.EventSystems.EventSystem.HandleClick(Input.mousePosition);
+            // 4. UI click (a listener's exception is logged, as Unity does)
+            if (Input.GetMouseButtonDown(0))
+            {
+                try { UnityEngine.EventSystems.EventSystem.HandleClick(Input.mousePosition); }
+                catch (Exception e) { Report(e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e); }
+            }
             // 5. Start (objects created by a Start are started in the same pass)
             for (int i = 0; i < behaviours.Count; i++)
             {
