@@ -105,7 +105,7 @@ public static class GameHost
         GameObject target = null;
         foreach (GameObject go in ActiveObjects())
         {
-            Button b = go.GetComponent<Button>();
+            Selectable b = (Selectable)go.GetComponent<Button>() ?? (Selectable)go.GetComponent<Toggle>() ?? go.GetComponent<Slider>();
             if (b == null || !b.enabled) continue;
             if (go.name == name) { target = go; break; }
             if (target == null && LabelOf(go) == name) target = go; // a button without its own name: by its label
@@ -294,7 +294,6 @@ public static class GameHost
     // Update, ...) the first stack lines follow.
     static void Guard(Action work)
     {
-        int logged = Engine.exceptions.Count;
         try
         {
             work();
@@ -304,11 +303,6 @@ public static class GameHost
             Exception inner = e is System.Reflection.TargetInvocationException && e.InnerException != null ? e.InnerException : e;
             Out.WriteLine("Exception: " + inner.GetType().Name + ": " + inner.Message);
             Stack(inner);
-        }
-        for (int i = logged; i < Engine.exceptions.Count; i++)
-        {
-            Out.WriteLine("  stack of " + Engine.exceptions[i].GetType().Name + ":");
-            Stack(Engine.exceptions[i]);
         }
     }
 

@@ -125,14 +125,12 @@ namespace UnityEngine
         public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
 
-        // One line: type, message and the innermost frame.
+        // Like Unity's console: type, message, then the stack (its first 8 lines here).
         public static void LogException(Exception exception)
         {
-            var frame = new System.Diagnostics.StackTrace(exception, true).GetFrame(0);
-            string where = frame?.GetMethod() == null ? "" :
-                " (at " + frame.GetMethod().DeclaringType?.Name + "." + frame.GetMethod().Name +
-                (frame.GetFileName() != null ? " " + Path.GetFileName(frame.GetFileName()) + ":" + frame.GetFileLineNumber() : "") + ")";
-            Console.Out.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + where);
+            Console.Out.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message);
+            string[] stack = exception.StackTrace?.Trim().Split('\n') ?? new string[0];
+            for (int i = 0; i < stack.Length && i < 8; i++) Console.Out.WriteLine("  " + stack[i].Trim());
         }
 
         public static void Break() { }

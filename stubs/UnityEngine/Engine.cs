@@ -52,12 +52,8 @@ namespace UnityEngine
             Input.NextFrame();
             // 3. mouse on colliders
             MouseMessages();
-            // 4. UI click (a listener's exception is logged, as Unity does)
-            if (Input.GetMouseButtonDown(0))
-            {
-                try { UnityEngine.EventSystems.EventSystem.HandleClick(Input.mousePosition); }
-                catch (Exception e) { Report(e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e); }
-            }
+            // 4. UI click (HandleClick logs a listener's exception, as Unity does)
+            if (Input.GetMouseButtonDown(0)) UnityEngine.EventSystems.EventSystem.HandleClick(Input.mousePosition);
             // 5. Start (objects created by a Start are started in the same pass)
             for (int i = 0; i < behaviours.Count; i++)
             {
@@ -82,6 +78,8 @@ namespace UnityEngine
                 if (!body.destroyed && body.gameObject.IsLive) body.Step(frameTime);
             // 9. deferred destroy
             RemoveDestroyed();
+            // 10. layout groups place their children (Unity's canvas update before drawing)
+            UnityEngine.UI.LayoutGroup.LayoutAll();
         }
 
         public static void Quit()
@@ -198,7 +196,7 @@ namespace UnityEngine
             return null;
         }
 
-        private static void Report(Exception e)
+        internal static void Report(Exception e)
         {
             exceptions.Add(e);
             Debug.LogException(e);

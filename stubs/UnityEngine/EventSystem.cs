@@ -39,18 +39,29 @@ namespace UnityEngine.EventSystems
             return false;
         }
 
-        // Called by the engine on a left-button press: the top-most active, enabled and interactable
-        // Button whose screen rect holds the point gets onClick.Invoke().
+        // Called by the engine on a left-button press: the top-most active, enabled and interactable Button,
+        // Toggle or Slider whose screen rect holds the point acts like Unity's: a Button invokes onClick, a
+        // Toggle flips isOn, a Slider takes the value at the point's place along its width (left = minValue).
+        // A listener's exception is logged (Debug.LogException, Engine.exceptions) and the frame goes on.
         public static void HandleClick(Vector3 screenPoint)
         {
-            Button top = null;
+            Selectable top = null;
             foreach (GameObject go in UIObjectsInDrawOrder())
+                foreach (Selectable s in go.GetComponents<Selectable>())
+                    if ((s is Button || s is Toggle || s is Slider) && s.enabled && s.interactable && ScreenRectContains(go, screenPoint))
+                        top = s;
+            try
             {
-                Button button = go.GetComponent<Button>();
-                if (button != null && button.enabled && button.interactable && ScreenRectContains(go, screenPoint))
-                    top = button;
+                if (top is Button button) button.onClick.Invoke();
+                else if (top is Toggle toggle) toggle.isOn = !toggle.isOn;
+                else if (top is Slider slider)
+                {
+                    float width = ((RectTransform)slider.transform).sizeDelta.x * slider.transform.lossyScale.x;
+                    float t = Mathf.Clamp01((screenPoint.x - (slider.transform.position.x - width / 2f)) / width);
+                    slider.value = Mathf.Lerp(slider.minValue, slider.maxValue, t);
+                }
             }
-            if (top != null) top.onClick.Invoke();
+            catch (System.Exception e) { Engine.Report(e); }
         }
 
         // Active-in-hierarchy objects, depth first from the root objects in creation order:

@@ -132,13 +132,35 @@ namespace UnityEngine.UI
         public float referencePixelsPerUnit { get; set; } = 100f;
     }
 
-    // Layout groups are kept as types only; children are not re-arranged.
+    // An enabled group places its active children, in sibling order and at their sizeDelta, in a column
+    // down from its top edge (vertical) or a row right from its left edge (horizontal), centred across
+    // (where Unity's default child-force-expand puts them); no padding or spacing. The engine calls
+    // LayoutAll at the end of every frame (Unity lays out canvases before drawing them).
     public abstract class LayoutGroup : MonoBehaviour
     {
+        internal static void LayoutAll()
+        {
+            foreach (Behaviour b in Engine.behaviours)
+                if (b is HorizontalOrVerticalLayoutGroup g && g.enabled && !g.destroyed && g.gameObject.IsLive) g.Arrange();
+        }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
+        internal void Arrange()
+        {
+            if (!(transform is RectTransform rt)) return;
+            bool vertical = this is VerticalLayoutGroup;
+            float x = -rt.sizeDelta.x / 2f, y = rt.sizeDelta.y / 2f; // its left and top edges, local space
+            foreach (Transform child in transform)
+            {
+                if (!(child is RectTransform c) || !child.gameObject.activeSelf) continue;
+                Vector2 size = c.sizeDelta;
+                child.localPosition = vertical ? new Vector3(0f, y - size.y / 2f, child.localPosition.z)
+                                               : new Vector3(x + size.x / 2f, 0f, child.localPosition.z);
+                if (vertical) y -= size.y; else x += size.x;
+            }
+        }
     }
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
