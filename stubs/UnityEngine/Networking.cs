@@ -33,25 +33,14 @@ namespace UnityEngine.Networking
 
     public class NetworkIdentity : MonoBehaviour
     {
-        private static uint lastNetId;
-        private NetworkInstanceId _netId;
-
-        // Ids count up from 1 (the server's first spawned object is 1).
-        public NetworkInstanceId netId
-        {
-            get { if (_netId.Value == 0) _netId = new NetworkInstanceId(++lastNetId); return _netId; }
-        }
+        // 0 until the object is spawned; the server numbers what it spawns from 1 (NetworkManager.StartHost).
+        public NetworkInstanceId netId { get; set; }
 
         // Set by whoever plays the network (UNet sets them when spawning); the stand-in lets the host set them.
         public bool isServer { get; set; }
         public bool isClient { get; set; }
         public bool isLocalPlayer { get; set; }
         public bool hasAuthority { get; set; }
-
-        // Not Unity API: start numbering from 1 again (for a new session or a test).
-        public static void ResetNetIds() { lastNetId = 0; }
-
-        private void Awake() { _ = netId; }
     }
 
     public class NetworkBehaviour : MonoBehaviour
@@ -67,6 +56,24 @@ namespace UnityEngine.Networking
 
     public class NetworkManager : MonoBehaviour
     {
+        public GameObject playerPrefab;
+        public bool isNetworkActive;
+
+        // A host: the server and its own client in this process, no transport. The client's player object is
+        // spawned from playerPrefab as the local player of a server (the first object it spawns: netId 1). Its [Command] calls
+        // then run on the server and its [ClientRpc] calls on the clients, which here are the same object.
+        // Unity returns the host's NetworkClient; nothing here uses it.
+        public void StartHost()
+        {
+            isNetworkActive = true;
+            GameObject player = Instantiate(playerPrefab);
+            NetworkIdentity identity = player.GetComponent<NetworkIdentity>();
+            identity.netId = new NetworkInstanceId(1);
+            identity.isServer = true;
+            identity.isClient = true;
+            identity.isLocalPlayer = true;
+            identity.hasAuthority = true;
+        }
     }
 
     public class NetworkManagerHUD : MonoBehaviour
@@ -75,6 +82,23 @@ namespace UnityEngine.Networking
         public bool showGUI = true;
         public int offsetX;
         public int offsetY;
+
+        // Not Unity API: the "LAN Host" button Unity's HUD draws with OnGUI while no network is active, 200 x 20
+        // at (10 + offsetX, 40 + offsetY) from the top left. The host creates it (wired to manager.StartHost);
+        // the HUD places it each frame and shows it only where Unity would draw it on the screen.
+        public RectTransform lanHostButton;
+
+        private void Awake() { manager = GetComponent<NetworkManager>(); }
+
+        private void Update()
+        {
+            if (lanHostButton == null) return;
+            float left = 10 + offsetX, top = 40 + offsetY;
+            lanHostButton.position = new Vector3(left + 100, Screen.height - top - 10, 0);
+            bool onScreen = left + 200 > 0 && left < Screen.width && top + 20 > 0 && top < Screen.height;
+            bool show = showGUI && !manager.isNetworkActive && onScreen;
+            if (lanHostButton.gameObject.activeSelf != show) lanHostButton.gameObject.SetActive(show);
+        }
     }
 
     public class NetworkWriter
