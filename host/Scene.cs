@@ -203,6 +203,10 @@ public static class GameScene
         MenuButton("SetSeedButton", multi, 1260, 700, 240, 64, "Set seed", b => b.SetSeedValueFromField);
         MenuButton("VictoryBossButton", multi, 810, 580, 280, 64, "Kill the boss", b => b.VictoryBoss, "VictoryOption");
         MenuButton("VictoryConquestButton", multi, 1110, 580, 280, 64, "Conquer all", b => b.VictoryConquest, "VictoryOption");
+        MapSizeTitle(multi, 460);
+        string[] sizes = { "XS", "S", "M", "L", "XL" };
+        for (int i = 0; i < sizes.Length; i++)
+            MenuButton("MultiMapSize" + sizes[i] + "Button", multi, 560 + 200 * i, 390, 180, 64, sizes[i], b => b.SetSizeToNr, "MapSizeOption", i);
         BackNext(multi, "MultiplayerBackButton", b => b.BackToMainMenuStart, null, null, null);
     }
 
@@ -504,8 +508,9 @@ public static class GameScene
         Add<LocalizationManager>(manager);
         Add<TutorialManager>(manager);
         Add<NetworkIdentity>(manager);
-        Add<NetworkManager>(manager);
-        Add<NetworkManagerHUD>(manager);
+        NetworkManager network = Add<NetworkManager>(manager);
+        network.playerPrefab = GamePrefabs.PlayerNetPrefab;
+        NetworkManagerHUD hud = Add<NetworkManagerHUD>(manager);
         Add<Net>(manager);
         Add<AI>(manager);
         Add<Treasury>(manager).treasurePiecePrefab = p.treasurePiece;
@@ -541,5 +546,8 @@ public static class GameScene
         Add<DateManager>(manager);
 
         foreach (TreasureSlider slider in treasureSliders) slider.treasury = manager.GetComponent<Treasury>();
+
+        // What the NetworkManagerHUD draws over everything (Unity: OnGUI): its "LAN Host" button; the HUD places it.
+        hud.lanHostButton = PlainButton("LANHostButton", null, 110, H - 50, 200, 20, "LAN Host", network.StartHost).GetComponent<RectTransform>();
     }
 }

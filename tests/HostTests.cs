@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -36,7 +37,8 @@ public class HostTests
                 Assert.Contains(menus[i, 1], opened);
                 Assert.DoesNotContain("NewGameButton", opened);
                 GameHost.Run("click " + menus[i, 2]);
-                Assert.Equal(menu, GameHost.Screen());
+                // The network HUD that the multiplayer menu showed stays drawn (Net hides it when a match starts).
+                Assert.Equal(menu, Regex.Replace(GameHost.Screen(), "  LANHostButton .*\n", ""));
             }
             Assert.Empty(Engine.exceptions);
             Assert.DoesNotContain("Exception", output.ToString());
