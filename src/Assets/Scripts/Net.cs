@@ -192,11 +192,11 @@ public class Net : NetworkBehaviour
             HideLogScrollView();
         }
         HideNetworkManagerHud();
+        general.StartGame(1);
         if (general.manageUI.introText != null)
         {
             general.manageUI.introTextComponent.Click();
         }
-        general.StartGame(1);
 
         AddLog("--------------------------------     Net: Starting the game");
         UnConfirmEveryone();
