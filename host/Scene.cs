@@ -151,14 +151,14 @@ public static class GameScene
         LockUnlockOptions("Races", races);
         BackNext(races, "RacesBackButton", b => b.BackToMainMenuStart, "RacesNextButton", "Next", b => b.NewGameGameMode);
 
-        // Choose a game mode; the match starts with the options set so far.
+        // Choose a game mode; next: the chosen mode's own options menu (MainMenuButtons.NewGameFromGameMode).
         Transform modes = Menu("NewGameGameMode", canvas).transform;
         Label("GameModeTitle", modes, CX, 960, 800, 60, "Choose a game mode");
         Row("GameModeButtons", modes, 760, 1300, 220);
         Label("GameModeName", modes, CX, 600, 1000, 60, "");
         Label("GameModeDescription", modes, CX, 460, 1300, 200, "");
         RaceAvatar("GameModeRaceAvatar", modes);
-        BackNext(modes, "GameModeBackButton", b => b.NewGameRaces, "GameModeStartButton", "Start", b => b.NewGameActualStart);
+        BackNext(modes, "GameModeBackButton", b => b.NewGameRaces, "GameModeNextButton", "Next", b => b.NewGameFromGameMode);
 
         // Monster hunt options.
         Transform hunt = Menu("NewGameMonsterHunt", canvas).transform;

@@ -275,7 +275,7 @@ public class MainMenuButtons : MonoBehaviour
     }
 
 
-    private void NewGameFromGameMode()
+    public void NewGameFromGameMode()
     {
         switch (general.gameMode.id)
         {
