@@ -18,7 +18,7 @@ public static class GameHost
     public static bool Ended { get; private set; }
 
     public const string Commands =
-        "wait N | click NAME | key KEY [N] | mouse X Y [B] | drag X1 Y1 X2 Y2 | scroll D | type NAME TEXT | screen | quit";
+        "wait N | click NAME | key KEY [N] | mouse X Y [B] | drag X1 Y1 X2 Y2 [B] | scroll D | type NAME TEXT | screen | quit";
 
     // A new session: forget everything, then create the scene (its Awake and OnEnable run at its end).
     public static void Boot()
@@ -54,7 +54,7 @@ public static class GameHost
                 case "click": Click(Rest(line, 1)); break;
                 case "key": Key(a); break;
                 case "mouse": Mouse(a); break;
-                case "drag": Drag(Float(a, 1), Float(a, 2), Float(a, 3), Float(a, 4)); break;
+                case "drag": Drag(Float(a, 1), Float(a, 2), Float(a, 3), Float(a, 4), a.Length > 5 ? Button(a, 5) : 0); break;
                 case "scroll": Input.SetScrollWheel(Float(a, 1)); Frames(1); break;
                 case "type": Type(a.Length > 1 ? a[1] : "", Rest(line, 2)); break;
                 case "screen": Out.Write(Screen()); break;
@@ -135,20 +135,25 @@ public static class GameHost
         Vector3 at = new Vector3(Float(a, 1), Float(a, 2), 0);
         if (a.Length > 3)
         {
-            int button = Int(a, 3);
-            if (button < 0 || button > 2) throw new FormatException("mouse: the button is 0 (left), 1 (right) or 2 (middle)");
-            Press(button, at);
+            Press(Button(a, 3), at);
             return;
         }
         Input.mousePosition = at;
         Frames(1);
     }
 
-    static void Drag(float x1, float y1, float x2, float y2)
+    static int Button(string[] a, int i)
+    {
+        int button = Int(a, i);
+        if (button < 0 || button > 2) throw new FormatException(a[0] + ": the button is 0 (left), 1 (right) or 2 (middle)");
+        return button;
+    }
+
+    static void Drag(float x1, float y1, float x2, float y2, int button)
     {
         const int steps = 10;
         Input.mousePosition = new Vector3(x1, y1, 0);
-        Input.SetMouseButton(0, true);
+        Input.SetMouseButton(button, true);
         Frames(1);
         for (int i = 1; i <= steps; i++)
         {
@@ -156,7 +161,7 @@ public static class GameHost
             Input.mousePosition = new Vector3(x1 + (x2 - x1) * t, y1 + (y2 - y1) * t, 0);
             Frames(1);
         }
-        Input.SetMouseButton(0, false);
+        Input.SetMouseButton(button, false);
         Frames(1);
     }
 
@@ -176,23 +181,26 @@ public static class GameHost
 
     // ---- what the screen shows ----
 
-    // Active buttons (name, label, screen rect), the other non-empty texts, the world sprites on screen.
+    // Active buttons (name, label, screen rect; disabled ones marked), the other non-empty texts, the world
+    // sprites on screen, and the circles and things on screen (also those whose art is missing).
     public static string Screen()
     {
         var buttons = new StringBuilder();
         var texts = new StringBuilder();
         var sprites = new StringBuilder();
+        var world = new List<string>();
+        var worldAt = new Dictionary<string, List<string>>();
         var inButtons = new HashSet<GameObject>();
         List<GameObject> all = ActiveObjects();
         foreach (GameObject go in all)
         {
             Button b = go.GetComponent<Button>();
-            if (b == null || !b.enabled) continue;
+            if (b == null) continue;
             foreach (Text t in go.GetComponentsInChildren<Text>()) inButtons.Add(t.gameObject);
             Rect r = ScreenRect(go);
             buttons.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} \"{1}\" at {2:0},{3:0} size {4:0}x{5:0}{6}",
                 go.name, OneLine(LabelOf(go) ?? ""), r.x + r.width / 2, r.y + r.height / 2, r.width, r.height,
-                b.interactable ? "" : " (not interactable)"));
+                !b.enabled ? " (disabled)" : b.interactable ? "" : " (not interactable)"));
         }
         Camera cam = Camera.main;
         foreach (GameObject go in all)
@@ -208,12 +216,51 @@ public static class GameHost
                 if (p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height)
                     sprites.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} [{1}] at {2:0},{3:0}", TextName(go), sprite, p.x, p.y));
             }
+            if (cam != null && (go.CompareTag("Circle") || go.CompareTag("Thing")))
+                World(go, cam, world, worldAt);
         }
         var s = new StringBuilder();
         s.Append("buttons:\n").Append(buttons);
         s.Append("texts:\n").Append(texts);
         s.Append("sprites:\n").Append(sprites);
+        s.Append("world:\n");
+        foreach (string what in world)
+        {
+            List<string> at = worldAt[what];
+            s.Append("  ").Append(what).Append(at.Count > 1 ? " x" + at.Count : "").Append(" at ").Append(string.Join(" ", at)).Append('\n');
+        }
         return s.ToString().Replace("\r\n", "\n");
+    }
+
+    // A circle or thing on screen whose visual is shown: what it is (a discovered circle by its place in
+    // General.circles), its owner, its first shown sprite ("-" when its art is missing) and its screen
+    // position; alike ones share a line.
+    static void World(GameObject go, Camera cam, List<string> world, Dictionary<string, List<string>> worldAt)
+    {
+        SpriteRenderer shown = null;
+        foreach (SpriteRenderer r in go.GetComponentsInChildren<SpriteRenderer>())
+            if (r.enabled) { shown = r; break; }
+        if (shown == null) return;
+        Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+        if (p.x < 0 || p.x > UnityEngine.Screen.width || p.y < 0 || p.y > UnityEngine.Screen.height) return;
+        string what;
+        Circle circle = go.GetComponent<Circle>();
+        Thing thing = go.GetComponent<Thing>();
+        if (circle != null)
+            what = circle.isVisible <= 0 ? "undiscovered circle"
+                : "circle " + circle.general.circles.IndexOf(circle) + (circle.owner != null ? " of " + circle.owner.playerType.name : "");
+        else if (thing != null && thing.thingType != null)
+            what = thing.thingType.name + (thing.player != null ? " of " + thing.player.playerType.name : "");
+        else
+            what = go.name;
+        string sprite = shown.sprite == null ? "-" : shown.sprite.name != "" || shown.sprite.texture == null ? shown.sprite.name : shown.sprite.texture.name;
+        what += " [" + sprite + "]";
+        if (!worldAt.ContainsKey(what))
+        {
+            world.Add(what);
+            worldAt[what] = new List<string>();
+        }
+        worldAt[what].Add(string.Format(CultureInfo.InvariantCulture, "{0:0},{1:0}", p.x, p.y));
     }
 
     // An object's name, after its parent's when the name alone says little ("Text", "Visual", ...).

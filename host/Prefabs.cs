@@ -209,9 +209,9 @@ public class GamePrefabs
 
     void BuildUIPrefabs()
     {
-        raceButton = ListButton("RaceButton", "RaceOption", 140, 140, true, b => b.SelectRaceOption);
+        raceButton = ListButton("RaceButton", "RaceOption", 80, 80, true, b => b.SelectRaceOption);
         gameModeButton = ListButton("GameModeButton", "GameModeOption", 300, 200, true, b => b.SelectGameModeOption);
-        monsterButton = ListButton("MonsterButton", "MonsterOption", 140, 140, true, b => b.SelectMonsterOption);
+        monsterButton = ListButton("MonsterButton", "MonsterOption", 120, 120, true, b => b.SelectMonsterOption);
         difficultyButton = ListButton("DifficultyButton", "DifficultyOption", 200, 60, false, b => b.SetDifficultyToNr);
         aiDifficultyButton = ListButton("AiDifficultyButton", "AiDifficultyOption", 200, 60, false, b => b.SetAiDifficultyToNr);
         mapSizeButton = ListButton("MapSizeButton", "MapSizeOption", 120, 60, false, b => b.SetSizeToNr);
