@@ -12,8 +12,9 @@ public class NewGameTests
 {
     static General Game => GameObject.Find("Manager").GetComponent<General>();
 
-    // A session on fresh player prefs (nothing unlocked), booted to the main menu; `body` runs inside it.
-    static void Session(Action<StringWriter> body)
+    // A session on fresh player prefs (nothing unlocked but what `prefs` sets), booted to the main menu; `body`
+    // runs inside it.
+    static void Session(Action<StringWriter> body, Action prefs = null)
     {
         var output = new StringWriter();
         string dir = Path.Combine(Path.GetTempPath(), "newgame-" + Guid.NewGuid().ToString("N"));
@@ -23,6 +24,7 @@ public class NewGameTests
         try
         {
             GameHost.Boot();
+            if (prefs != null) prefs();
             GameHost.Run("wait 400");
             body(output);
             Assert.Empty(Engine.exceptions);
@@ -60,7 +62,7 @@ public class NewGameTests
     }
 
     [Fact]
-    public void MonsterHuntStartsFromItsMenuWithTheChosenLeaderAndDifficulty()
+    public void MonsterHuntStartsFromItsMenuWithTheChosenLeaderMonsterAndDifficulty()
     {
         Session(output =>
         {
@@ -68,9 +70,14 @@ public class NewGameTests
             string menu = GameHost.Screen();
             Assert.Contains("MonsterHuntStartButton", menu);
             Assert.Contains("DifficultyButton(Clone) \"Easy\"", menu);
+            General g = Game;
+            Assert.Equal(3, g.selectedMonsterHuntType.id);
+            ClickOption("MonsterOption", b => b.monsterHuntType.id == 1);
             Run("click Easy", "click MonsterHuntStartButton", "wait 3");
 
-            General g = Game;
+            Assert.Equal(1, g.selectedMonsterHuntType.id);
+            Assert.Equal(4, g.mapSize);
+            Assert.Same(g.selectedMonsterHuntType.terrainType, g.bossCircle.terrainType);
             Assert.Equal(0, g.gameMode.id);
             Assert.Equal(3, g.locallyControlledPlayer.race.id);
             Assert.Equal(g.difficultyLevelMultipliers[0], g.difficulty);
@@ -82,7 +89,7 @@ public class NewGameTests
             string screen = GameHost.Screen();
             Assert.Contains("circle " + g.circles.IndexOf(g.locallyControlledPlayer.startCircle) + " of You [-] at 960,540", screen);
             Assert.Contains("Worker of You", screen);
-        });
+        }, () => PlayerPrefs.SetInt("monster_hunt", 3)); // the first four hunts unlocked
     }
 
     [Fact]
