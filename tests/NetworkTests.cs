@@ -10,7 +10,7 @@ using Xunit;
 public class NetworkTests
 {
     [Fact]
-    public void HostingFromTheMultiplayerMenuStartsAMatchWithItsMapSize()
+    public void HostingFromTheMultiplayerMenuStartsAMatchWithItsSeedAndMapSize()
     {
         TextWriter output = new StringWriter();
         GameHost.Out = output;
@@ -22,6 +22,8 @@ public class NetworkTests
             GameHost.Run("click MultiplayerButton");
             Assert.Contains("LANHostButton \"LAN Host\"", GameHost.Screen());
             GameHost.Run("click MultiMapSizeLButton");
+            GameHost.Run("type SetSeedField 4242");
+            GameHost.Run("click SetSeedButton");
             GameHost.Run("click LANHostButton");
             GameHost.Run("wait 10");
 
@@ -41,6 +43,7 @@ public class NetworkTests
 
             Assert.Equal(1, net.netGameHasStarted);
             Assert.Equal(general.mapSizeSizes[3], general.mapSize);
+            Assert.Equal(4242u, general.seed);
             Assert.True(general.manageUI.inGameUI.activeSelf);
             Assert.NotEmpty(general.circles);
             Assert.False(general.manageUI.introText.activeSelf);

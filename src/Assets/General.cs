@@ -2686,7 +2686,7 @@ public class General : MonoBehaviour
 
     public void ResetSetSeed()
     {
-        if(isNetworkGame <= 0)
+        if(isNetworkGame <= 0 && multiplayerSeedIsFixed <= 0)
         {
             multiplayerSeed = (uint)(Mathf.RoundToInt(Random.Range(10000, 99999999)));
         }

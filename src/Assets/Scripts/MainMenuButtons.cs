@@ -1344,6 +1344,7 @@ public class MainMenuButtons : MonoBehaviour
         uint result;
         uint.TryParse(manageUI.setSeedField.text, out result);
         general.multiplayerSeed = result;
+        general.multiplayerSeedIsFixed = 1;
         Debug.Log("multiseed: " + general.multiplayerSeed);
         SendNewSettingsInMultiplayerIfNeeded();
     }
