@@ -298,6 +298,7 @@ public static class GameScene
 
         Transform overwrite = Menu("OverWriteMenu", canvas).transform;
         Label("OverWriteText", overwrite, CX, 600, 1000, 100, "A saved game with this name exists.");
+        MenuButton("OverWriteButton", overwrite, CX, 450, 300, 64, "Overwrite", b => b.SaveGameActuallyAndReturn);
         MenuButton("OverWriteBackButton", overwrite, CX, 110, 300, 64, "Back", b => b.BackToSavingMenu);
     }
 

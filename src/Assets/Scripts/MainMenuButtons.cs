@@ -705,7 +705,7 @@ public class MainMenuButtons : MonoBehaviour
     }
 
 
-    private void SaveGameActuallyAndReturn()
+    public void SaveGameActuallyAndReturn()
     {
         string fname = general.saving.fNameToSave;
         fname = Clean(fname);
