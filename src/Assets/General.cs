@@ -526,7 +526,7 @@ public class General : MonoBehaviour
 
                 locallyControlledPlayer.checkSums.Add(CheckSumOfGame());
 
-                if(isWatchingReplay > 0 && currentGameStepId > 0 && gameStepCheckSumsFromReplay.Count - 1 > currentGameStepId)
+                if(isWatchingReplay > 0 && currentGameStepId > 0 && gameStepCheckSumsFromReplay.Count - 1 > currentGameStepId && gameStepCheckSumsFromReplay[currentGameStepId - 1] != null)
                 {
                     if(locallyControlledPlayer.checkSums[currentGameStepId - 1].sum != gameStepCheckSumsFromReplay[currentGameStepId-1].sum)
                     {

@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class CheckSum {
 
-    private General general;
+    [System.NonSerialized] private General general;
     public int sum;
     public string str;
     public int gameStepId;
