@@ -11,7 +11,7 @@ using Xunit;
 // are written relative to it).
 public class SaveTests
 {
-    static readonly string[] StartMatch = { "wait 400", "click NewGameButton", "click RacesNextButton", "click GameModeStartButton", "wait 10", "click IntroTextContinueButton" };
+    static readonly string[] StartMatch = { "wait 400", "click NewGameButton", "click RacesNextButton", "click GameModeNextButton", "click MonsterHuntStartButton", "wait 10", "click IntroTextContinueButton" };
 
     static General Gen() => GameObject.Find("Manager").GetComponent<General>();
 
