@@ -101,14 +101,15 @@ public static class GameScene
         GameObject start = UI("StartMenu", canvas, CX, 470, MenuButtonW, 700);
         Transform m = start.transform;
         float y = 770, step = 82;
-        MenuButton("NewGameButton", m, CX, y, MenuButtonW, MenuButtonH, "New game", b => b.NewGameRaces);
+        // The labels carry LocalizedText: a language file's button_* texts replace them.
+        LocalizedLabel(MenuButton("NewGameButton", m, CX, y, MenuButtonW, MenuButtonH, "New game", b => b.NewGameRaces), "button_new_game");
         MenuButton("MultiplayerButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Multiplayer", b => b.NewGameGameModeMultiplayer);
-        MenuButton("LoadGameButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Load game", b => b.LoadGameFromMainOrIngameMenu);
-        MenuButton("TreasuryButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Treasury", b => () => b.ShowTreasureMenu(1));
-        MenuButton("WatchReplayButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Watch replay", b => b.LoadReplayFromMainMenu);
-        MenuButton("SettingsButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Settings", b => b.SettingsFromMainOrIngameMenu);
-        MenuButton("CreditsButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Credits", b => b.ShowCreditsMenu);
-        MenuButton("QuitButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Quit", b => b.QuitApplication);
+        LocalizedLabel(MenuButton("LoadGameButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Load game", b => b.LoadGameFromMainOrIngameMenu), "button_load_game");
+        LocalizedLabel(MenuButton("TreasuryButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Treasury", b => () => b.ShowTreasureMenu(1)), "button_treasury");
+        LocalizedLabel(MenuButton("WatchReplayButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Watch replay", b => b.LoadReplayFromMainMenu), "button_watch_replay");
+        LocalizedLabel(MenuButton("SettingsButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Settings", b => b.SettingsFromMainOrIngameMenu), "button_settings");
+        LocalizedLabel(MenuButton("CreditsButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Credits", b => b.ShowCreditsMenu), "button_credits");
+        LocalizedLabel(MenuButton("QuitButton", m, CX, y -= step, MenuButtonW, MenuButtonH, "Quit", b => b.QuitApplication), "button_quit");
 
         // Share and community links (SocialButton).
         SocialButton social = Add<SocialButton>(UI("SocialButtons", m, 1680, 110, 440, 60));
@@ -211,6 +212,14 @@ public static class GameScene
         Add<LocalizedText>(text.gameObject).technical_name = key;
     }
 
+    // A button's label localized; dynamic = a key the game's own texts hold (not pushed from the scene).
+    static void LocalizedLabel(MainMenuButtons button, string key, int dynamic = 0)
+    {
+        LocalizedText lt = Add<LocalizedText>(button.transform.Find("Text").gameObject);
+        lt.technical_name = key;
+        lt.dynamicTechnicalName = dynamic;
+    }
+
     static void DifficultyTitle(Transform menu, float y)
     {
         Localized(Label("DifficultyTitle", menu, CX, y, 600, 50, "Difficulty"), "title_difficulty");
@@ -263,7 +272,7 @@ public static class GameScene
         MenuButton("UIScale100Button", settings, 810, 480, 160, 56, "100%", b => b.ToggleUIScale, "UIScaleOption", 10);
         MenuButton("UIScale150Button", settings, 1010, 480, 160, 56, "150%", b => b.ToggleUIScale, "UIScaleOption", 15);
         MenuButton("UIScale200Button", settings, 1210, 480, 160, 56, "200%", b => b.ToggleUIScale, "UIScaleOption", 20);
-        MenuButton("LanguageButton", settings, CX, 370, 420, 64, "Language", b => b.LanguageMenu);
+        LocalizedLabel(MenuButton("LanguageButton", settings, CX, 370, 420, 64, "Language", b => b.LanguageMenu), "menus_option_language", 1);
         MenuButton("SettingsBackButton", settings, CX, 110, 300, 64, "Back", b => b.BackToMainOrIngameMenu);
 
         Transform language = Menu("LocalizationMenu", canvas).transform;
@@ -316,7 +325,7 @@ public static class GameScene
         Label("FinishedStatsDestroyed", content.transform, 1460, 480, 480, 520, "");
         MenuButton("StatsNewGameButton", stats, 560, 110, 300, 64, "New game", b => b.NewGameGameModeFromLevelFinishedScreen);
         MenuButton("StatsRetryButton", stats, 960, 110, 300, 64, "Retry", b => b.RestartLevel);
-        MenuButton("StatsContinueButton", stats, 1360, 110, 300, 64, "Continue", b => b.ExitStatsOption);
+        LocalizedLabel(MenuButton("StatsContinueButton", stats, 1360, 110, 300, 64, "Continue", b => b.ExitStatsOption), "menus_button_continue", 1);
 
         // Treasury: pieces fall from the creation area into the container, behind two doors.
         Transform treasure = Menu("TreasureMenu", canvas).transform;
@@ -325,7 +334,7 @@ public static class GameScene
         Img("DoorLeft", covers.transform, 480, CY, 960, H);
         Img("DoorRight", covers.transform, 1440, CY, 960, H);
         UI("TreasureCreationArea", treasure, CX, 1040, 400, 40);
-        MenuButton("TreasuryContinueButton", treasure, CX, 80, 300, 64, "Continue", b => b.TreasuryContinueOption);
+        LocalizedLabel(MenuButton("TreasuryContinueButton", treasure, CX, 80, 300, 64, "Continue", b => b.TreasuryContinueOption), "menus_button_continue", 1);
         GameObject help = UI("TreasuryHelpModal", treasure, CX, CY, 900, 400);
         Add<Image>(help);
         Label("TreasuryHelpText", help.transform, CX, 600, 800, 200, "Your treasury grows with your total score and your victories.");
@@ -345,7 +354,7 @@ public static class GameScene
         Add<ScrollbarStartTop>(view);
         Add<VerticalLayoutGroup>(UI("UnLockedItemsContent", view.transform, CX, 560, 960, 700));
         Add<Scrollbar>(UI("UnLockedItemsScrollbar", view.transform, 1480, 560, 20, 700));
-        MenuButton("UnlockedContinueButton", unlocked, CX, 110, 300, 64, "Continue", b => b.NewGameRaces);
+        LocalizedLabel(MenuButton("UnlockedContinueButton", unlocked, CX, 110, 300, 64, "Continue", b => b.NewGameRaces), "menus_button_continue", 1);
     }
 
     static void TreasureSlider(Transform parent, string name, float y, float max, bool speed)
@@ -366,7 +375,7 @@ public static class GameScene
         Label("InGameMenuTitle", menu, CX, 900, 800, 60, "Menu");
         Label("UnderTitleText", menu, CX, 830, 800, 80, "");
         float y = 720, step = 76;
-        MenuButton("ContinueButton", menu, CX, y, MenuButtonW, MenuButtonH, "Continue", b => b.ContinueGame);
+        LocalizedLabel(MenuButton("ContinueButton", menu, CX, y, MenuButtonW, MenuButtonH, "Continue", b => b.ContinueGame), "menus_button_continue", 1);
         MenuButton("InGameSaveButton", menu, CX, y -= step, MenuButtonW, MenuButtonH, "Save game", b => b.SaveGame);
         MenuButton("InGameLoadButton", menu, CX, y -= step, MenuButtonW, MenuButtonH, "Load game", b => b.LoadGameFromMainOrIngameMenu);
         MenuButton("InGameSettingsButton", menu, CX, y -= step, MenuButtonW, MenuButtonH, "Settings", b => b.SettingsFromMainOrIngameMenu);
