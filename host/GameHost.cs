@@ -18,7 +18,7 @@ public static class GameHost
     public static bool Ended { get; private set; }
 
     public const string Commands =
-        "wait N | click NAME | key KEY [N] | mouse X Y [B] | drag X1 Y1 X2 Y2 | scroll D | type NAME TEXT | screen | quit";
+        "wait N | click NAME | key KEY [N] | hold KEY... | release KEY... | mouse X Y [B] | drag X1 Y1 X2 Y2 | scroll D | type NAME TEXT | screen | quit";
 
     // A new session: forget everything, then create the scene (its Awake and OnEnable run at its end).
     public static void Boot()
@@ -53,6 +53,8 @@ public static class GameHost
                 case "wait": Frames(Int(a, 1)); break;
                 case "click": Click(Rest(line, 1)); break;
                 case "key": Key(a); break;
+                case "hold": Hold(a, true); break;
+                case "release": Hold(a, false); break;
                 case "mouse": Mouse(a); break;
                 case "drag": Drag(Float(a, 1), Float(a, 2), Float(a, 3), Float(a, 4)); break;
                 case "scroll": Input.SetScrollWheel(Float(a, 1)); Frames(1); break;
@@ -130,6 +132,19 @@ public static class GameHost
         Frames(1);
     }
 
+    // Keys pressed (or released) together; held keys stay held through the next commands (Z X B + a click).
+    static void Hold(string[] a, bool held)
+    {
+        if (a.Length < 2) throw new FormatException(a[0] + ": one or more KeyCode names are needed (e.g. Z X B)");
+        for (int i = 1; i < a.Length; i++)
+        {
+            if (!Enum.TryParse(a[i], true, out KeyCode key))
+                throw new FormatException(a[0] + ": " + a[i] + " is not a KeyCode name");
+            Input.SetKey(key, held);
+        }
+        Frames(1);
+    }
+
     static void Mouse(string[] a)
     {
         Vector3 at = new Vector3(Float(a, 1), Float(a, 2), 0);
@@ -187,6 +202,17 @@ public static class GameHost
         foreach (GameObject go in all)
         {
             Button b = go.GetComponent<Button>();
+            Toggle toggle = go.GetComponent<Toggle>();
+            Slider slider = go.GetComponent<Slider>();
+            if (b == null && (toggle != null && toggle.enabled || slider != null && slider.enabled))
+            {
+                // Toggles and sliders with their state: what the settings menu shows.
+                Rect sr = ScreenRect(go);
+                buttons.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} at {1:0},{2:0} size {3:0}x{4:0}: {5}",
+                    go.name, sr.x + sr.width / 2, sr.y + sr.height / 2, sr.width, sr.height,
+                    toggle != null ? (toggle.isOn ? "on" : "off") : string.Format(CultureInfo.InvariantCulture,
+                        "{0:0.##} of {1:0.##}..{2:0.##}", slider.value, slider.minValue, slider.maxValue)));
+            }
             if (b == null || !b.enabled) continue;
             foreach (Text t in go.GetComponentsInChildren<Text>()) inButtons.Add(t.gameObject);
             Rect r = ScreenRect(go);
