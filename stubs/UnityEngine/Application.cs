@@ -63,9 +63,19 @@ namespace UnityEngine
 
     public static class Screen
     {
+        // Like Unity's standalone player, the full-screen mode is kept in the player prefs and is the
+        // same at the next start (full screen the first time).
+        private const string FullScreenKey = "Screenmanager Is Fullscreen mode";
+        private static bool? _fullScreen;
+
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
+
+        public static bool fullScreen
+        {
+            get => _fullScreen ?? PlayerPrefs.GetInt(FullScreenKey, 1) != 0;
+            set { _fullScreen = value; PlayerPrefs.SetInt(FullScreenKey, value ? 1 : 0); }
+        }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -74,7 +84,7 @@ namespace UnityEngine
             fullScreen = fullscreen;
         }
 
-        internal static void Reset() => SetResolution(1920, 1080, true);
+        internal static void Reset() { width = 1920; height = 1080; _fullScreen = null; }
     }
 
     public enum CursorMode { Auto = 0, ForceSoftware = 1 }
