@@ -123,6 +123,32 @@ public class ProgressTests
     }
 
     [Fact]
+    public void AVictoryAgainstComputersCountsForTheComputerPersonalityAndUnlocksTheNextOne()
+    {
+        Session(output =>
+        {
+            ToMainMenu();
+            DebugModeByKeys();
+            Run("click NewGameButton", "click RacesNextButton", "mouse 1060 760 0"); // the third mode: versus computers
+            Assert.Equal(Gen.manageContent.gameModes[2], Gen.gameMode);
+            Run("click GameModeStartButton", "wait 10", "click IntroTextContinueButton",
+                "click MenuButton", "click ToggleCheatMenu", "click WinGameButton", "wait 300");
+            int ai = Gen.AiDifficultyLevelIdFromMultiplier(Gen.activeAIStrength);
+            Assert.Equal(1, Gen.aiDifficultyLevelVictories[ai]);
+            Assert.All(Gen.difficultyLevelVictories, v => Assert.Equal(0, v));
+            Assert.Equal(new[] { 0, 1 }, new[] { Gen.aiDifficultyLevelLocked[3], Gen.aiDifficultyLevelLocked[4] });
+            Assert.Equal(new[] { 1, 1 }, new[] { Gen.difficultyLevelLocked[3], Gen.manageContent.monsterHuntTypes[1].locked });
+            SteamUserStats.GetAchievement(Achievement.IMPERIAL_BLOOD.ToString(), out bool achieved); // personality 1
+            Assert.True(achieved && ai == 1);
+
+            Run("click StatsContinueButton", "click TreasuryHelpOkButton", "wait 200");
+            Assert.Contains(Gen.treasury.treasurePieces, p => p.treasureType.isVictoryAtDifficultyLevel == ai);
+            Run("click TreasuryContinueButton");
+            Assert.Contains("Computer player personality: " + Gen.aiDifficultyLevelNames[3], GameHost.Screen());
+        });
+    }
+
+    [Fact]
     public void TheTreasuryOpensFromTheMainMenuAndAfterAVictoryAndKeepsItsPiecesAndTheScores()
     {
         Session(output =>
