@@ -268,11 +268,12 @@ public class ProgressTests
     }
 
     [Fact]
-    public void EdgeScrollingShowsTheScrollCursorsAndTheUIScaleIsLockedDuringAMatch()
+    public void EdgeScrollingAndEnemiesUnderTheMouseSetTheCursorsAndTheUIScaleIsLockedDuringAMatch()
     {
         Session(output =>
         {
             ToMainMenu();
+            DebugModeByKeys();
             StartMatch();
             Run("click MenuButton", "click InGameSettingsButton");
             Assert.Contains("UIScale150Button \"150%\" at 1010,480 size 160x56 (not interactable)", GameHost.Screen());
@@ -289,6 +290,15 @@ public class ProgressTests
             Assert.Equal(2, cursors.cursorType); // the top edge: the scroll cursor the code names "down"
             Run("mouse 960 540");
             Assert.Equal(1, cursors.cursorType);
+
+            // Attackers selected (the cheat's horse archers, box-selected) and an enemy under the mouse.
+            Run("click MenuButton", "click ToggleCheatMenu", "click CreateHorseArchersButton", "wait 10", "drag 300 300 1600 800");
+            Assert.Contains(UI.selectedThings, t => t.thingType.canAttack > 0);
+            Vector3 enemy = Gen.allThings.Where(t => t != null && t.CanBeFoughtByPlayer(Gen.locallyControlledPlayer) > 0)
+                .Select(t => Camera.main.WorldToScreenPoint(t.transform.position))
+                .First(p => p.x > 20 && p.x < 1900 && p.y > 20 && p.y < 1060);
+            Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0:0} {1:0}", enemy.x, enemy.y));
+            Assert.Equal(0, cursors.cursorType); // attack
         });
     }
 
