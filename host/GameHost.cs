@@ -195,6 +195,17 @@ public static class GameHost
         foreach (GameObject go in all)
         {
             Button b = go.GetComponent<Button>();
+            Toggle toggle = go.GetComponent<Toggle>();
+            Slider slider = go.GetComponent<Slider>();
+            if (b == null && (toggle != null && toggle.enabled || slider != null && slider.enabled))
+            {
+                // Toggles and sliders with their state: what the settings menu shows.
+                Rect sr = ScreenRect(go);
+                buttons.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} at {1:0},{2:0} size {3:0}x{4:0}: {5}",
+                    go.name, sr.x + sr.width / 2, sr.y + sr.height / 2, sr.width, sr.height,
+                    toggle != null ? (toggle.isOn ? "on" : "off") : string.Format(CultureInfo.InvariantCulture,
+                        "{0:0.##} of {1:0.##}..{2:0.##}", slider.value, slider.minValue, slider.maxValue)));
+            }
             if (b == null) continue;
             foreach (Text t in go.GetComponentsInChildren<Text>()) inButtons.Add(t.gameObject);
             Rect r = ScreenRect(go);
