@@ -18,7 +18,7 @@ public static class GameHost
     public static bool Ended { get; private set; }
 
     public const string Commands =
-        "wait N | click NAME | key KEY [N] | mouse X Y [B] | drag X1 Y1 X2 Y2 | scroll D | type NAME TEXT | screen | quit";
+        "wait N | click NAME | key KEY [N] | hold KEY | release KEY | mouse X Y [B] | drag X1 Y1 X2 Y2 | scroll D | type NAME TEXT | screen | quit";
 
     // A new session: forget everything, then create the scene (its Awake and OnEnable run at its end).
     public static void Boot()
@@ -53,6 +53,8 @@ public static class GameHost
                 case "wait": Frames(Int(a, 1)); break;
                 case "click": Click(Rest(line, 1)); break;
                 case "key": Key(a); break;
+                case "hold": Hold(a, true); break;
+                case "release": Hold(a, false); break;
                 case "mouse": Mouse(a); break;
                 case "drag": Drag(Float(a, 1), Float(a, 2), Float(a, 3), Float(a, 4)); break;
                 case "scroll": Input.SetScrollWheel(Float(a, 1)); Frames(1); break;
@@ -119,14 +121,27 @@ public static class GameHost
         Press(0, new Vector3(r.x + r.width / 2, r.y + r.height / 2, 0));
     }
 
-    static void Key(string[] a)
+    static KeyCode KeyArg(string[] a)
     {
         if (a.Length < 2 || !Enum.TryParse(a[1], true, out KeyCode key))
-            throw new FormatException("key: a KeyCode name is needed (e.g. Escape, Space, W, F5)");
+            throw new FormatException(a[0] + ": a KeyCode name is needed (e.g. Escape, Space, W, F5)");
+        return key;
+    }
+
+    static void Key(string[] a)
+    {
+        KeyCode key = KeyArg(a);
         int n = a.Length > 2 ? Int(a, 2) : 1;
         Input.SetKey(key, true);
         Frames(n);
         Input.SetKey(key, false);
+        Frames(1);
+    }
+
+    // Press a key and keep it held (a modifier for the next commands), or let it go; one frame runs.
+    static void Hold(string[] a, bool held)
+    {
+        Input.SetKey(KeyArg(a), held);
         Frames(1);
     }
 
