@@ -554,7 +554,7 @@ public class ManageUI : MonoBehaviour {
         }
         for (int i = 0; i < inGameActionButtons.Count; i++)
         {
-            Destroy(inGameActionButtons[i]);
+            Destroy(inGameActionButtons[i].gameObject);
         }
         inGameActionButtons.Clear();
         createdButtons = 0;
