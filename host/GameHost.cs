@@ -119,10 +119,16 @@ public static class GameHost
         Press(0, new Vector3(r.x + r.width / 2, r.y + r.height / 2, 0));
     }
 
-    static void Key(string[] a)
+    static KeyCode KeyArg(string[] a)
     {
         if (a.Length < 2 || !Enum.TryParse(a[1], true, out KeyCode key))
-            throw new FormatException("key: a KeyCode name is needed (e.g. Escape, Space, W, F5)");
+            throw new FormatException(a[0] + ": a KeyCode name is needed (e.g. Escape, Space, W, F5)");
+        return key;
+    }
+
+    static void Key(string[] a)
+    {
+        KeyCode key = KeyArg(a);
         int n = a.Length > 2 ? Int(a, 2) : 1;
         Input.SetKey(key, true);
         Frames(n);
