@@ -91,6 +91,7 @@ public class LocalizationManager : MonoBehaviour
 
         AddPhrase(prefix + "_e1","// EXAMPLE: Friends in the circle get 50% health regeneration");
         AddPhrase(prefix + "_circle_friends_heal_faster1","Friends in the circle get",30);
+        AddPhrase(prefix + "_circle_heal","Friends in the circle get",30);
         AddPhrase(prefix + "_circle_friends_heal_faster2","health regeneration",20);
         AddPhrase(prefix + "_circle_friends_attack_faster1","Friends in the circle get",30);
         AddPhrase(prefix + "_circle_friends_attack_faster2","attack speed", 20);
@@ -413,6 +414,7 @@ public class LocalizationManager : MonoBehaviour
         AddPhrase(prefix + "_claim_circle_2", "This circle is yours now!");
         AddPhrase(prefix + "_claim_circle_3", "Power to you!");
         AddPhrase(prefix + "_claim_circle_4", "You rule!");
+        AddPhrase(prefix + "_power_to_playername", "Power to");
         AddPhrase(prefix + "_event_christmas_1", "Ho-ho-ho!");
         AddPhrase(prefix + "_event_christmas_2", "Merry Christmas!");
         AddPhrase(prefix + "_event_christmas_3", "And one for you...");
