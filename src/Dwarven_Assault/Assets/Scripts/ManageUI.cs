@@ -1319,7 +1319,7 @@ public class ManageUI : MonoBehaviour {
 
         int tscore = Mathf.RoundToInt(statsTween * general.score);
         int thighScore = Mathf.Max(tscore, general.highScore);
-        int ttotalScore = general.totalScoreEver + tscore;
+        int ttotalScore = general.totalScoreEver + (statsTween < 1 ? tscore : 0);
         int textraLinesCount = 10;
 
         Dictionary<string, string> loc = general.localizationManager.dictionary;
