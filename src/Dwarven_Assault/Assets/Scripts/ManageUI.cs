@@ -2690,6 +2690,7 @@ public class ManageUI : MonoBehaviour {
         int startScore = ConstantsAndTools.RANKINGSTARTSCORE;
         if (tscore <= startScore)
         {
+            tempRankIndex = ConstantsAndTools.FIRST_INDEX;
             return manageContent.thingTypesForRankOrder[ConstantsAndTools.FIRST_INDEX];
         }
         for (int i = 0; i < manageContent.thingTypesForRankOrder.Count; i++)
