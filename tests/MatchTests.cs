@@ -44,6 +44,8 @@ public class MatchTests
         foreach (string c in commands) GameHost.Run(c);
     }
 
+    static readonly string[] StartButtons = { "MonsterHuntStartButton", "FullConquestStartButton", "ComputersStartButton" };
+
     // From the main menu: leader, game mode (clicked by its id), the options the mode's menu would set,
     // Start, then the intro text's Continue.
     static General StartMatch(int seed, int gameModeId = 0, Action<General> options = null)
@@ -57,9 +59,10 @@ public class MatchTests
             ClickAt(mode.transform.position);
             Assert.Equal(gameModeId, g.gameMode.id);
         }
+        Run("click GameModeNextButton");
         options?.Invoke(g);
         UnityEngine.Random.InitState(seed); // the match's seed: the simulation then runs the same every time
-        Run("click GameModeStartButton", "wait 30", "click IntroTextContinueButton");
+        Run("click " + StartButtons[g.gameMode.id], "wait 30", "click IntroTextContinueButton");
         Assert.Equal(0, g.isPaused);
         return g;
     }
@@ -490,7 +493,7 @@ public class MatchTests
 
         Run("key Escape", "click EndGameButton", "click StatsNewGameButton");
         Assert.True(g.manageUI.newGameGameModeMenu.activeSelf);
-        Run("click GameModeStartButton", "wait 30");
+        Run("click GameModeNextButton", "click MonsterHuntStartButton", "wait 30");
         Assert.True(g.manageUI.introText.activeSelf);
         Run("click IntroTextContinueButton", "wait 30");
         Assert.Equal(0, g.levelIsFinished);
@@ -532,8 +535,9 @@ public class MatchTests
         Race sentia = Gen.manageContent.races.First(r => r.technicalName == "mona");
         Gen.manageUI.ActivateRace(sentia); // what the leader's button does (the leader is locked at first)
         Run("click RacesNextButton");
+        Run("click GameModeNextButton");
         UnityEngine.Random.InitState(71);
-        Run("click GameModeStartButton", "wait 30", "click IntroTextContinueButton");
+        Run("click MonsterHuntStartButton", "wait 30", "click IntroTextContinueButton");
         General g = Gen;
         Player me = g.locallyControlledPlayer;
         Assert.Equal(sentia, me.race);
