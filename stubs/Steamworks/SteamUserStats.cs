@@ -129,15 +129,6 @@ namespace Steamworks
             return true;
         }
 
-        public static bool ClearAchievement(string pchName)
-        {
-            lock (s_lock)
-            {
-                s_achieved.Remove(pchName);
-                s_newlyAchieved.Remove(pchName);
-            }
-            return true;
-        }
 
         // Without Steam's achievement definitions: "name" gives the API name itself, anything else (e.g. "desc") "".
         public static string GetAchievementDisplayAttribute(string pchName, string pchKey)

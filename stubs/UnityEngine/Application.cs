@@ -68,8 +68,8 @@ namespace UnityEngine
         private const string FullScreenKey = "Screenmanager Is Fullscreen mode";
         private static bool? _fullScreen;
 
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
+        public static int width => 1920;
+        public static int height => 1080;
 
         public static bool fullScreen
         {
@@ -77,17 +77,10 @@ namespace UnityEngine
             set { _fullScreen = value; PlayerPrefs.SetInt(FullScreenKey, value ? 1 : 0); }
         }
 
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
-
-        internal static void Reset() { width = 1920; height = 1080; _fullScreen = null; }
+        internal static void Reset() { _fullScreen = null; }
     }
 
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+    public enum CursorMode { Auto = 0 }
 
     public static class Cursor
     {
@@ -142,8 +135,6 @@ namespace UnityEngine
             string[] stack = exception.StackTrace?.Trim().Split('\n') ?? new string[0];
             for (int i = 0; i < stack.Length && i < 8; i++) Console.Out.WriteLine("  " + stack[i].Trim());
         }
-
-        public static void Break() { }
     }
 
     // Kept in <persistentDataPath>/PlayerPrefs.txt, written through at each change: "kind<TAB>key<TAB>value"
@@ -182,7 +173,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Values[key] = value; Save(); }
         public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
         public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()

@@ -9,7 +9,6 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
 
         // Playing from Play() until the clip's length has passed (for ever when looping).

@@ -35,7 +35,5 @@ namespace UnityEngine
             return new Vector3((p.x - cam.x) / UnitsPerPixel + Screen.width / 2f,
                                (p.y - cam.y) / UnitsPerPixel + Screen.height / 2f, p.z - cam.z);
         }
-
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), wasHeld = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         private static readonly bool[] mouseHeld = new bool[3], mouseWasHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
         private static float scrollPending, scroll;
 
@@ -23,10 +23,7 @@ namespace UnityEngine
         // ---- script side ----
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetKey(string name) => held.Contains(KeyFromName(name));
-        public static bool GetKeyDown(string name) => down.Contains(KeyFromName(name));
-        public static bool GetKeyUp(string name) => up.Contains(KeyFromName(name));
         public static bool GetMouseButton(int button) => mouseHeld[button];
         public static bool GetMouseButtonDown(int button) => mouseDown[button];
         public static bool GetMouseButtonUp(int button) => mouseUp[button];
@@ -35,9 +32,8 @@ namespace UnityEngine
         // Engine.Frame step 2: edges from this frame's held state versus the previous frame's.
         internal static void NextFrame()
         {
-            down.Clear(); up.Clear();
+            down.Clear();
             foreach (KeyCode k in held) if (!wasHeld.Contains(k)) down.Add(k);
-            foreach (KeyCode k in wasHeld) if (!held.Contains(k)) up.Add(k);
             wasHeld.Clear(); wasHeld.UnionWith(held);
             for (int i = 0; i < 3; i++)
             {
@@ -51,7 +47,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            held.Clear(); wasHeld.Clear(); down.Clear(); up.Clear();
+            held.Clear(); wasHeld.Clear(); down.Clear();
             Array.Clear(mouseHeld); Array.Clear(mouseWasHeld); Array.Clear(mouseDown); Array.Clear(mouseUp);
             scroll = scrollPending = 0f;
             mousePosition = Vector3.zero;

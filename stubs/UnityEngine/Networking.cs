@@ -8,24 +8,16 @@ using System.Text;
 namespace UnityEngine.Networking
 {
     [AttributeUsage(AttributeTargets.Method)]
-    public class CommandAttribute : Attribute { public int channel; }
+    public class CommandAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Method)]
-    public class ClientRpcAttribute : Attribute { public int channel; }
+    public class ClientRpcAttribute : Attribute { }
 
-    public struct NetworkInstanceId : IEquatable<NetworkInstanceId>
+    public struct NetworkInstanceId
     {
         public NetworkInstanceId(uint value) { Value = value; }
 
         public uint Value { get; }
-
-        public static NetworkInstanceId Invalid => new NetworkInstanceId(uint.MaxValue);
-
-        public static bool operator ==(NetworkInstanceId a, NetworkInstanceId b) => a.Value == b.Value;
-        public static bool operator !=(NetworkInstanceId a, NetworkInstanceId b) => a.Value != b.Value;
-        public bool Equals(NetworkInstanceId other) => Value == other.Value;
-        public override bool Equals(object obj) => obj is NetworkInstanceId n && Equals(n);
-        public override int GetHashCode() => (int)Value;
 
         // Like UNet: the bare number.
         public override string ToString() => Value.ToString(CultureInfo.InvariantCulture);
@@ -38,9 +30,7 @@ namespace UnityEngine.Networking
 
         // Set by whoever plays the network (UNet sets them when spawning); the stand-in lets the host set them.
         public bool isServer { get; set; }
-        public bool isClient { get; set; }
         public bool isLocalPlayer { get; set; }
-        public bool hasAuthority { get; set; }
     }
 
     public class NetworkBehaviour : MonoBehaviour
@@ -48,9 +38,7 @@ namespace UnityEngine.Networking
         private NetworkIdentity Identity => GetComponent<NetworkIdentity>();
 
         public bool isServer => Identity != null && Identity.isServer;
-        public bool isClient => Identity != null && Identity.isClient;
         public bool isLocalPlayer => Identity != null && Identity.isLocalPlayer;
-        public bool hasAuthority => Identity != null && Identity.hasAuthority;
         public NetworkInstanceId netId => Identity != null ? Identity.netId : new NetworkInstanceId(0);
     }
 
@@ -70,9 +58,7 @@ namespace UnityEngine.Networking
             NetworkIdentity identity = player.GetComponent<NetworkIdentity>();
             identity.netId = new NetworkInstanceId(1);
             identity.isServer = true;
-            identity.isClient = true;
             identity.isLocalPlayer = true;
-            identity.hasAuthority = true;
         }
     }
 
@@ -106,35 +92,13 @@ namespace UnityEngine.Networking
         private byte[] buffer = new byte[64];
         private int position;
 
-        public short Position => (short)position;
-
-        public byte[] ToArray()
-        {
-            byte[] result = new byte[position];
-            Array.Copy(buffer, result, position);
-            return result;
-        }
-
-        public void SeekZero() { position = 0; }
-
         public void Write(byte value)
         {
             if (position == buffer.Length) Array.Resize(ref buffer, buffer.Length * 2);
             buffer[position++] = value;
         }
 
-        public void Write(sbyte value) { Write((byte)value); }
-        public void Write(bool value) { Write((byte)(value ? 1 : 0)); }
-        public void Write(char value) { Write((ushort)value); }
-        public void Write(short value) { Write((ushort)value); }
         public void Write(ushort value) { WriteLittleEndian(value, 2); }
-        public void Write(int value) { Write((uint)value); }
-        public void Write(uint value) { WriteLittleEndian(value, 4); }
-        public void Write(long value) { Write((ulong)value); }
-        public void Write(ulong value) { WriteLittleEndian(value, 8); }
-        public void Write(float value) { Write(BitConverter.SingleToUInt32Bits(value)); }
-        public void Write(double value) { Write(BitConverter.DoubleToUInt64Bits(value)); }
-        public void Write(NetworkInstanceId value) { WritePackedUInt32(value.Value); }
 
         // A ushort byte count, then the UTF-8 bytes; null is written like "".
         public void Write(string value)
@@ -185,12 +149,6 @@ namespace UnityEngine.Networking
         private int position;
 
         public NetworkReader(byte[] buffer) { this.buffer = buffer; }
-        public NetworkReader(NetworkWriter writer) : this(writer.ToArray()) { }
-
-        public uint Position => (uint)position;
-        public int Length => buffer.Length;
-
-        public void SeekZero() { position = 0; }
 
         public byte ReadByte()
         {
@@ -198,18 +156,7 @@ namespace UnityEngine.Networking
             return buffer[position++];
         }
 
-        public sbyte ReadSByte() => (sbyte)ReadByte();
-        public bool ReadBoolean() => ReadByte() == 1;
-        public char ReadChar() => (char)ReadUInt16();
-        public short ReadInt16() => (short)ReadUInt16();
         public ushort ReadUInt16() => (ushort)ReadLittleEndian(2);
-        public int ReadInt32() => (int)ReadUInt32();
-        public uint ReadUInt32() => (uint)ReadLittleEndian(4);
-        public long ReadInt64() => (long)ReadUInt64();
-        public ulong ReadUInt64() => ReadLittleEndian(8);
-        public float ReadSingle() => BitConverter.UInt32BitsToSingle(ReadUInt32());
-        public double ReadDouble() => BitConverter.UInt64BitsToDouble(ReadUInt64());
-        public NetworkInstanceId ReadNetworkId() => new NetworkInstanceId(ReadPackedUInt32());
 
         public string ReadString()
         {

@@ -31,9 +31,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, false, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Engine.Clone(original, true, position, rotation);
-        public static Object Instantiate(Object original) => Engine.Clone(original, false, default, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            Engine.Clone(original, true, position, rotation);
 
         // Compares equal to null at once; removed from the scene at the end of the frame.
         public static void Destroy(Object obj) => Engine.Destroy(obj);

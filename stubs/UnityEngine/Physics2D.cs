@@ -25,13 +25,6 @@ namespace UnityEngine
         internal override bool ContainsLocal(Vector2 p) => p.x * p.x + p.y * p.y <= radius * radius;
     }
 
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-
-        internal override bool ContainsLocal(Vector2 p) => System.Math.Abs(p.x) <= size.x / 2f && System.Math.Abs(p.y) <= size.y / 2f;
-    }
-
     // Vertical when taller than wide: a segment along the long axis, widened by half the short side.
     public class CapsuleCollider2D : Collider2D
     {

@@ -25,15 +25,10 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class Material : Object
     {
-        public Color color { get; set; } = Color.white;
-
-        public Material() { }
-        public Material(Material source) { color = source.color; name = source.name; }
     }
 
     // Referenced by type only; no particles are simulated.
@@ -57,11 +52,9 @@ namespace UnityEngine
     {
         private string currentState;
 
-        public float speed { get; set; } = 1f;
         public bool isInitialized => true;
 
         public void CrossFade(string stateName, float normalizedTransitionDuration) { currentState = stateName; }
-        public void Play(string stateName) { currentState = stateName; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(currentState);
     }

@@ -14,7 +14,6 @@ namespace UnityEngine
         private Vector3 _localScale = Vector3.one;
 
         public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
-        public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
         public Vector3 localScale { get => _localScale; set => _localScale = value; }
 
         public Vector3 position
@@ -29,20 +28,12 @@ namespace UnityEngine
             set => _localRotation = parentInternal is not null ? Inverse(parentInternal.rotation) * value : value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-
         public Vector3 lossyScale =>
             parentInternal is not null ? Vector3.Scale(parentInternal.lossyScale, _localScale) : _localScale;
 
         public Transform parent { get => parentInternal; set => SetParent(value, true); }
 
-        public Transform root
-        {
-            get { Transform t = this; while (t.parentInternal is not null) t = t.parentInternal; return t; }
-        }
-
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -83,8 +74,6 @@ namespace UnityEngine
             }
             Engine.LiveStateChanged(gameObject, wasLive);
         }
-
-        public int GetSiblingIndex() => parentInternal is not null ? parentInternal.children.IndexOf(this) : 0;
 
         public void SetSiblingIndex(int index)
         {

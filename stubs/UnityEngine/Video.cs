@@ -26,8 +26,6 @@ namespace UnityEngine.Video
             startTime = Time.time;
         }
 
-        public void Stop() { isPlaying = false; }
-
         private void Update()
         {
             if (!isPlaying) return;
