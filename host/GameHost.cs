@@ -25,7 +25,6 @@ public static class GameHost
     {
         Engine.Reset();
         Ended = false;
-        Engine.frameTime = 1f / 60f;
         Engine.BeginScene();
         try
         {
@@ -229,9 +228,8 @@ public static class GameHost
             if (sr != null && sr.enabled && sr.sprite != null && cam != null)
             {
                 Vector3 p = cam.WorldToScreenPoint(go.transform.position);
-                string sprite = sr.sprite.name != "" || sr.sprite.texture == null ? sr.sprite.name : sr.sprite.texture.name;
-                if (p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height)
-                    sprites.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} [{1}] at {2:0},{3:0}", TextName(go), sprite, p.x, p.y));
+                if (OnScreen(p))
+                    sprites.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} [{1}] at {2:0},{3:0}", TextName(go), SpriteName(sr.sprite), p.x, p.y));
             }
             if (cam != null && (go.CompareTag("Circle") || go.CompareTag("Thing")))
                 World(go, cam, world, worldAt);
@@ -259,7 +257,7 @@ public static class GameHost
             if (r.enabled) { shown = r; break; }
         if (shown == null) return;
         Vector3 p = cam.WorldToScreenPoint(go.transform.position);
-        if (p.x < 0 || p.x > UnityEngine.Screen.width || p.y < 0 || p.y > UnityEngine.Screen.height) return;
+        if (!OnScreen(p)) return;
         string what;
         Circle circle = go.GetComponent<Circle>();
         Thing thing = go.GetComponent<Thing>();
@@ -270,8 +268,7 @@ public static class GameHost
             what = thing.thingType.name + (thing.player != null ? " of " + thing.player.playerType.name : "");
         else
             what = go.name;
-        string sprite = shown.sprite == null ? "-" : shown.sprite.name != "" || shown.sprite.texture == null ? shown.sprite.name : shown.sprite.texture.name;
-        what += " [" + sprite + "]";
+        what += " [" + (shown.sprite == null ? "-" : SpriteName(shown.sprite)) + "]";
         if (!worldAt.ContainsKey(what))
         {
             world.Add(what);
@@ -279,6 +276,12 @@ public static class GameHost
         }
         worldAt[what].Add(string.Format(CultureInfo.InvariantCulture, "{0:0},{1:0}", p.x, p.y));
     }
+
+    static bool OnScreen(Vector3 p) =>
+        p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height;
+
+    // A sprite's own name, else its texture's.
+    static string SpriteName(Sprite s) => s.name != "" || s.texture == null ? s.name : s.texture.name;
 
     // An object's name, after its parent's when the name alone says little ("Text", "Visual", ...).
     static string TextName(GameObject go)

@@ -16,15 +16,11 @@ public class GamePrefabs
     public GameObject loadThisGame, saveToThisFile, loadThisLocalization, unlockedItem;
     public GameObject treasurePiece, worldAudioSource, screenAudioSource, playerNet;
 
-    // The UNet player object (PlayerNet + NetworkIdentity) that a NetworkManager spawns for each connection.
-    public static GameObject PlayerNetPrefab { get; private set; }
-
     public static GamePrefabs Build()
     {
         GamePrefabs p = new GamePrefabs();
         p.BuildWorldPrefabs();
         p.BuildUIPrefabs();
-        PlayerNetPrefab = p.playerNet;
         return p;
     }
 
@@ -113,6 +109,7 @@ public class GamePrefabs
         Add<AudioSource>(screenAudioSource);
         Add<ScreenAudioSource>(screenAudioSource);
 
+        // The UNet player object (PlayerNet + NetworkIdentity) that a NetworkManager spawns for each connection.
         playerNet = Prefab("PlayerNet");
         Add<NetworkIdentity>(playerNet);
         Add<PlayerNet>(playerNet);

@@ -18,7 +18,7 @@ public static class GameScene
     const float MenuButtonW = 420, MenuButtonH = 64;
 
     // Scene objects the prefabs and the Manager's inspector fields point at.
-    static GameObject camera, skyPattern, thingsGroup, eventBadgesGroup;
+    static GameObject thingsGroup, eventBadgesGroup;
     static readonly System.Collections.Generic.List<TreasureSlider> treasureSliders = new System.Collections.Generic.List<TreasureSlider>();
 
     // Set up the whole scene; the caller wraps it in Engine.BeginScene / Engine.EndScene.
@@ -42,7 +42,7 @@ public static class GameScene
 
     static void BuildWorld()
     {
-        camera = Obj("Main Camera", null, "MainCamera");
+        GameObject camera = Obj("Main Camera", null, "MainCamera");
         camera.transform.position = new Vector3(0, 0, -10);
         Camera cam = Add<Camera>(camera);
         cam.orthographic = true;
@@ -50,7 +50,7 @@ public static class GameScene
         Add<AudioListener>(Obj("AudioListener", camera.transform));
 
         GameObject sky = Obj("SkyBackground");
-        skyPattern = SpriteObj("SkyPattern", sky.transform).gameObject;
+        GameObject skyPattern = SpriteObj("SkyPattern", sky.transform).gameObject;
         skyPattern.SetActive(false); // CameraMoves.EnableSky shows it when a match starts
         Add<CameraMoves>(camera).skyPatternObject = skyPattern;
 
@@ -519,7 +519,7 @@ public static class GameScene
         Add<TutorialManager>(manager);
         Add<NetworkIdentity>(manager);
         NetworkManager network = Add<NetworkManager>(manager);
-        network.playerPrefab = GamePrefabs.PlayerNetPrefab;
+        network.playerPrefab = p.playerNet;
         NetworkManagerHUD hud = Add<NetworkManagerHUD>(manager);
         Add<Net>(manager);
         Add<AI>(manager);

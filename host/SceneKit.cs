@@ -34,9 +34,7 @@ public static class SceneKit
     public static GameObject UI(string name, Transform parent, float cx, float cy, float w, float h, string tag = null)
     {
         GameObject go = Obj(name, parent, tag);
-        RectTransform rt = go.GetComponent<RectTransform>();
-        if (rt == null) rt = go.AddComponent<RectTransform>();
-        rt.sizeDelta = new Vector2(w, h);
+        go.AddComponent<RectTransform>().sizeDelta = new Vector2(w, h);
         go.transform.position = new Vector3(cx, cy, 0);
         return go;
     }
