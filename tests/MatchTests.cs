@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Commands;
 
 // The match runs by itself (jobs 19-26, 28, 29): harvesting and loot, combat and what it leaves, level-ups,
 // circles, computer players and their attack warnings, tooltips and the info panel, text bubbles and flying
@@ -12,8 +13,6 @@ using Xunit;
 // created with the map's own CreateThing (the call the game's cheats use).
 public class MatchTests
 {
-    static General Gen => GameObject.Find("Manager").GetComponent<General>();
-
     // Runs a test in a fresh scene with its own player prefs folder, and checks that no frame threw.
     static void Play(Action test)
     {
@@ -37,11 +36,6 @@ public class MatchTests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", oldPrefs);
             if (Directory.Exists(prefs)) Directory.Delete(prefs, true);
         }
-    }
-
-    static void Run(params string[] commands)
-    {
-        foreach (string c in commands) GameHost.Run(c);
     }
 
     static readonly string[] StartButtons = { "MonsterHuntStartButton", "FullConquestStartButton", "ComputersStartButton" };
@@ -92,13 +86,6 @@ public class MatchTests
 
     static List<T> Live<T>() where T : Component =>
         UnityEngine.Object.FindObjectsOfType<GameObject>().Select(o => o.GetComponent<T>()).Where(c => c != null).ToList();
-
-    // Runs `step` frames at a time until the condition holds or `frames` have passed.
-    static bool RunUntil(Func<bool> done, int frames, int step = 10)
-    {
-        for (int i = 0; i < frames && !done(); i += step) Run("wait " + step);
-        return done();
-    }
 
     static string Line(string screen, string start) =>
         screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start));

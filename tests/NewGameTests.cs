@@ -4,14 +4,13 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Commands;
 
 // New game from the menus (jobs 4-11): each game mode is chosen through its menus with settings other than the
 // defaults and starts a match that follows them; locked choices stay refused; the same seed gives the same map;
 // the intro text and the camera.
 public class NewGameTests
 {
-    static General Game => GameObject.Find("Manager").GetComponent<General>();
-
     // A session on fresh player prefs (nothing unlocked but what `prefs` sets), booted to the main menu; `body`
     // runs inside it.
     static void Session(Action<StringWriter> body, Action prefs = null)
@@ -37,11 +36,6 @@ public class NewGameTests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saved);
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }
-    }
-
-    static void Run(params string[] commands)
-    {
-        foreach (string c in commands) GameHost.Run(c);
     }
 
     // A click at the centre of a list button (race, mode, monster, difficulty, map size), found by what it stands for.
@@ -70,7 +64,7 @@ public class NewGameTests
             string menu = GameHost.Screen();
             Assert.Contains("MonsterHuntStartButton", menu);
             Assert.Contains("DifficultyButton(Clone) \"Easy\"", menu);
-            General g = Game;
+            General g = Gen;
             Assert.Equal(3, g.selectedMonsterHuntType.id);
             ClickOption("MonsterOption", b => b.monsterHuntType.id == 1);
             Run("click Easy", "click MonsterHuntStartButton", "wait 3");
@@ -100,7 +94,7 @@ public class NewGameTests
             ChooseRaceAndMode(2, 1);
             Run("click Hard", "click L", "click FullConquestStartButton", "wait 3");
 
-            General g = Game;
+            General g = Gen;
             Assert.Equal(1, g.gameMode.id);
             Assert.Equal(2, g.locallyControlledPlayer.race.id);
             Assert.Equal(g.difficultyLevelMultipliers[2], g.difficulty);
@@ -120,7 +114,7 @@ public class NewGameTests
             ChooseRaceAndMode(1, 2);
             Run("click Agressive", "click S", "click ThreeComputersButton", "click ComputersStartButton", "wait 3");
 
-            General g = Game;
+            General g = Gen;
             Assert.Equal(2, g.gameMode.id);
             Assert.Equal(4, g.activePlayersNr);
             Assert.Equal(g.aiDifficultyLevelMultipliers[2], g.activeAIStrength);
@@ -144,7 +138,7 @@ public class NewGameTests
         Session(output =>
         {
             Run("click NewGameButton");
-            General g = Game;
+            General g = Gen;
             Race race = g.selectedRace;
             Assert.Contains("(disabled)", GameHost.Screen());
             ClickOption("RaceOption", b => b.race.locked > 0);
@@ -192,7 +186,7 @@ public class NewGameTests
         {
             ChooseRaceAndMode(2, 2);
             Run("click M", "click TwoComputersButton", "click ComputersStartButton");
-            General g = Game;
+            General g = Gen;
             uint seed = g.seed;
             string first = MapOf(g);
             Assert.Equal(16, g.circles.Count);
@@ -216,7 +210,7 @@ public class NewGameTests
         {
             ChooseRaceAndMode(1, 1);
             Run("click FullConquestStartButton", "wait 3");
-            General g = Game;
+            General g = Gen;
             Assert.Equal(1, g.isPaused);
             string screen = GameHost.Screen();
             Assert.Contains("Panel/Title: Full Conquest", screen);
@@ -240,7 +234,7 @@ public class NewGameTests
             Run("click SettingsButton", "click EdgeScrollToggle", "click SettingsBackButton");
             ChooseRaceAndMode(1, 1);
             Run("click L", "click FullConquestStartButton", "wait 3", "click IntroTextContinueButton", "wait 200");
-            General g = Game;
+            General g = Gen;
             Transform cam = Camera.main.transform;
 
             Vector3 p = cam.position;

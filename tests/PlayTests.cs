@@ -5,15 +5,15 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Commands;
 
 // Playing a match (jobs 12-18): select, control groups, move, right-click a thing, build and recruit,
 // the action buttons, techs. Each test starts a match through the menus of the host's scene and plays it
 // with the mouse and keys; positions on the screen come from the game's state.
 public class PlayTests
 {
-    static General General => GameObject.Find("Manager").GetComponent<General>();
-    static ManageUI UI => GameObject.Find("Manager").GetComponent<ManageUI>();
-    static Player Me => General.locallyControlledPlayer;
+    static ManageUI UI => Gen.manageUI;
+    static Player Me => Gen.locallyControlledPlayer;
 
     // Boots, starts a match by the default path (leader, game mode, start, intro text) on the map of a fixed
     // seed and returns what the host printed; the caller ends it with End.
@@ -26,7 +26,7 @@ public class PlayTests
         foreach (string c in new[] { "wait 20", "click CloseIntroVideoButton", "click NewGameButton", "click RacesNextButton",
             "click GameModeNextButton", "click MonsterHuntStartButton", "click IntroTextContinueButton" })
             GameHost.Run(c);
-        Assert.Equal(0, General.isPaused);
+        Assert.Equal(0, Gen.isPaused);
         return output;
     }
 
@@ -83,13 +83,6 @@ public class PlayTests
         return all.Count > before ? all.Last() : null;
     }
 
-    // Runs frames, 10 at a time, until the condition holds (at most maxFrames).
-    static bool WaitUntil(Func<bool> condition, int maxFrames)
-    {
-        for (int i = 0; i < maxFrames && !condition(); i += 10) GameHost.Run("wait 10");
-        return condition();
-    }
-
     // True when no other thing of the player stands within a click's reach of t.
     static bool Alone(Thing t) => Mine(o => o != t).All(o => V2Int.Distance(o.currentPos, t.currentPos) > 700);
 
@@ -106,7 +99,7 @@ public class PlayTests
         {
             List<Thing> workers = Workers();
             Assert.Equal(2, workers.Count);
-            Assert.True(WaitUntil(() => workers.All(Alone), 1200));
+            Assert.True(RunUntil(() => workers.All(Alone), 1200));
 
             Press(workers[0], 0);
             GameHost.Run("wait 2");
@@ -155,7 +148,7 @@ public class PlayTests
         try
         {
             List<Thing> workers = Workers();
-            Assert.True(WaitUntil(() => workers.All(Alone), 1200));
+            Assert.True(RunUntil(() => workers.All(Alone), 1200));
             Press(workers[0], 0);
             Input.SetKey(KeyCode.LeftControl, true); GameHost.Run("wait 1");
             GameHost.Run("key Alpha1");
@@ -198,7 +191,7 @@ public class PlayTests
 
     // The circles joined to the start circle.
     static List<Circle> Neighbours() => Me.startCircle.connections
-        .Select(c => c.circle1 == Me.startCircle ? c.circle2 : c.circle1).OrderBy(c => General.circles.IndexOf(c)).ToList();
+        .Select(c => c.circle1 == Me.startCircle ? c.circle2 : c.circle1).OrderBy(c => Gen.circles.IndexOf(c)).ToList();
 
     // How many things in a circle would attack the player's.
     static int Attackers(Circle c) => c.things.Count(t => t.player != Me && t.thingType.canAttack > 0);
@@ -210,8 +203,8 @@ public class PlayTests
             for (int a = 0; a < 360; a += 30)
             {
                 var p = new V2Int(c.currentPos.x + Mathf.RoundToInt(r * Mathf.Cos(a * Mathf.Deg2Rad)), c.currentPos.y + Mathf.RoundToInt(r * Mathf.Sin(a * Mathf.Deg2Rad)));
-                if (General.allThings.All(t => t == null || V2Int.Distance(t.currentPos, p) > 1200))
-                    return new Vector3(p.x / 1000f, p.y / 1000f * General.angleY / 1000f, 0);
+                if (Gen.allThings.All(t => t == null || V2Int.Distance(t.currentPos, p) > 1200))
+                    return new Vector3(p.x / 1000f, p.y / 1000f * Gen.angleY / 1000f, 0);
             }
         throw new InvalidOperationException("no free spot in circle " + c.currentPos.x + "," + c.currentPos.y);
     }
@@ -223,7 +216,7 @@ public class PlayTests
         try
         {
             List<Thing> workers = Workers();
-            Assert.True(WaitUntil(() => workers.All(Alone), 1200));
+            Assert.True(RunUntil(() => workers.All(Alone), 1200));
             Press(workers[0], 0);
             GameHost.Run("scroll -1");
             GameHost.Run("scroll -1");
@@ -234,7 +227,7 @@ public class PlayTests
             Circle target = open.OrderBy(Attackers).First();
             Press(FreeSpot(target), 1);
             Assert.NotNull(GameObject.Find("MovingHere"));
-            Assert.True(WaitUntil(() => workers[0].circle == target && workers[0].currentCircleArea == 4, 1800),
+            Assert.True(RunUntil(() => workers[0].circle == target && workers[0].currentCircleArea == 4, 1800),
                 "worker at " + workers[0].currentPos.x + "," + workers[0].currentPos.y);
             Assert.Equal(Me.startCircle, workers[1].circle);
             AssertNoExceptions(output);
@@ -252,25 +245,25 @@ public class PlayTests
         try
         {
             List<Thing> workers = Workers();
-            Assert.True(WaitUntil(() => workers.All(Alone), 1200));
+            Assert.True(RunUntil(() => workers.All(Alone), 1200));
             Thing worker = workers[0];
             Thing tree = Me.startCircle.things.Where(t => t.thingType.resourceType != null && t.thingType.resourceType.id == ResourceType.WOOD)
                 .OrderBy(t => V2Int.Distance(t.currentPos, worker.currentPos)).First();
             Press(worker, 0);
             Press(tree, 1);
-            Assert.True(WaitUntil(() => worker.carringResourceAmount > 0, 600));
+            Assert.True(RunUntil(() => worker.carringResourceAmount > 0, 600));
             Assert.Equal(ResourceType.WOOD, worker.carringResourceType.id);
 
             // With a storehouse to bring it to, the worker carries the wood back.
             Assert.NotNull(Build(2, FreeSpot(Me.startCircle)));
             int wood = Me.resources[ResourceType.WOOD], carried = worker.carringResourceAmount;
-            Assert.True(WaitUntil(() => worker.carringResourceAmount == 0, 1200));
+            Assert.True(RunUntil(() => worker.carringResourceAmount == 0, 1200));
             Assert.True(Me.resources[ResourceType.WOOD] >= wood + carried, wood + " + " + carried + " -> " + Me.resources[ResourceType.WOOD]);
 
             // A guard sent at a thing of another player in a neighbouring circle attacks it.
             Thing guard = Build(7, FreeSpot(Me.startCircle));
             Assert.NotNull(guard);
-            Thing foe = General.allThings.Where(t => t != null && Neighbours().Contains(t.circle) && t.thingType.isWall <= 0
+            Thing foe = Gen.allThings.Where(t => t != null && Neighbours().Contains(t.circle) && t.thingType.isWall <= 0
                 && t.CanBeFoughtByPlayer(Me) > 0 && t.circle.things.All(w => w.thingType.isWall <= 0))
                 .OrderBy(t => Attackers(t.circle)).ThenByDescending(t => t.thingType.canAttack).ThenBy(t => t.permaId).First();
             int hp = foe.hp;
@@ -280,7 +273,7 @@ public class PlayTests
             Press(foe, 1);
             GameHost.Run("wait 2");
             Assert.Equal(foe, guard.targetThing);
-            Assert.True(WaitUntil(() => foe == null || foe.hp < hp, 1800), foe.thingType.name + " hp " + foe.hp);
+            Assert.True(RunUntil(() => foe == null || foe.hp < hp, 1800), foe.thingType.name + " hp " + foe.hp);
             AssertNoExceptions(output);
         }
         finally
@@ -324,14 +317,14 @@ public class PlayTests
             Assert.Equal(2, UI.creatingThing.thingType.id);
             GameHost.Run("key Escape");
             Assert.Null(UI.creatingThing.thingType);
-            Assert.Equal(0, General.isPaused);
+            Assert.Equal(0, Gen.isPaused);
 
             // Walls go on the circle's wall points; a taken point refuses another.
             GainResourcesCheat();
             WallPoint point = Me.startCircle.wallPoints[0];
             Thing oldWall = point.thing;
             Assert.NotNull(oldWall);
-            Vector3 nearPoint = new Vector3(point.currentPos.x / 1000f - 0.5f, point.currentPos.y / 1000f * General.angleY / 1000f + 0.3f, 0);
+            Vector3 nearPoint = new Vector3(point.currentPos.x / 1000f - 0.5f, point.currentPos.y / 1000f * Gen.angleY / 1000f + 0.3f, 0);
             Assert.Null(Build(92, nearPoint));
             Assert.Equal(oldWall, point.thing);
             GameHost.Run("key Escape");
@@ -406,7 +399,7 @@ public class PlayTests
             Thing storehouse = Build(2, FreeSpot(Me.startCircle));
             Thing guard = Build(7, FreeSpot(Me.startCircle));
             Assert.Equal(guard.thingType.damage * guard.traitDamageFactor / 1000, guard.damage);
-            TechType swords = General.manageContent.techTypes[0], swords2 = General.manageContent.techTypes[1];
+            TechType swords = Gen.manageContent.techTypes[0], swords2 = Gen.manageContent.techTypes[1];
             Assert.Equal(1, Me.techTypeIsLocked[swords2.id]);
             Assert.Equal(new[] { 750, 350, 0 }, Me.resources);
 
@@ -465,7 +458,7 @@ public class PlayTests
             var underPanel = new Vector3(1000, 60, 0);
             Assert.NotNull(GameObject.Find("InfoPanel"));
             Vector2 w = Camera.main.ScreenToWorldPoint(underPanel);
-            Assert.Equal(Me.startCircle, General.CircleWithPoint(Mathf.RoundToInt(w.x * 1000), Mathf.RoundToInt(w.y * 1000 * 1000 / General.angleY), 0));
+            Assert.Equal(Me.startCircle, Gen.CircleWithPoint(Mathf.RoundToInt(w.x * 1000), Mathf.RoundToInt(w.y * 1000 * 1000 / Gen.angleY), 0));
             PressUI(BuildButton(2).gameObject);
             GameHost.Run("mouse " + N(underPanel.x) + " " + N(underPanel.y) + " 0");
             GameHost.Run("wait 2");

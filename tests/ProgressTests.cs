@@ -4,6 +4,7 @@ using System.Linq;
 using Steamworks;
 using UnityEngine;
 using Xunit;
+using static Commands;
 
 // Progress, settings and language (jobs 30, 31, 35-40, 42-44 and the intro video): what a victory unlocks,
 // the treasury and the scores, the settings and the language kept across a restart, sound, cursors, Steam,
@@ -12,13 +13,7 @@ using Xunit;
 // game print; all of it is put back at the end.
 public class ProgressTests
 {
-    static General Gen => GameObject.Find("Manager").GetComponent<General>();
     static ManageUI UI => Gen.manageUI;
-
-    static void Run(params string[] commands)
-    {
-        foreach (string c in commands) GameHost.Run(c);
-    }
 
     // Boots with its own PlayerPrefs folder and the console captured, runs the body, then quits and restores.
     static void Session(Action<StringWriter> body)

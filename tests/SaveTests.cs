@@ -4,6 +4,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using UnityEngine;
 using Xunit;
+using static Commands;
 
 // Save games and replays (jobs 27, 32-34): saving a match under a name from the in-game menu (asking before an
 // existing name is overwritten), loading it from the load menu, quick save and load (F5, F7), and watching a
@@ -13,17 +14,10 @@ public class SaveTests
 {
     static readonly string[] StartMatch = { "wait 400", "click NewGameButton", "click RacesNextButton", "click GameModeNextButton", "click MonsterHuntStartButton", "wait 10", "click IntroTextContinueButton" };
 
-    static General Gen() => GameObject.Find("Manager").GetComponent<General>();
-
-    static void Run(params string[] commands)
-    {
-        foreach (string c in commands) GameHost.Run(c);
-    }
-
     // The match as far as a save keeps it: players, circles, connections, things (the game step apart).
     static string Match()
     {
-        General g = Gen();
+        General g = Gen;
         StringBuilder s = new StringBuilder();
         s.AppendLine("seed " + g.seed + " mode " + g.gameMode.id + " players " + g.players.Count + " connections " + g.connections.Count);
         foreach (Player p in g.players)
@@ -43,7 +37,7 @@ public class SaveTests
     // Frames until the pending load (StartLoading, 500 ms) has run.
     static void WaitForLoad()
     {
-        for (int i = 0; i < 100 && Gen().loadingDelay != -999; i++) GameHost.Run("wait 1");
+        for (int i = 0; i < 100 && Gen.loadingDelay != -999; i++) GameHost.Run("wait 1");
     }
 
     static GameState ReadSave(string path)
@@ -92,7 +86,7 @@ public class SaveTests
             Run("wait 60", "click MenuButton", "click InGameSaveButton", "type SaveFileNameInput mine", "click SaveGameButton");
             string file = Path.Combine(dir, "Saves", "mine.sav");
             int firstStep = ReadSave(file).currentGameStepId;
-            Assert.Equal(0, Gen().isPaused);
+            Assert.Equal(0, Gen.isPaused);
             Assert.DoesNotContain("SaveGameButton", GameHost.Screen());
 
             Run("wait 60", "click MenuButton", "click InGameSaveButton");
@@ -105,7 +99,7 @@ public class SaveTests
 
             Run("click OverWriteBackButton", "type SaveFileNameInput mine", "click SaveGameButton");
             Assert.Contains("OverWriteButton", GameHost.Screen());
-            int step = Gen().currentGameStepId;
+            int step = Gen.currentGameStepId;
             Run("click OverWriteButton");
             Assert.Equal(step, ReadSave(file).currentGameStepId);
             Assert.True(step > firstStep);
@@ -123,11 +117,11 @@ public class SaveTests
             GameHost.Boot();
             Run(StartMatch);
             Run("wait 240");
-            Gen().locallyControlledPlayer.resources[0] = 777; // resources a new map does not give
-            Gen().locallyControlledPlayer.resources[2] = 55;
+            Gen.locallyControlledPlayer.resources[0] = 777; // resources a new map does not give
+            Gen.locallyControlledPlayer.resources[2] = 55;
             Run("click MenuButton", "click InGameSaveButton", "type SaveFileNameInput mine");
             string saved = Match();
-            int savedStep = Gen().currentGameStepId;
+            int savedStep = Gen.currentGameStepId;
             Run("click SaveGameButton");
             Assert.Contains("Saved game: mine.sav", output.ToString());
             GameHost.Quit();
@@ -138,11 +132,11 @@ public class SaveTests
             Run("click mine");
             WaitForLoad();
             Assert.Equal(saved, Match());
-            Assert.Equal(savedStep + 1, Gen().currentGameStepId); // the step of the loading frame has run
-            Assert.Equal(0, Gen().isInMainMenu);
+            Assert.Equal(savedStep + 1, Gen.currentGameStepId); // the step of the loading frame has run
+            Assert.Equal(0, Gen.isInMainMenu);
 
             Run("wait 120");
-            Assert.True(Gen().currentGameStepId > savedStep + 100);
+            Assert.True(Gen.currentGameStepId > savedStep + 100);
             Assert.Empty(Engine.exceptions);
         });
     }
@@ -156,7 +150,7 @@ public class SaveTests
             Run(StartMatch);
             Run("wait 120");
             string saved = Match();
-            int savedStep = Gen().currentGameStepId;
+            int savedStep = Gen.currentGameStepId;
             Run("key F5", "wait 180");
             Assert.True(File.Exists(Path.Combine(dir, "Saves", "quicksave.sav")));
             Assert.NotEqual(saved, Match());
@@ -164,7 +158,7 @@ public class SaveTests
             Run("key F7");
             WaitForLoad();
             Assert.Equal(saved, Match());
-            Assert.Equal(savedStep + 1, Gen().currentGameStepId);
+            Assert.Equal(savedStep + 1, Gen.currentGameStepId);
             Assert.Empty(Engine.exceptions);
         });
     }
@@ -178,24 +172,24 @@ public class SaveTests
             Run("wait 400", "click WatchReplayButton");
             Assert.Contains("Replays directory not existing", output.ToString());
 
-            Gen().autoSaveReplays = 1; // off in the code (Awake, quick start); on here to record one
+            Gen.autoSaveReplays = 1; // off in the code (Awake, quick start); on here to record one
             Run(StartMatch);
             Run("wait 30", "drag 700 300 1200 800", "mouse 1300 700 1", "wait 120");
-            Assert.Equal(2, Gen().orders.Count); // select, move
+            Assert.Equal(2, Gen.orders.Count); // select, move
             string recorded = Match();
-            int recordedStep = Gen().currentGameStepId;
+            int recordedStep = Gen.currentGameStepId;
             Run("click MenuButton", "click EndGameButton");
             Assert.True(File.Exists(Path.Combine(dir, "Replays", "replay.ce")));
             GameHost.Quit();
 
             GameHost.Boot();
             Run("wait 400", "click WatchReplayButton");
-            Assert.Equal(1, Gen().isWatchingReplay);
-            while (Gen().currentGameStepId < recordedStep && Gen().isPaused == 0) GameHost.Run("wait 1");
+            Assert.Equal(1, Gen.isWatchingReplay);
+            while (Gen.currentGameStepId < recordedStep && Gen.isPaused == 0) GameHost.Run("wait 1");
             Assert.Equal(recorded, Match());
-            for (int i = 0; i < 20 && Gen().levelIsFinished == 0; i++) GameHost.Run("wait 5");
-            Assert.Equal(1, Gen().levelIsFinished);
-            Assert.Equal(Gen().replayLastGameStep + 1, Gen().currentGameStepId);
+            for (int i = 0; i < 20 && Gen.levelIsFinished == 0; i++) GameHost.Run("wait 5");
+            Assert.Equal(1, Gen.levelIsFinished);
+            Assert.Equal(Gen.replayLastGameStep + 1, Gen.currentGameStepId);
             Assert.DoesNotContain("Checksum missmatch", output.ToString());
             Assert.Empty(Engine.exceptions);
         });

@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+// What the tests type into the host: commands one after the other, and frames until a condition holds.
+static class Commands
+{
+    // The game's state, on the scene's Manager.
+    public static General Gen => GameObject.Find("Manager").GetComponent<General>();
+
+    public static void Run(params string[] commands)
+    {
+        foreach (string c in commands) GameHost.Run(c);
+    }
+
+    // Runs `step` frames at a time until the condition holds or `frames` have passed.
+    public static bool RunUntil(Func<bool> done, int frames, int step = 10)
+    {
+        for (int i = 0; i < frames && !done(); i += step) Run("wait " + step);
+        return done();
+    }
+}
