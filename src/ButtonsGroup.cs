@@ -3,6 +3,6 @@ using UnityEngine;
 
 public enum ButtonsGroup
 {
-	Basic = 0,
+	Basic = ConstantsAndTools.DEFAULTBUTTONSGROUP,
 	Technologies = 7
 }

@@ -3,5 +3,5 @@ using UnityEngine;
 
 public enum InGameActionButtonType
 {
-	Repair = 5
+	Repair = ConstantsAndTools.INGAMEACTIONS_REPAIR
 }

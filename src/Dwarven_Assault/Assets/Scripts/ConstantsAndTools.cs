@@ -6,9 +6,9 @@ public class ConstantsAndTools
     public const int YES = 1;
     public const int NO = 0;
 
-    public const int WOOD = 0;
-    public const int FOOD = 1;
-    public const int GOLD = 2;
+    public const int WOOD = ResourceType.WOOD;
+    public const int FOOD = ResourceType.FOOD;
+    public const int GOLD = ResourceType.GOLD;
 
     public const float FLOATTOGAMESCALE = 1000f;
     public const float FLOATTOMICROSCALE = 1000f;
