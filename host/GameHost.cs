@@ -357,8 +357,7 @@ public static class GameHost
     }
 
     // Runs engine work. An exception that comes out of it is printed (type, message, first stack lines), as
-    // Unity's console shows it; for those the engine caught and logged in one line (thrown by an Awake,
-    // Update, ...) the first stack lines follow.
+    // Unity's console shows it; those the engine catches itself (thrown by an Awake, Update, ...) it logs.
     static void Guard(Action work)
     {
         try

@@ -1,9 +1,17 @@
 using System;
+using System.IO;
 using UnityEngine;
 
 // What the tests type into the host: commands one after the other, and frames until a condition holds.
 static class Commands
 {
+    // Player prefs, saves and logs of the whole test run go to a fresh folder, never the user's own.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void UseAFreshDataFolder()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game_tests_" + Guid.NewGuid().ToString("N")));
+    }
+
     // The game's state, on the scene's Manager.
     public static General Gen => GameObject.Find("Manager").GetComponent<General>();
 
