@@ -3930,7 +3930,7 @@ public class Thing :  MonoBehaviour {
 		}
 
 		if(thingType.circleRegenFactor != 1000) {
-			toShow = toShow + ". <color=#7fcf20>" + dictionary["stats_circle_heal"] + " "+ Mathf.Round((thingType.circleRegenFactor - 1000) / 10) +"% " + dictionary["stats_circle_friends_heal_faster2"]+ "</color>";
+			toShow = toShow + ". <color=#7fcf20>" + dictionary["stats_circle_friends_heal_faster1"] + " "+ Mathf.Round((thingType.circleRegenFactor - 1000) / 10) +"% " + dictionary["stats_circle_friends_heal_faster2"]+ "</color>";
 		}
 		if(thingType.circleCoolDownFactor != 1000) {
 			toShow = toShow + ". <color=#7fcf20>" +dictionary["stats_circle_friends_attack_faster1"] + " "+ Mathf.Round((1000 - thingType.circleCoolDownFactor) / 10) +"% " + dictionary["stats_circle_friends_attack_faster2"]+ "</color>";

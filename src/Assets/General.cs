@@ -1734,6 +1734,7 @@ public class General : MonoBehaviour
         SetZoomSpeed(PlayerPrefs.GetFloat("zoom_speed", 4.0f));
         SetQuality(PlayerPrefs.GetInt("quality", 0));
         SetLastUnlockedMonsterHunt(PlayerPrefs.GetInt("monster_hunt", 0));
+        recentlyUnlockedItems.Clear(); // restored, not newly unlocked
         highScore = PlayerPrefs.GetInt("highScore", 0);
         totalScoreEver = PlayerPrefs.GetInt("totalScore", highScore);
         treasuryHelpModalHasBeenShown = PlayerPrefs.GetInt("treasuryHelpModalHasBeenShown", treasuryHelpModalHasBeenShown);
@@ -2613,9 +2614,9 @@ public class General : MonoBehaviour
                 }
 
                 List<int> resourcesWithSomethingBackThisMuch = new List<int>();
-                resourcesWithSomethingBackThisMuch.Add(owningThing.hp * owningThing.thingType.prices[0] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10);
-                resourcesWithSomethingBackThisMuch.Add(owningThing.hp * owningThing.thingType.prices[1] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10);
-                resourcesWithSomethingBackThisMuch.Add(owningThing.hp * owningThing.thingType.prices[2] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10);
+                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[0] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
+                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[1] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
+                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[2] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
 
                 tplayer.resources[0] += resourcesWithSomethingBackThisMuch[0];
                 tplayer.resources[1] += resourcesWithSomethingBackThisMuch[1];

@@ -91,7 +91,6 @@ public class LocalizationManager : MonoBehaviour
 
         AddPhrase(prefix + "_e1","// EXAMPLE: Friends in the circle get 50% health regeneration");
         AddPhrase(prefix + "_circle_friends_heal_faster1","Friends in the circle get",30);
-        AddPhrase(prefix + "_circle_heal","Friends in the circle get",30);
         AddPhrase(prefix + "_circle_friends_heal_faster2","health regeneration",20);
         AddPhrase(prefix + "_circle_friends_attack_faster1","Friends in the circle get",30);
         AddPhrase(prefix + "_circle_friends_attack_faster2","attack speed", 20);
