@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 // What the tests type into the host: commands one after the other, and frames until a condition holds.
@@ -18,6 +19,14 @@ static class Commands
     public static void Run(params string[] commands)
     {
         foreach (string c in commands) GameHost.Run(c);
+    }
+
+    // Clicks the menu option (a race, game mode, monster hunt ...) with the tag that `which` picks.
+    public static void ClickOption(string tag, Func<MainMenuButtons, bool> which)
+    {
+        GameObject go = GameObject.FindGameObjectsWithTag(tag).First(g => which(g.GetComponent<MainMenuButtons>()));
+        GameHost.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1} 0",
+            go.transform.position.x, go.transform.position.y));
     }
 
     // Runs `step` frames at a time until the condition holds or `frames` have passed.

@@ -39,13 +39,6 @@ public class NewGameTests
     }
 
     // A click at the centre of a list button (race, mode, monster, difficulty, map size), found by what it stands for.
-    static void ClickOption(string tag, Func<MainMenuButtons, bool> which)
-    {
-        GameObject go = GameObject.FindGameObjectsWithTag(tag).First(g => which(g.GetComponent<MainMenuButtons>()));
-        GameHost.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1} 0",
-            go.transform.position.x, go.transform.position.y));
-    }
-
     static void ChooseRaceAndMode(int raceId, int modeId)
     {
         Run("click NewGameButton");

@@ -373,14 +373,13 @@ public class PlayTests
             Assert.Equal(resources[0] - ConstantsAndTools.COST_OF_UPGRADE, Me.resources[0]);
             Assert.Equal(new[] { point.thing }, UI.selectedThings);
 
-            // Deconstructing gives back 30 % of the price, scaled by the health left.
-            Press(walls[1], 0);
-            GameHost.Run("wait 2");
+            // Deconstructing the stone wall gives back 30 % of its 1500 wood, scaled by the health left (all).
+            Thing stone = point.thing;
             int wood = Me.resources[0];
             PressUI(ActionButton(ConstantsAndTools.INGAMEACTIONS_DECONSTRUCT).gameObject);
             GameHost.Run("wait 2");
-            Assert.True(walls[1] == null);
-            Assert.Equal(wood + 800 * 300 / 1000, Me.resources[0]);
+            Assert.True(stone == null);
+            Assert.Equal(wood + 1500 * 300 / 1000, Me.resources[0]);
             Assert.Equal(3, Mine(t => t.thingType.isWall > 0).Count);
             AssertNoExceptions(output);
         }

@@ -74,16 +74,19 @@ public class ProgressTests
         Run("click SettingsBackButton");
     }
 
-    static void StartMatch()
+    // The monster hunt the menu offers first, or the one of the given id.
+    static void StartMatch(int huntId = -1)
     {
-        Run("click NewGameButton", "click RacesNextButton", "click GameModeNextButton", "click MonsterHuntStartButton", "wait 10", "click IntroTextContinueButton");
+        Run("click NewGameButton", "click RacesNextButton", "click GameModeNextButton");
+        if (huntId >= 0) ClickOption("MonsterOption", b => b.monsterHuntType.id == huntId);
+        Run("click MonsterHuntStartButton", "wait 10", "click IntroTextContinueButton");
     }
 
     // A monster hunt at the default (hard) difficulty won by the debug cheat; the score count-up ends.
-    static void WinAMatch()
+    static void WinAMatch(int huntId = -1)
     {
         DebugModeByKeys();
-        StartMatch();
+        StartMatch(huntId);
         Run("click MenuButton", "click ToggleCheatMenu", "click WinGameButton", "wait 300");
         Assert.Equal(1, Gen.levelFinishResult);
     }
@@ -126,6 +129,12 @@ public class ProgressTests
             int leadersAfter = Count(GameHost.Screen(), "RaceButton(Clone)");
             Assert.True(leadersAfter > leadersBefore);
             Assert.Equal(Gen.manageContent.races.Count(r => r.selectableByPlayer > 0 && r.locked == 0), leadersAfter);
+
+            // Maugor won again unlocks nothing: what the restart restored is not listed as new.
+            Run("click RacesBackButton");
+            WinAMatch(0);
+            Run("click StatsContinueButton", "click TreasuryContinueButton");
+            Assert.Contains("RacesTitle", GameHost.Screen());
         });
     }
 
