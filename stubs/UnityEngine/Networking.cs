@@ -1,9 +1,9 @@
 // Part of the stand-in for the Unity engine (not Unity itself): the UNet high-level API, written from the
 // calls the game scripts make. No transport: [Command] and [ClientRpc] methods are plain method calls,
-// which is what a single-process host does. NetworkWriter/NetworkReader use UNet's byte format.
+// which is what a single-process host does.
 using System;
 using System.Globalization;
-using System.Text;
+using System.IO;
 
 namespace UnityEngine.Networking
 {
@@ -87,108 +87,26 @@ namespace UnityEngine.Networking
         }
     }
 
+    // The members GeneratedNetworkCode calls, over BinaryWriter and BinaryReader: a packed uint is a 7-bit
+    // encoded int, a string is length-prefixed UTF-8 (null written as "").
     public class NetworkWriter
     {
-        private byte[] buffer = new byte[64];
-        private int position;
+        private readonly BinaryWriter writer = new BinaryWriter(new MemoryStream());
 
-        public void Write(byte value)
-        {
-            if (position == buffer.Length) Array.Resize(ref buffer, buffer.Length * 2);
-            buffer[position++] = value;
-        }
-
-        public void Write(ushort value) { WriteLittleEndian(value, 2); }
-
-        // A ushort byte count, then the UTF-8 bytes; null is written like "".
-        public void Write(string value)
-        {
-            if (value == null) { Write((ushort)0); return; }
-            byte[] bytes = Encoding.UTF8.GetBytes(value);
-            if (bytes.Length >= 32768) throw new IndexOutOfRangeException("Serialize(string) too long: " + bytes.Length);
-            Write((ushort)bytes.Length);
-            foreach (byte b in bytes) Write(b);
-        }
-
-        // UNet's variable-length encoding: 1 byte up to 240, 2 up to 2287, 3 up to 67823, then 4 or 5.
-        public void WritePackedUInt32(uint value)
-        {
-            if (value <= 240) { Write((byte)value); return; }
-            if (value <= 2287)
-            {
-                Write((byte)((value - 240) / 256 + 241));
-                Write((byte)((value - 240) % 256));
-                return;
-            }
-            if (value <= 67823)
-            {
-                Write((byte)249);
-                Write((byte)((value - 2288) / 256));
-                Write((byte)((value - 2288) % 256));
-                return;
-            }
-            if (value <= 16777215)
-            {
-                Write((byte)250);
-                WriteLittleEndian(value, 3);
-                return;
-            }
-            Write((byte)251);
-            WriteLittleEndian(value, 4);
-        }
-
-        private void WriteLittleEndian(ulong value, int byteCount)
-        {
-            for (int i = 0; i < byteCount; i++) Write((byte)(value >> (8 * i)));
-        }
+        public void Write(ushort value) => writer.Write(value);
+        public void Write(string value) => writer.Write(value ?? "");
+        public void WritePackedUInt32(uint value) => writer.Write7BitEncodedInt((int)value);
     }
 
     public class NetworkReader
     {
-        private readonly byte[] buffer;
-        private int position;
+        private readonly BinaryReader reader;
 
-        public NetworkReader(byte[] buffer) { this.buffer = buffer; }
+        public NetworkReader(byte[] buffer) { reader = new BinaryReader(new MemoryStream(buffer)); }
 
-        public byte ReadByte()
-        {
-            if (position >= buffer.Length) throw new IndexOutOfRangeException("NetworkReader:ReadByte out of range");
-            return buffer[position++];
-        }
-
-        public ushort ReadUInt16() => (ushort)ReadLittleEndian(2);
-
-        public string ReadString()
-        {
-            ushort count = ReadUInt16();
-            if (count == 0) return "";
-            if (position + count > buffer.Length) throw new IndexOutOfRangeException("NetworkReader:ReadString out of range");
-            string s = Encoding.UTF8.GetString(buffer, position, count);
-            position += count;
-            return s;
-        }
-
-        public uint ReadPackedUInt32()
-        {
-            byte a0 = ReadByte();
-            if (a0 < 241) return a0;
-            byte a1 = ReadByte();
-            if (a0 <= 248) return (uint)(240 + 256 * (a0 - 241) + a1);
-            byte a2 = ReadByte();
-            if (a0 == 249) return (uint)(2288 + 256 * a1 + a2);
-            byte a3 = ReadByte();
-            if (a0 == 250) return (uint)(a1 | (a2 << 8) | (a3 << 16));
-            byte a4 = ReadByte();
-            if (a0 == 251) return (uint)(a1 | (a2 << 8) | (a3 << 16) | (a4 << 24));
-            throw new IndexOutOfRangeException("ReadPackedUInt32() failure: " + a0);
-        }
-
-        private ulong ReadLittleEndian(int byteCount)
-        {
-            ulong value = 0;
-            for (int i = 0; i < byteCount; i++) value |= (ulong)ReadByte() << (8 * i);
-            return value;
-        }
+        public ushort ReadUInt16() => reader.ReadUInt16();
+        public string ReadString() => reader.ReadString();
+        public uint ReadPackedUInt32() => (uint)reader.Read7BitEncodedInt();
     }
 }
 
