@@ -10,7 +10,6 @@ namespace Steamworks
     {
         public delegate void DispatchDelegate(T param);
 
-        private static readonly object s_lock = new object();
         private static readonly List<Callback<T>> s_registered = new List<Callback<T>>();
 
         private readonly DispatchDelegate m_Func;
@@ -22,23 +21,14 @@ namespace Steamworks
 
         public static Callback<T> Create(DispatchDelegate func)
         {
-            if (func == null) throw new ArgumentNullException(nameof(func));
             var callback = new Callback<T>(func);
-            lock (s_lock)
-            {
-                s_registered.Add(callback);
-            }
+            s_registered.Add(callback);
             return callback;
         }
 
         internal static void Dispatch(T param)
         {
-            Callback<T>[] handlers;
-            lock (s_lock)
-            {
-                handlers = s_registered.ToArray();
-            }
-            foreach (Callback<T> handler in handlers)
+            foreach (Callback<T> handler in s_registered.ToArray())
             {
                 try
                 {

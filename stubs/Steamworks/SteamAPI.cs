@@ -8,20 +8,14 @@ namespace Steamworks
 {
     public static class SteamAPI
     {
-        private static readonly object s_lock = new object();
         private static readonly Queue<Action> s_pending = new Queue<Action>();
 
         // Delivers the callbacks queued before this call to the Callback<T> handlers registered now.
         // Callbacks queued by a handler are delivered by the next call.
         public static void RunCallbacks()
         {
-            Action[] batch;
-            lock (s_lock)
-            {
-                if (s_pending.Count == 0) return;
-                batch = s_pending.ToArray();
-                s_pending.Clear();
-            }
+            Action[] batch = s_pending.ToArray();
+            s_pending.Clear();
             foreach (Action deliver in batch)
             {
                 deliver();
@@ -30,10 +24,7 @@ namespace Steamworks
 
         internal static void Queue<T>(T callbackData) where T : struct
         {
-            lock (s_lock)
-            {
-                s_pending.Enqueue(() => Callback<T>.Dispatch(callbackData));
-            }
+            s_pending.Enqueue(() => Callback<T>.Dispatch(callbackData));
         }
 
         // Steamworks.NET catches an exception thrown by a callback handler and logs it.

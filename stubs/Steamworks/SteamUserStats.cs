@@ -6,7 +6,6 @@ namespace Steamworks
 {
     public static class SteamUserStats
     {
-        private static readonly object s_lock = new object();
         private static readonly Dictionary<string, int> s_intStats = new Dictionary<string, int>();
         private static readonly Dictionary<string, float> s_floatStats = new Dictionary<string, float>();
         // Running totals of UpdateAvgRateStat per stat name: count and seconds.
@@ -29,12 +28,8 @@ namespace Steamworks
         // since the last store arrive at the next SteamAPI.RunCallbacks().
         public static bool StoreStats()
         {
-            string[] newlyAchieved;
-            lock (s_lock)
-            {
-                newlyAchieved = s_newlyAchieved.ToArray();
-                s_newlyAchieved.Clear();
-            }
+            string[] newlyAchieved = s_newlyAchieved.ToArray();
+            s_newlyAchieved.Clear();
             ulong gameId = GameId;
             SteamAPI.Queue(new UserStatsStored_t { m_nGameID = gameId, m_eResult = EResult.k_EResultOK });
             foreach (string name in newlyAchieved)
@@ -53,37 +48,25 @@ namespace Steamworks
         // An unknown stat reads 0.
         public static bool GetStat(string pchName, out int pData)
         {
-            lock (s_lock)
-            {
-                s_intStats.TryGetValue(pchName, out pData);
-            }
+            s_intStats.TryGetValue(pchName, out pData);
             return true;
         }
 
         public static bool GetStat(string pchName, out float pData)
         {
-            lock (s_lock)
-            {
-                s_floatStats.TryGetValue(pchName, out pData);
-            }
+            s_floatStats.TryGetValue(pchName, out pData);
             return true;
         }
 
         public static bool SetStat(string pchName, int nData)
         {
-            lock (s_lock)
-            {
-                s_intStats[pchName] = nData;
-            }
+            s_intStats[pchName] = nData;
             return true;
         }
 
         public static bool SetStat(string pchName, float fData)
         {
-            lock (s_lock)
-            {
-                s_floatStats[pchName] = fData;
-            }
+            s_floatStats[pchName] = fData;
             return true;
         }
 
@@ -91,30 +74,24 @@ namespace Steamworks
         // while no time has been counted yet the stat keeps its value.
         public static bool UpdateAvgRateStat(string pchName, float flCountThisSession, double dSessionLength)
         {
-            lock (s_lock)
+            s_avgRateCount.TryGetValue(pchName, out double count);
+            s_avgRateSeconds.TryGetValue(pchName, out double seconds);
+            count += flCountThisSession;
+            seconds += dSessionLength;
+            s_avgRateCount[pchName] = count;
+            s_avgRateSeconds[pchName] = seconds;
+            if (seconds > 0)
             {
-                s_avgRateCount.TryGetValue(pchName, out double count);
-                s_avgRateSeconds.TryGetValue(pchName, out double seconds);
-                count += flCountThisSession;
-                seconds += dSessionLength;
-                s_avgRateCount[pchName] = count;
-                s_avgRateSeconds[pchName] = seconds;
-                if (seconds > 0)
-                {
-                    s_floatStats[pchName] = (float)(count / seconds);
-                }
+                s_floatStats[pchName] = (float)(count / seconds);
             }
             return true;
         }
 
         public static bool SetAchievement(string pchName)
         {
-            lock (s_lock)
+            if (s_achieved.Add(pchName))
             {
-                if (s_achieved.Add(pchName))
-                {
-                    s_newlyAchieved.Add(pchName);
-                }
+                s_newlyAchieved.Add(pchName);
             }
             return true;
         }
@@ -122,10 +99,7 @@ namespace Steamworks
         // Every achievement name is known; one never set reads false.
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
-            lock (s_lock)
-            {
-                pbAchieved = s_achieved.Contains(pchName);
-            }
+            pbAchieved = s_achieved.Contains(pchName);
             return true;
         }
 
@@ -138,17 +112,14 @@ namespace Steamworks
 
         public static bool ResetAllStats(bool bAchievementsToo)
         {
-            lock (s_lock)
+            s_intStats.Clear();
+            s_floatStats.Clear();
+            s_avgRateCount.Clear();
+            s_avgRateSeconds.Clear();
+            if (bAchievementsToo)
             {
-                s_intStats.Clear();
-                s_floatStats.Clear();
-                s_avgRateCount.Clear();
-                s_avgRateSeconds.Clear();
-                if (bAchievementsToo)
-                {
-                    s_achieved.Clear();
-                    s_newlyAchieved.Clear();
-                }
+                s_achieved.Clear();
+                s_newlyAchieved.Clear();
             }
             return true;
         }
