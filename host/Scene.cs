@@ -57,7 +57,7 @@ public static class GameScene
         thingsGroup = Obj("ThingsGroup");
         Obj("WorldAudioSources");
         Obj("ScreenAudioSources");
-        Add<CreatingThing>(Obj("CreatingThing"));
+        Add<CreatingThing>(SpriteObj("CreatingThing", null).gameObject);
         Obj("DummyParent");
 
         // World-space canvas: circle badges, text bubbles and the world hint arrow go under it.

@@ -1,4 +1,3 @@
-// Button groups of the build/action panel, numbered as ManageUI.SwitchToButtonsGroup handles them.
 using UnityEngine;
 
 public enum ButtonsGroup

@@ -1,4 +1,3 @@
-// The body a dead thing leaves: lies where it fell, fades, then removes itself.
 using UnityEngine;
 
 public class DeadThing : MonoBehaviour
@@ -33,15 +32,13 @@ public class DeadThing : MonoBehaviour
 		}
 		transform.rotation = Quaternion.Euler(new Vector3(0, 0, fallAngle));
 
-		if(spriteRenderer != null) {
-			spriteRenderer.sprite = thingType.sprite;
-			if(thingType.spriteWater != null && circle.terrainType.isWater == 1) {
-				spriteRenderer.sprite = thingType.spriteWater;
-			}
-			spriteRenderer.color = Color.gray;
-			spriteRenderer.sortingLayerName = "Ground";
-			spriteRenderer.sortingOrder = -Mathf.RoundToInt(100 * (transform.position.y + thingType.sortingOrderOffSet));
+		spriteRenderer.sprite = thingType.sprite;
+		if(thingType.spriteWater != null && circle.terrainType.isWater == 1) {
+			spriteRenderer.sprite = thingType.spriteWater;
 		}
+		spriteRenderer.color = Color.gray;
+		spriteRenderer.sortingLayerName = "Ground";
+		spriteRenderer.sortingOrder = -Mathf.RoundToInt(100 * (transform.position.y + thingType.sortingOrderOffSet));
 
 		if(circle.isVisible > 0) {
 			ShowVisual();
@@ -51,15 +48,11 @@ public class DeadThing : MonoBehaviour
 	}
 
 	public void ShowVisual() {
-		if(spriteRenderer != null) {
-			spriteRenderer.enabled = true;
-		}
+		spriteRenderer.enabled = true;
 	}
 
 	public void HideVisual() {
-		if(spriteRenderer != null) {
-			spriteRenderer.enabled = false;
-		}
+		spriteRenderer.enabled = false;
 	}
 
 	public void CustomUpdate() {
@@ -68,7 +61,7 @@ public class DeadThing : MonoBehaviour
 			Remove();
 			return;
 		}
-		if(timeLeft < fadeDuration && spriteRenderer != null) {
+		if(timeLeft < fadeDuration) {
 			Color c = Color.gray;
 			spriteRenderer.color = new Color(c.r, c.g, c.b, (float)timeLeft / fadeDuration);
 		}
@@ -76,9 +69,7 @@ public class DeadThing : MonoBehaviour
 
 	void Remove() {
 		general.deadThings.Remove(this);
-		if(circle != null) {
-			circle.deadThings.Remove(this);
-		}
+		circle.deadThings.Remove(this);
 		Destroy(gameObject);
 	}
 }

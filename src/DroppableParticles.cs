@@ -1,4 +1,3 @@
-// A burn, freeze, flame or poison effect: follows its owner, and when dropped stays in the world for a while.
 using UnityEngine;
 
 public class DroppableParticles : MonoBehaviour

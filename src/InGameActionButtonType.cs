@@ -1,4 +1,3 @@
-// Action-button types, numbered as InGameActionButton handles them.
 using UnityEngine;
 
 public enum InGameActionButtonType

@@ -1,4 +1,3 @@
-// A queued creation of a thing, carried out by GenerateMap.CreateThingFromRequest.
 using System.Collections.Generic;
 using UnityEngine;
 

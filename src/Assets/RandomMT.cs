@@ -1,4 +1,3 @@
-// Seeded MT19937 Mersenne Twister: the deterministic random source of the simulation.
 using UnityEngine;
 
 public class RandomMT

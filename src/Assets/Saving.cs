@@ -1,4 +1,3 @@
-// Saves a running match as a GameState (BinaryFormatter, .sav files) and restores it.
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;

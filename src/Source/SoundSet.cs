@@ -1,4 +1,3 @@
-// The death-sound sets of thing types, numbered as Thing's death-sound switch plays them.
 using UnityEngine;
 
 public enum SoundSet

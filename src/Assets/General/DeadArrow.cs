@@ -1,4 +1,3 @@
-// A spent arrow left where it hit: fades over the thing type's arrowFadeoutDuration (tenths of a second), then removes itself.
 using UnityEngine;
 
 public class DeadArrow : MonoBehaviour
@@ -21,12 +20,10 @@ public class DeadArrow : MonoBehaviour
 		transform.rotation = rotation;
 		duration = Mathf.Max (1, thingType.arrowFadeoutDuration * 100);
 		timeLeft = duration;
-		if (spriteRenderer != null) {
-			spriteRenderer.sprite = thingType.arrowSprite;
-			spriteRenderer.sortingLayerName = "Ground";
-			spriteRenderer.sortingOrder = -Mathf.RoundToInt (100 * transform.position.y);
-			spriteRenderer.enabled = circle.isVisible > 0;
-		}
+		spriteRenderer.sprite = thingType.arrowSprite;
+		spriteRenderer.sortingLayerName = "Ground";
+		spriteRenderer.sortingOrder = -Mathf.RoundToInt (100 * transform.position.y);
+		spriteRenderer.enabled = circle.isVisible > 0;
 	}
 
 	void Update () {
@@ -35,9 +32,7 @@ public class DeadArrow : MonoBehaviour
 			Destroy (gameObject);
 			return;
 		}
-		if (spriteRenderer != null) {
-			spriteRenderer.enabled = circle.isVisible > 0;
-			spriteRenderer.color = new Color (1f, 1f, 1f, (float)timeLeft / duration);
-		}
+		spriteRenderer.enabled = circle.isVisible > 0;
+		spriteRenderer.color = new Color (1f, 1f, 1f, (float)timeLeft / duration);
 	}
 }

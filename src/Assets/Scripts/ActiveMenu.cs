@@ -1,4 +1,3 @@
-// Values of ManageUI.activeMenu.
 using UnityEngine;
 
 public class ActiveMenu

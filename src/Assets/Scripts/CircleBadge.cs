@@ -1,4 +1,3 @@
-// The badge over a discovered circle: shows the strength its owner has there.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,29 +8,18 @@ public class CircleBadge : MonoBehaviour
 
     void Awake()
     {
-        Transform textTransform = transform.Find("Text");
-        if (textTransform != null)
-        {
-            text = textTransform.GetComponent<Text>();
-        }
+        text = transform.Find("Text").GetComponent<Text>();
     }
 
     public void Init(Circle tcircle)
     {
         circle = tcircle;
-        if (circle.badgeLocation != null)
-        {
-            transform.position = circle.badgeLocation.transform.position;
-        }
         RefreshInfo();
     }
 
     public void RefreshInfo()
     {
-        if (text != null && circle != null)
-        {
-            text.text = string.Empty + circle.ownerCombinedAIValue;
-        }
+        text.text = string.Empty + circle.ownerCombinedAIValue;
     }
 
     public void Destroy()

@@ -1,4 +1,3 @@
-// Save-game snapshot of a circle in general.circles; references kept as indices.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// The things in a circle as one player sees them.
 using System.Collections.Generic;
 using UnityEngine;
 

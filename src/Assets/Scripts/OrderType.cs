@@ -1,4 +1,3 @@
-// Order types, numbered as General builds and runs orders.
 using UnityEngine;
 
 public enum OrderType

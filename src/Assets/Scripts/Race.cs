@@ -1,4 +1,3 @@
-// A playable leader (race): its start resources, start things, recruit list and perks.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// An integer rectangle in game units (lower-left corner and size).
 using UnityEngine;
 
 public class RectInt

@@ -1,4 +1,3 @@
-// The link between two neighbouring circles; (x, y) is the midpoint of their centres.
 using UnityEngine;
 
 public class Connection

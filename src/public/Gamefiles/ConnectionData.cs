@@ -1,4 +1,3 @@
-// Save-game snapshot of a connection in general.connections; circles kept as indices.
 using UnityEngine;
 
 [System.Serializable]

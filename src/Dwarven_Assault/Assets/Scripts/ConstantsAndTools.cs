@@ -1,4 +1,3 @@
-// Named constants of the UI code: flags, indices, action-button types and scales.
 using UnityEngine;
 
 public class ConstantsAndTools

@@ -1,4 +1,3 @@
-// The build-placement cursor: after a build button, a left click in an own circle adds the buy order.
 using UnityEngine;
 
 public class CreatingThing : MonoBehaviour
@@ -21,10 +20,7 @@ public class CreatingThing : MonoBehaviour
     {
         thingType = null;
         manageUI.manageCursors.SetCursorDefault();
-        if (spriteRenderer != null)
-        {
-            spriteRenderer.enabled = false;
-        }
+        spriteRenderer.enabled = false;
     }
 
     public void CustomUpdate()
@@ -35,12 +31,9 @@ public class CreatingThing : MonoBehaviour
         }
         V2Int pos = manageUI.mouseWorldPos;
         manageUI.manageCursors.SetCursorBuild();
-        if (spriteRenderer != null)
-        {
-            spriteRenderer.enabled = true;
-            spriteRenderer.sprite = thingType.sprite;
-            transform.position = new Vector3(pos.x / ConstantsAndTools.FLOATTOGAMESCALE, pos.y / ConstantsAndTools.FLOATTOGAMESCALE * general.angleY / ConstantsAndTools.FLOATTOGAMESCALE, 0);
-        }
+        spriteRenderer.enabled = true;
+        spriteRenderer.sprite = thingType.sprite;
+        transform.position = new Vector3(pos.x / ConstantsAndTools.FLOATTOGAMESCALE, pos.y / ConstantsAndTools.FLOATTOGAMESCALE * general.angleY / ConstantsAndTools.FLOATTOGAMESCALE, 0);
 
         if (!Input.GetMouseButtonDown(0) || UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
         {

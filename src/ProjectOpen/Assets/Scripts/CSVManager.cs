@@ -1,4 +1,3 @@
-// Reads and writes the localization CSV files: lines of `",key","limit","value"`.
 using UnityEngine;
 using System.IO;
 using System.Text;
