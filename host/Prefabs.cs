@@ -1,5 +1,5 @@
-// Stand-in for the Unity player (not part of the game): the prefabs the scripts' inspector fields held
-// (shared/scene.md section 5), each with the children and components its script looks up. They are
+// Stand-in for the Unity player (not part of the game): the prefabs the scripts' inspector fields held,
+// each with the children and components its script looks up. They are
 // assets (Engine.CreatePrefab): never found, never updated; Instantiate makes the working copies.
 using UnityEngine;
 using UnityEngine.Networking;

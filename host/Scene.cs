@@ -1,5 +1,5 @@
-// Stand-in for the Unity player (not part of the game): creates in code what the game's Unity scene held
-// (shared/scene.md): the objects the scripts find by name or tag, with the components and children they
+// Stand-in for the Unity player (not part of the game): creates in code what the game's Unity scene held:
+// the objects the scripts find by name or tag, with the components and children they
 // read, the menus and their buttons wired to the game's public handlers, the camera, the event system and
 // last the Manager, whose components are added in the order their Awake methods need.
 // UI objects are laid out in screen pixels of a 1920 x 1080 screen; a UI object's position is its centre.
@@ -486,7 +486,7 @@ public static class GameScene
     {
         GameObject manager = Obj("Manager", null, "Manager");
 
-        // Awake order (scene.md section 6): ManageUI, General, LocalizationManager, TutorialManager,
+        // Awake order: ManageUI, General, LocalizationManager, TutorialManager,
         // Net / AI / Treasury, ManageContent; then the order-free ones.
         ManageUI ui = Add<ManageUI>(manager);
         ui.prefButton = p.thingButton;

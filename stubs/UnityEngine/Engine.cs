@@ -1,5 +1,5 @@
 // Part of the stand-in for the Unity engine (not Unity itself): the driver the host and the tests call
-// (Engine, see notes/engine-contract.md) and the life cycle Unity runs: messages by reflection, scene
+// (Engine) and the life cycle Unity runs: messages by reflection, scene
 // loading, Instantiate's deep copy, deferred Destroy, Invoke and coroutines.
 using System;
 using System.Collections;
