@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using Steamworks;
 using UnityEngine;
+using Xunit;
 
 // What the tests type into the host: commands one after the other, and frames until a condition holds.
 static class Commands
@@ -11,6 +13,37 @@ static class Commands
     internal static void UseAFreshDataFolder()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game_tests_" + Guid.NewGuid().ToString("N")));
+    }
+
+    // Boots the host's scene on an emptied data folder (player prefs, saves; also the working directory, where
+    // replays go) with the console and the host's output captured, runs the body, checks that no frame threw,
+    // then quits and puts back the console, the folder, the random state and the Steam stats.
+    public static void Session(Action<StringWriter> body)
+    {
+        string dir = Application.persistentDataPath, cwd = Directory.GetCurrentDirectory();
+        Directory.Delete(dir, true);
+        Directory.CreateDirectory(dir);
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Directory.SetCurrentDirectory(dir);
+        Console.SetOut(output);
+        GameHost.Out = output;
+        try
+        {
+            GameHost.Boot();
+            body(output);
+            Assert.Empty(Engine.exceptions);
+            Assert.DoesNotContain("Exception", output.ToString());
+        }
+        finally
+        {
+            GameHost.Quit();
+            GameHost.Out = console;
+            Console.SetOut(console);
+            Directory.SetCurrentDirectory(cwd);
+            UnityEngine.Random.InitState(Environment.TickCount);
+            SteamUserStats.ResetAllStats(true);
+        }
     }
 
     // The game's state, on the scene's Manager.

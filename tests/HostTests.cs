@@ -11,11 +11,8 @@ public class HostTests
     [Fact]
     public void BootsToTheMainMenuAndEachMenuReturns()
     {
-        TextWriter output = new StringWriter();
-        GameHost.Out = output;
-        try
+        Commands.Session(_ =>
         {
-            GameHost.Boot();
             GameHost.Run("wait 400");
             string menu = GameHost.Screen();
             foreach (string button in new[] { "NewGameButton \"New game\"", "LoadGameButton", "SettingsButton", "CreditsButton", "QuitButton" })
@@ -40,13 +37,6 @@ public class HostTests
                 // The network HUD that the multiplayer menu showed stays drawn (Net hides it when a match starts).
                 Assert.Equal(menu, Regex.Replace(GameHost.Screen(), "  LANHostButton .*\n", ""));
             }
-            Assert.Empty(Engine.exceptions);
-            Assert.DoesNotContain("Exception", output.ToString());
-        }
-        finally
-        {
-            GameHost.Quit();
-            GameHost.Out = Console.Out;
-        }
+        });
     }
 }

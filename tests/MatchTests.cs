@@ -13,31 +13,6 @@ using static Commands;
 // created with the map's own CreateThing (the call the game's cheats use).
 public class MatchTests
 {
-    // Runs a test in a fresh scene with its own player prefs folder, and checks that no frame threw.
-    static void Play(Action test)
-    {
-        var output = new StringWriter();
-        string oldPrefs = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-        string prefs = Path.Combine(Path.GetTempPath(), "match_" + Guid.NewGuid());
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", prefs);
-        GameHost.Out = output;
-        try
-        {
-            GameHost.Boot();
-            test();
-            Assert.Empty(Engine.exceptions);
-            Assert.DoesNotContain("Exception", output.ToString());
-        }
-        finally
-        {
-            GameHost.Quit();
-            GameHost.Out = Console.Out;
-            UnityEngine.Random.InitState(Environment.TickCount);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", oldPrefs);
-            if (Directory.Exists(prefs)) Directory.Delete(prefs, true);
-        }
-    }
-
     static readonly string[] StartButtons = { "MonsterHuntStartButton", "FullConquestStartButton", "ComputersStartButton" };
 
     // From the main menu: leader, game mode (clicked by its id), the options the mode's menu would set,
@@ -92,7 +67,7 @@ public class MatchTests
 
     // Job 19: workers harvest, carry to the storehouse and drop off; the resources shown follow; a kill pays loot.
     [Fact]
-    public void WorkersHarvestCarryAndDropOffAndTheResourcesShownFollow() => Play(() =>
+    public void WorkersHarvestCarryAndDropOffAndTheResourcesShownFollow() => Session(_ =>
     {
         General g = StartMatch(11);
         Player me = g.locallyControlledPlayer;
@@ -143,7 +118,7 @@ public class MatchTests
     // Job 20: melee, arrows, splash, burning, freezing, poison and an extra life in one fight; the dead leave
     // bodies, spent arrows and dropped flames that fade and go.
     [Fact]
-    public void AFightLeavesDeadThingsArrowsAndEffectsThatFadeAway() => Play(() =>
+    public void AFightLeavesDeadThingsArrowsAndEffectsThatFadeAway() => Session(_ =>
     {
         General g = StartMatch(12);
         Player me = g.locallyControlledPlayer;
@@ -202,7 +177,7 @@ public class MatchTests
     // Job 21: the super dummy cheat; selected workers hit it, reach their XP and become Master Workers
     // that keep their identity and selection.
     [Fact]
-    public void XpFromHittingTheSuperDummyLevelsWorkersUp() => Play(() =>
+    public void XpFromHittingTheSuperDummyLevelsWorkersUp() => Session(_ =>
     {
         General g = StartMatch(13);
         Player me = g.locallyControlledPlayer;
@@ -228,7 +203,7 @@ public class MatchTests
     // Job 22: discovered circles get badges and ambients; the player's creatures take a neighbouring circle,
     // whose flag turns the player's, the race's towers arrive and the circles shown count it.
     [Fact]
-    public void CirclesAreDiscoveredAndCaptured() => Play(() =>
+    public void CirclesAreDiscoveredAndCaptured() => Session(_ =>
     {
         General g = StartMatch(14);
         Player me = g.locallyControlledPlayer;
@@ -264,7 +239,7 @@ public class MatchTests
     // take circles; when they send creatures at a circle of the player while the camera looks elsewhere, an
     // under-attack badge appears, and its button takes the camera there.
     [Fact]
-    public void ComputerPlayersGrowAttackAndTheAttackIsAnnounced() => Play(() =>
+    public void ComputerPlayersGrowAttackAndTheAttackIsAnnounced() => Session(_ =>
     {
         General g = StartMatch(4, 2, Computers(2, 4, 1));
         Player me = g.locallyControlledPlayer;
@@ -300,7 +275,7 @@ public class MatchTests
     // Job 24: a build button's tooltip on hover, the tooltip of another player's creature while the left
     // button is held on it (with the circle-heal line), the info panel and its stats rows for a selection.
     [Fact]
-    public void TooltipsAndTheInfoPanelDescribeWhatIsUnderTheMouse() => Play(() =>
+    public void TooltipsAndTheInfoPanelDescribeWhatIsUnderTheMouse() => Session(_ =>
     {
         General g = StartMatch(21);
         Player me = g.locallyControlledPlayer;
@@ -338,7 +313,7 @@ public class MatchTests
     // Job 25: with the computer players shown (the debug switch), a computer taking a circle has one of its
     // creatures shout "Power to" its faction in a bubble that follows it and goes.
     [Fact]
-    public void ACapturingComputerShoutsInABubble() => Play(() =>
+    public void ACapturingComputerShoutsInABubble() => Session(_ =>
     {
         General g = Gen;
         g.debugShowAIs = 1;
@@ -361,7 +336,7 @@ public class MatchTests
     // Job 26: P, F10, Escape and the Menu button pause and show the in-game menu; Continue and Escape resume;
     // Alt+Enter toggles full screen; F hides and shows the in-game interface in debug mode.
     [Fact]
-    public void PauseAndTheInGameMenuStopAndResumeTheMatch() => Play(() =>
+    public void PauseAndTheInGameMenuStopAndResumeTheMatch() => Session(_ =>
     {
         General g = StartMatch(31);
         Run("wait 30");
@@ -398,7 +373,7 @@ public class MatchTests
     // Job 28, a win: the dragons cheat, a box around them, the camera zoomed out, a right click on the
     // monster's circle; they kill the boss and the match is won.
     [Fact]
-    public void KillingTheBossWinsTheMonsterHunt() => Play(() =>
+    public void KillingTheBossWinsTheMonsterHunt() => Session(_ =>
     {
         General g = StartMatch(41);
         g.debugModeCE = 1;
@@ -425,7 +400,7 @@ public class MatchTests
     // Job 28, a loss: monsters overrun the player's only circle; with no circle and no fighter left the
     // match is lost.
     [Fact]
-    public void LosingEveryCircleAndFighterLosesTheMatch() => Play(() =>
+    public void LosingEveryCircleAndFighterLosesTheMatch() => Session(_ =>
     {
         General g = StartMatch(42);
         Player me = g.locallyControlledPlayer;
@@ -441,7 +416,7 @@ public class MatchTests
 
     // Job 28, conquest: in a full conquest the player who owns every circle wins.
     [Fact]
-    public void OwningEveryCircleWinsAFullConquest() => Play(() =>
+    public void OwningEveryCircleWinsAFullConquest() => Session(_ =>
     {
         General g = StartMatch(47, 1, og => og.mapSize = og.mapSizeSizes[1]);
         Player me = g.locallyControlledPlayer;
@@ -458,7 +433,7 @@ public class MatchTests
     // Job 29: End game shows the score and rank; Retry starts the match again; New game leads through the game
     // modes to a new match; Continue after a lost or quit match goes to the leaders.
     [Fact]
-    public void TheFinishedScreenLeadsToARestartOrANewGame() => Play(() =>
+    public void TheFinishedScreenLeadsToARestartOrANewGame() => Session(_ =>
     {
         General g = StartMatch(51);
         Run("wait 120", "key Escape", "click EndGameButton", "wait 300");
@@ -494,7 +469,7 @@ public class MatchTests
     // The finished screen's count-up: the total is shown with this match's score added once, and a score below
     // the ranking start shows rank 0 even after a match that reached a high rank.
     [Fact]
-    public void TheFinishedScreenCountsTheScoreIntoTheTotalOnceAndRanksIt() => Play(() =>
+    public void TheFinishedScreenCountsTheScoreIntoTheTotalOnceAndRanksIt() => Session(_ =>
     {
         General g = StartMatch(61);
         for (int i = 0; i < 10; i++) Spawn(g, "dragon_l3", g.locallyControlledPlayer, g.bossCircle);
@@ -516,7 +491,7 @@ public class MatchTests
     // Things that turn into others: Sentia's workers idle for 12 s become pumpkins; a pumpkin necromancer
     // raises a pumpkin into a pumpkin-man.
     [Fact]
-    public void IdleSpellboundWorkersAndNecromancedPumpkinsChangeKind() => Play(() =>
+    public void IdleSpellboundWorkersAndNecromancedPumpkinsChangeKind() => Session(_ =>
     {
         Run("wait 400", "click NewGameButton");
         Race sentia = Gen.manageContent.races.First(r => r.technicalName == "mona");

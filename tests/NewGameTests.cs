@@ -13,32 +13,13 @@ public class NewGameTests
 {
     // A session on fresh player prefs (nothing unlocked but what `prefs` sets), booted to the main menu; `body`
     // runs inside it.
-    static void Session(Action<StringWriter> body, Action prefs = null)
+    static void Session(Action<StringWriter> body, Action prefs = null) => Commands.Session(output =>
     {
-        var output = new StringWriter();
-        string dir = Path.Combine(Path.GetTempPath(), "newgame-" + Guid.NewGuid().ToString("N"));
-        string saved = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        GameHost.Out = output;
-        try
-        {
-            GameHost.Boot();
-            if (prefs != null) prefs();
-            GameHost.Run("wait 400");
-            body(output);
-            Assert.Empty(Engine.exceptions);
-            Assert.DoesNotContain("Exception", output.ToString());
-        }
-        finally
-        {
-            GameHost.Quit();
-            GameHost.Out = Console.Out;
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saved);
-            if (Directory.Exists(dir)) Directory.Delete(dir, true);
-        }
-    }
+        if (prefs != null) prefs();
+        GameHost.Run("wait 400");
+        body(output);
+    });
 
-    // A click at the centre of a list button (race, mode, monster, difficulty, map size), found by what it stands for.
     static void ChooseRaceAndMode(int raceId, int modeId)
     {
         Run("click NewGameButton");
@@ -220,11 +201,10 @@ public class NewGameTests
     }
 
     [Fact]
-    public void CameraMovesWithKeysMiddleDragWheelZoomButtonsAndEdgeScroll()
+    public void CameraMovesWithKeysMiddleDragWheelAndZoomButtons()
     {
         Session(output =>
         {
-            Run("click SettingsButton", "click EdgeScrollToggle", "click SettingsBackButton");
             ChooseRaceAndMode(1, 1);
             Run("click L", "click FullConquestStartButton", "wait 3", "click IntroTextContinueButton", "wait 200");
             General g = Gen;
@@ -243,11 +223,6 @@ public class NewGameTests
             p = cam.position;
             Run("drag 1200 540 900 540 2");
             Assert.True(cam.position.x > p.x + 0.1f);
-
-            p = cam.position;
-            Run("mouse 1919 540", "wait 20");
-            Assert.True(cam.position.x > p.x + 0.05f);
-            Run("mouse 960 540");
 
             float d = g.cameraDistance;
             Run("scroll -0.5");

@@ -15,33 +15,13 @@ public class PlayTests
     static ManageUI UI => Gen.manageUI;
     static Player Me => Gen.locallyControlledPlayer;
 
-    // Boots, starts a match by the default path (leader, game mode, start, intro text) on the map of a fixed
-    // seed and returns what the host printed; the caller ends it with End.
-    static StringWriter StartMatch()
+    // Starts a match by the default path (leader, game mode, start, intro text) on the map of a fixed seed.
+    static void StartMatch()
     {
-        var output = new StringWriter();
-        GameHost.Out = output;
-        GameHost.Boot();
         UnityEngine.Random.InitState(6);
-        foreach (string c in new[] { "wait 20", "click CloseIntroVideoButton", "click NewGameButton", "click RacesNextButton",
-            "click GameModeNextButton", "click MonsterHuntStartButton", "click IntroTextContinueButton" })
-            GameHost.Run(c);
+        Run("wait 20", "click CloseIntroVideoButton", "click NewGameButton", "click RacesNextButton",
+            "click GameModeNextButton", "click MonsterHuntStartButton", "click IntroTextContinueButton");
         Assert.Equal(0, Gen.isPaused);
-        return output;
-    }
-
-    // Nothing threw: no exception logged by the engine or printed by the host.
-    static void AssertNoExceptions(StringWriter output)
-    {
-        Assert.Empty(Engine.exceptions);
-        Assert.DoesNotContain("Exception", output.ToString());
-    }
-
-    static void End()
-    {
-        GameHost.Quit();
-        GameHost.Out = Console.Out;
-        UnityEngine.Random.InitState(Environment.TickCount);
     }
 
     static string N(float v) => v.ToString("0", CultureInfo.InvariantCulture);
@@ -94,9 +74,9 @@ public class PlayTests
     [Fact]
     public void SelectByClickShiftClickDoubleClickAndBox()
     {
-        StringWriter output = StartMatch();
-        try
+        Session(_ =>
         {
+            StartMatch();
             List<Thing> workers = Workers();
             Assert.Equal(2, workers.Count);
             Assert.True(RunUntil(() => workers.All(Alone), 1200));
@@ -133,20 +113,15 @@ public class PlayTests
                 + N(corners.Max(p => p.x) + 30) + " " + N(corners.Max(p => p.y) + 30));
             GameHost.Run("wait 2");
             Assert.Equal(Ids(workers), Ids(Me.netSelectedThings));
-            AssertNoExceptions(output);
-        }
-        finally
-        {
-            End();
-        }
+        });
     }
 
     [Fact]
     public void ControlGroupsSaveRecallAndZoomOnADoublePress()
     {
-        StringWriter output = StartMatch();
-        try
+        Session(_ =>
         {
+            StartMatch();
             List<Thing> workers = Workers();
             Assert.True(RunUntil(() => workers.All(Alone), 1200));
             Press(workers[0], 0);
@@ -181,12 +156,7 @@ public class PlayTests
             Vector3 to = workers[1].transform.position;
             Assert.True(Vector2.Distance(Camera.main.transform.position, to) < Vector2.Distance(away, to) / 4,
                 "camera " + Camera.main.transform.position + " group at " + to + " was " + away);
-            AssertNoExceptions(output);
-        }
-        finally
-        {
-            End();
-        }
+        });
     }
 
     // The circles joined to the start circle.
@@ -212,9 +182,9 @@ public class PlayTests
     [Fact]
     public void RightClickOnTheGroundMovesTheSelectedToAnotherCircle()
     {
-        StringWriter output = StartMatch();
-        try
+        Session(_ =>
         {
+            StartMatch();
             List<Thing> workers = Workers();
             Assert.True(RunUntil(() => workers.All(Alone), 1200));
             Press(workers[0], 0);
@@ -230,20 +200,15 @@ public class PlayTests
             Assert.True(RunUntil(() => workers[0].circle == target && workers[0].currentCircleArea == 4, 1800),
                 "worker at " + workers[0].currentPos.x + "," + workers[0].currentPos.y);
             Assert.Equal(Me.startCircle, workers[1].circle);
-            AssertNoExceptions(output);
-        }
-        finally
-        {
-            End();
-        }
+        });
     }
 
     [Fact]
     public void RightClickOnAThingHarvestsAndAttacks()
     {
-        StringWriter output = StartMatch();
-        try
+        Session(_ =>
         {
+            StartMatch();
             List<Thing> workers = Workers();
             Assert.True(RunUntil(() => workers.All(Alone), 1200));
             Thing worker = workers[0];
@@ -274,20 +239,15 @@ public class PlayTests
             GameHost.Run("wait 2");
             Assert.Equal(foe, guard.targetThing);
             Assert.True(RunUntil(() => foe == null || foe.hp < hp, 1800), foe.thingType.name + " hp " + foe.hp);
-            AssertNoExceptions(output);
-        }
-        finally
-        {
-            End();
-        }
+        });
     }
 
     [Fact]
     public void BuildAndRecruitWithTheButtonsAndPlaceWallsOnWallPoints()
     {
-        StringWriter output = StartMatch();
-        try
+        Session(_ =>
         {
+            StartMatch();
             Assert.Equal(new[] { 800, 500, 0 }, Me.resources);
             Thing storehouse = Build(2, FreeSpot(Me.startCircle));
             Assert.NotNull(storehouse);
@@ -339,12 +299,7 @@ public class PlayTests
             Assert.Equal(point.currentPos.x, wall.currentPos.x);
             Assert.Equal(point.currentPos.y, wall.currentPos.y);
             Assert.Equal(wood - 800, Me.resources[ResourceType.WOOD]);
-            AssertNoExceptions(output);
-        }
-        finally
-        {
-            End();
-        }
+        });
     }
 
     static InGameActionButton ActionButton(int type) => ActionButtons().Single(b => b.type == type);
@@ -352,9 +307,9 @@ public class PlayTests
     [Fact]
     public void ActionButtonsUpgradeAndDeconstructAWall()
     {
-        StringWriter output = StartMatch();
-        try
+        Session(_ =>
         {
+            StartMatch();
             GainResourcesCheat();
             int[] resources = Me.resources.ToArray();
             List<Thing> walls = Mine(t => t.thingType.isWall > 0);
@@ -381,20 +336,15 @@ public class PlayTests
             Assert.True(stone == null);
             Assert.Equal(wood + 1500 * 300 / 1000, Me.resources[0]);
             Assert.Equal(3, Mine(t => t.thingType.isWall > 0).Count);
-            AssertNoExceptions(output);
-        }
-        finally
-        {
-            End();
-        }
+        });
     }
 
     [Fact]
     public void ResearchingATechGivesItsBonusAndUnlocksTheNext()
     {
-        StringWriter output = StartMatch();
-        try
+        Session(_ =>
         {
+            StartMatch();
             Thing storehouse = Build(2, FreeSpot(Me.startCircle));
             Thing guard = Build(7, FreeSpot(Me.startCircle));
             Assert.Equal(guard.thingType.damage * guard.traitDamageFactor / 1000, guard.damage);
@@ -420,12 +370,7 @@ public class PlayTests
             GameHost.Run("key Escape");
             Thing recruit = Build(7, FreeSpot(Me.startCircle));
             Assert.Equal(recruit.thingType.damage * recruit.traitDamageFactor / 1000 * swords.damageFactor / 1000, recruit.damage);
-            AssertNoExceptions(output);
-        }
-        finally
-        {
-            End();
-        }
+        });
     }
 
     // The placement (CreatingThing): Shift keeps it going while the player can pay, a click on the
@@ -433,9 +378,9 @@ public class PlayTests
     [Fact]
     public void PlacementGoesOnWithShiftUntilThePriceIsTooHighAndIgnoresClicksOnTheInterface()
     {
-        StringWriter output = StartMatch();
-        try
+        Session(_ =>
         {
+            StartMatch();
             Assert.NotNull(Build(2, FreeSpot(Me.startCircle)));
             Assert.Equal(500, Me.resources[ResourceType.FOOD]);
             PressUI(BuildButton(7).gameObject);
@@ -463,12 +408,7 @@ public class PlayTests
             GameHost.Run("wait 2");
             Assert.Single(Mine(t => t.thingType.id == 2));
             Assert.Equal(2, UI.creatingThing.thingType.id);
-            AssertNoExceptions(output);
-        }
-        finally
-        {
-            End();
-        }
+        });
     }
 
     // Switching the bar to another thing's buttons removes the old action buttons whole: none is left
@@ -476,9 +416,9 @@ public class PlayTests
     [Fact]
     public void TheBarKeepsNoOldActionButtons()
     {
-        StringWriter output = StartMatch();
-        try
+        Session(_ =>
         {
+            StartMatch();
             Thing storehouse = Build(2, FreeSpot(Me.startCircle));
             Thing wall = Mine(t => t.thingType.isWall > 0)[0];
             Press(storehouse, 0);
@@ -491,11 +431,6 @@ public class PlayTests
             Assert.Equal(Ids(new[] { storehouse }), Ids(Me.netSelectedThings));
             Assert.Equal(UI.inGameActionButtons.Count, GameObject.FindGameObjectsWithTag("InGameActionButton").Length);
             Assert.All(ActionButtons(), b => Assert.NotNull(b));
-            AssertNoExceptions(output);
-        }
-        finally
-        {
-            End();
-        }
+        });
     }
 }

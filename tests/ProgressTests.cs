@@ -15,34 +15,11 @@ public class ProgressTests
 {
     static ManageUI UI => Gen.manageUI;
 
-    // Boots with its own PlayerPrefs folder and the console captured, runs the body, then quits and restores.
-    static void Session(Action<StringWriter> body)
+    static void Session(Action<StringWriter> body) => Commands.Session(output =>
     {
-        string oldPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-        string dir = Path.Combine(Path.GetTempPath(), "progress_" + Guid.NewGuid().ToString("N"));
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Console.SetOut(output);
-        GameHost.Out = output;
-        try
-        {
-            GameHost.Boot();
-            UnityEngine.Random.InitState(1); // the same maps on every run
-            body(output);
-            Assert.Empty(Engine.exceptions);
-            Assert.DoesNotContain("Exception", output.ToString());
-        }
-        finally
-        {
-            GameHost.Quit();
-            GameHost.Out = console;
-            Console.SetOut(console);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", oldPath);
-            SteamUserStats.ResetAllStats(true);
-            if (Directory.Exists(dir)) Directory.Delete(dir, true);
-        }
-    }
+        UnityEngine.Random.InitState(1); // the same maps on every run
+        body(output);
+    });
 
     // Quit and start the game again with the same persistent data folder.
     static void Restart()

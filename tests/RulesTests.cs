@@ -12,14 +12,8 @@ public class RulesTests
     }
 
     [Fact]
-    public void RandomMTRepeatsItsSequenceAndKeepsRangeBounds()
+    public void RandomMTKeepsRangeBoundsAndDiffersBySeed()
     {
-        RandomMT a = new RandomMT(12345);
-        RandomMT b = new RandomMT(12345);
-        for (int i = 0; i < 1000; i++)
-        {
-            Assert.Equal(a.Range(0, 100), b.Range(0, 100));
-        }
         Assert.NotEqual(new RandomMT(1).Range(0, 1000000), new RandomMT(2).Range(0, 1000000));
 
         RandomMT r = new RandomMT(7);

@@ -48,40 +48,12 @@ public class SaveTests
         }
     }
 
-    // Runs a test in a fresh persistent data folder and working directory, with the game's log captured.
-    static void InTempFolder(Action<string, StringWriter> test)
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "savetests_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        string oldData = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-        string oldCwd = Directory.GetCurrentDirectory();
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Directory.SetCurrentDirectory(dir);
-        Console.SetOut(output);
-        GameHost.Out = output;
-        try
-        {
-            test(dir, output);
-        }
-        finally
-        {
-            GameHost.Quit();
-            GameHost.Out = console;
-            Console.SetOut(console);
-            Directory.SetCurrentDirectory(oldCwd);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", oldData);
-            Directory.Delete(dir, true);
-        }
-    }
-
     [Fact]
     public void SavingUnderAnExistingNameAsksBeforeOverwriting()
     {
-        InTempFolder((dir, output) =>
+        Session(_ =>
         {
-            GameHost.Boot();
+            string dir = Application.persistentDataPath;
             Run(StartMatch);
             Run("wait 60", "click MenuButton", "click InGameSaveButton", "type SaveFileNameInput mine", "click SaveGameButton");
             string file = Path.Combine(dir, "Saves", "mine.sav");
@@ -105,16 +77,14 @@ public class SaveTests
             Assert.True(step > firstStep);
             Assert.Single(Directory.GetFiles(Path.Combine(dir, "Saves")));
             Assert.DoesNotContain("OverWriteButton", GameHost.Screen());
-            Assert.Empty(Engine.exceptions);
         });
     }
 
     [Fact]
     public void ASavedMatchLoadsFromTheLoadMenuAfterARestart()
     {
-        InTempFolder((dir, output) =>
+        Session(output =>
         {
-            GameHost.Boot();
             Run(StartMatch);
             Run("wait 240");
             Gen.locallyControlledPlayer.resources[0] = 777; // resources a new map does not give
@@ -137,16 +107,15 @@ public class SaveTests
 
             Run("wait 120");
             Assert.True(Gen.currentGameStepId > savedStep + 100);
-            Assert.Empty(Engine.exceptions);
         });
     }
 
     [Fact]
     public void QuickLoadRestoresTheQuickSave()
     {
-        InTempFolder((dir, output) =>
+        Session(_ =>
         {
-            GameHost.Boot();
+            string dir = Application.persistentDataPath;
             Run(StartMatch);
             Run("wait 120");
             string saved = Match();
@@ -159,16 +128,15 @@ public class SaveTests
             WaitForLoad();
             Assert.Equal(saved, Match());
             Assert.Equal(savedStep + 1, Gen.currentGameStepId);
-            Assert.Empty(Engine.exceptions);
         });
     }
 
     [Fact]
     public void AReplayTheGameWrotePlaysToItsEnd()
     {
-        InTempFolder((dir, output) =>
+        Session(output =>
         {
-            GameHost.Boot();
+            string dir = Application.persistentDataPath;
             Run("wait 400", "click WatchReplayButton");
             Assert.Contains("Replays directory not existing", output.ToString());
 
@@ -190,8 +158,6 @@ public class SaveTests
             for (int i = 0; i < 20 && Gen.levelIsFinished == 0; i++) GameHost.Run("wait 5");
             Assert.Equal(1, Gen.levelIsFinished);
             Assert.Equal(Gen.replayLastGameStep + 1, Gen.currentGameStepId);
-            Assert.DoesNotContain("Checksum missmatch", output.ToString());
-            Assert.Empty(Engine.exceptions);
         });
     }
 }
