@@ -18,7 +18,7 @@ public static class GameHost
     public static bool Ended { get; private set; }
 
     public const string Commands =
-        "wait N | click NAME | key KEY [N] | mouse X Y [B] | drag X1 Y1 X2 Y2 [B] | scroll D | type NAME TEXT | screen | quit";
+        "wait N | click NAME | key KEY [N] | hold KEY | release KEY | mouse X Y [B] | drag X1 Y1 X2 Y2 [B] | scroll D | type NAME TEXT | screen | quit";
 
     // A new session: forget everything, then create the scene (its Awake and OnEnable run at its end).
     public static void Boot()
@@ -52,6 +52,8 @@ public static class GameHost
                 case "wait": Frames(Int(a, 1)); break;
                 case "click": Click(Rest(line, 1)); break;
                 case "key": Key(a); break;
+                case "hold": Hold(a, true); break;
+                case "release": Hold(a, false); break;
                 case "mouse": Mouse(a); break;
                 case "drag": Drag(Float(a, 1), Float(a, 2), Float(a, 3), Float(a, 4), a.Length > 5 ? Button(a, 5) : 0); break;
                 case "scroll": Input.SetScrollWheel(Float(a, 1)); Frames(1); break;
@@ -135,6 +137,13 @@ public static class GameHost
         Frames(1);
     }
 
+    // Press a key and keep it held (a modifier for the next commands), or let it go; one frame runs.
+    static void Hold(string[] a, bool held)
+    {
+        Input.SetKey(KeyArg(a), held);
+        Frames(1);
+    }
+
     static void Mouse(string[] a)
     {
         Vector3 at = new Vector3(Float(a, 1), Float(a, 2), 0);
@@ -158,6 +167,7 @@ public static class GameHost
     {
         const int steps = 10;
         Input.mousePosition = new Vector3(x1, y1, 0);
+        Frames(1);
         Input.SetMouseButton(button, true);
         Frames(1);
         for (int i = 1; i <= steps; i++)
@@ -186,13 +196,15 @@ public static class GameHost
 
     // ---- what the screen shows ----
 
-    // Active buttons (name, label, screen rect; disabled ones marked), the other non-empty texts, the world
-    // sprites on screen, and the circles and things on screen (also those whose art is missing).
+    // Active buttons (name, label, screen rect; disabled ones marked; their image's colour when not white), the
+    // other non-empty texts, the world sprites on screen, the circles and things on screen (also those whose
+    // art is missing), the cursor and the sounds playing.
     public static string Screen()
     {
         var buttons = new StringBuilder();
         var texts = new StringBuilder();
         var sprites = new StringBuilder();
+        var playing = new StringBuilder();
         var world = new List<string>();
         var worldAt = new Dictionary<string, List<string>>();
         var inButtons = new HashSet<GameObject>();
@@ -214,9 +226,11 @@ public static class GameHost
             if (b == null) continue;
             foreach (Text t in go.GetComponentsInChildren<Text>()) inButtons.Add(t.gameObject);
             Rect r = ScreenRect(go);
-            buttons.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} \"{1}\" at {2:0},{3:0} size {4:0}x{5:0}{6}",
+            Image image = go.GetComponent<Image>();
+            buttons.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} \"{1}\" at {2:0},{3:0} size {4:0}x{5:0}{6}{7}",
                 go.name, OneLine(LabelOf(go) ?? ""), r.x + r.width / 2, r.y + r.height / 2, r.width, r.height,
-                !b.enabled ? " (disabled)" : b.interactable ? "" : " (not interactable)"));
+                !b.enabled ? " (disabled)" : b.interactable ? "" : " (not interactable)",
+                image != null && image.color != Color.white ? " " + image.color : ""));
         }
         Camera cam = Camera.main;
         foreach (GameObject go in all)
@@ -233,6 +247,9 @@ public static class GameHost
             }
             if (cam != null && (go.CompareTag("Circle") || go.CompareTag("Thing")))
                 World(go, cam, world, worldAt);
+            foreach (AudioSource a in go.GetComponents<AudioSource>())
+                if (a.enabled && a.isPlaying)
+                    playing.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} volume {1:0.##} {2}", a.clip.name, a.volume, a.loop ? "looping" : "once"));
         }
         var s = new StringBuilder();
         s.Append("buttons:\n").Append(buttons);
@@ -244,6 +261,8 @@ public static class GameHost
             List<string> at = worldAt[what];
             s.Append("  ").Append(what).Append(at.Count > 1 ? " x" + at.Count : "").Append(" at ").Append(string.Join(" ", at)).Append('\n');
         }
+        s.Append("cursor: ").Append(Cursor.texture?.name).Append('\n');
+        s.Append("playing:\n").Append(playing);
         return s.ToString().Replace("\r\n", "\n");
     }
 

@@ -19,6 +19,7 @@ public static class GameScene
 
     // Scene objects the prefabs and the Manager's inspector fields point at.
     static GameObject thingsGroup, eventBadgesGroup;
+    static Button multiplayerBack;
     static readonly System.Collections.Generic.List<TreasureSlider> treasureSliders = new System.Collections.Generic.List<TreasureSlider>();
 
     // Set up the whole scene; the caller wraps it in Engine.BeginScene / Engine.EndScene.
@@ -209,6 +210,7 @@ public static class GameScene
         for (int i = 0; i < sizes.Length; i++)
             MenuButton("MultiMapSize" + sizes[i] + "Button", multi, 560 + 200 * i, 390, 180, 64, sizes[i], b => b.SetSizeToNr, "MapSizeOption", i);
         BackNext(multi, "MultiplayerBackButton", b => b.BackToMainMenuStart, null, null, null);
+        multiplayerBack = multi.Find("MultiplayerBackButton").GetComponent<Button>();
     }
 
     static void Localized(Text text, string key)
@@ -521,7 +523,7 @@ public static class GameScene
         NetworkManager network = Add<NetworkManager>(manager);
         network.playerPrefab = p.playerNet;
         NetworkManagerHUD hud = Add<NetworkManagerHUD>(manager);
-        Add<Net>(manager);
+        Net net = Add<Net>(manager);
         Add<AI>(manager);
         Add<Treasury>(manager).treasurePiecePrefab = p.treasurePiece;
         Add<Saving>(manager);
@@ -532,7 +534,9 @@ public static class GameScene
         sound.prefWorldAudioSource = p.worldAudioSource;
         sound.prefScreenAudioSource = p.screenAudioSource;
         ManageCursors cursors = Add<ManageCursors>(manager);
-        for (int i = 0; i < 7; i++) cursors.cursorsS.Add(new Texture2D(1, 1));
+        // The seven cursors by index, named after ManageCursors' setters.
+        foreach (string name in new[] { "attack", "default", "scroll down", "scroll left", "build", "scroll right", "scroll up" })
+            cursors.cursorsS.Add(new Texture2D(1, 1) { name = name });
         GenerateMap map = Add<GenerateMap>(manager);
         map.thingsGroup = thingsGroup;
         map.prefThing = p.thing;
@@ -559,5 +563,9 @@ public static class GameScene
 
         // What the NetworkManagerHUD draws over everything (Unity: OnGUI): its "LAN Host" button; the HUD places it.
         hud.lanHostButton = PlainButton("LANHostButton", null, 110, H - 50, 200, 20, "LAN Host", network.StartHost).GetComponent<RectTransform>();
+
+        // The multiplayer menu's Back hides again what its Multiplayer button shows: the network HUD and the log.
+        multiplayerBack.onClick.AddListener(net.HideNetworkManagerHud);
+        multiplayerBack.onClick.AddListener(net.HideLogScrollView);
     }
 }

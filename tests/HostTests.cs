@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -37,8 +36,8 @@ public class HostTests
                 Assert.Contains(menus[i, 1], opened);
                 Assert.DoesNotContain("NewGameButton", opened);
                 GameHost.Run("click " + menus[i, 2]);
-                // The network HUD that the multiplayer menu showed stays drawn (Net hides it when a match starts).
-                Assert.Equal(menu, Regex.Replace(GameHost.Screen(), "  LANHostButton .*\n", ""));
+                GameHost.Run("wait 10"); // the click's sound ends
+                Assert.Equal(menu, GameHost.Screen());
             }
             Assert.Empty(Engine.exceptions);
             Assert.DoesNotContain("Exception", output.ToString());

@@ -21,6 +21,9 @@ public class NetworkTests
             Assert.DoesNotContain("LANHostButton", GameHost.Screen());
             GameHost.Run("click MultiplayerButton");
             Assert.Contains("LANHostButton \"LAN Host\"", GameHost.Screen());
+            GameHost.Run("click MultiplayerBackButton");
+            Assert.DoesNotContain("LANHostButton", GameHost.Screen());
+            GameHost.Run("click MultiplayerButton");
             GameHost.Run("click MultiMapSizeLButton");
             GameHost.Run("type SetSeedField 4242");
             GameHost.Run("click SetSeedButton");

@@ -84,7 +84,7 @@ namespace UnityEngine
 
     public static class Cursor
     {
-        internal static Texture2D texture;
+        public static Texture2D texture { get; private set; } // set last by SetCursor (the host's `screen` names it)
         internal static Vector2 hotspot;
 
         public static bool visible { get; set; } = true;
