@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -12,11 +10,8 @@ public class NetworkTests
     [Fact]
     public void HostingFromTheMultiplayerMenuStartsAMatchWithItsSeedAndMapSize()
     {
-        TextWriter output = new StringWriter();
-        GameHost.Out = output;
-        try
+        Commands.Session(_ =>
         {
-            GameHost.Boot();
             GameHost.Run("wait 400");
             Assert.DoesNotContain("LANHostButton", GameHost.Screen());
             GameHost.Run("click MultiplayerButton");
@@ -52,13 +47,6 @@ public class NetworkTests
             Assert.False(general.manageUI.introText.activeSelf);
             Assert.Equal(0, general.isPaused);
             Assert.DoesNotContain("LANHostButton", GameHost.Screen());
-            Assert.Empty(Engine.exceptions);
-            Assert.DoesNotContain("Exception", output.ToString());
-        }
-        finally
-        {
-            GameHost.Quit();
-            GameHost.Out = Console.Out;
-        }
+        });
     }
 }
