@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using UnityEngine;
@@ -7,8 +8,9 @@ using Xunit;
 using static Commands;
 
 // Save games and replays (jobs 27, 32-34): saving a match under a name from the in-game menu (asking before an
-// existing name is overwritten), loading it from the load menu, quick save and load (F5, F7), and watching a
-// replay the game wrote. Each test runs with its own persistent data folder and working directory (replays
+// existing name is overwritten), loading it from the load menu, quick save and load (F5, F7), watching a
+// replay the game wrote, and files that don't load (a missing replay; a save or replay naming another type).
+// Each test runs with its own persistent data folder and working directory (replays
 // are written relative to it).
 public class SaveTests
 {
@@ -158,6 +160,36 @@ public class SaveTests
             for (int i = 0; i < 20 && Gen.levelIsFinished == 0; i++) GameHost.Run("wait 5");
             Assert.Equal(1, Gen.levelIsFinished);
             Assert.Equal(Gen.replayLastGameStep + 1, Gen.currentGameStepId);
+        });
+    }
+
+    [Fact]
+    public void AMissingReplayLeavesTheMapAsItWas()
+    {
+        Session(_ =>
+        {
+            Run(StartMatch);
+            Directory.CreateDirectory("Replays"); // the folder without the replay file
+            string before = Match();
+            Assert.Throws<FileNotFoundException>(() => Gen.manageReplays.LoadReplay());
+            Assert.Equal(before, Match());
+            Assert.Equal(0, Gen.manageReplays.loadingIsInProgress);
+        });
+    }
+
+    [Fact]
+    public void ASaveOrReplayOfAnotherTypeIsRefused()
+    {
+        Session(_ =>
+        {
+            Run(StartMatch);
+            string save = Path.Combine(Application.persistentDataPath, "other.sav");
+            Directory.CreateDirectory("Replays");
+            foreach (string file in new[] { save, "Replays/replay.ce" })
+                using (FileStream f = File.Create(file))
+                    new BinaryFormatter().Serialize(f, new Version(1, 2)); // a plain framework type no save or replay holds
+            Assert.Throws<SerializationException>(() => Gen.saving.Load(save));
+            Assert.Throws<SerializationException>(() => Gen.manageReplays.LoadReplay());
         });
     }
 }

@@ -47,7 +47,6 @@ public class ManageReplays : MonoBehaviour
         }
 
         BinaryFormatter binaryFormatter = new BinaryFormatter();
-        FileStream fileStream = File.Create("Replays/" + fileName);
 
         Order[] orders = new Order[general.orders.Count];
         for (int i = 0; i < general.orders.Count; i++)
@@ -66,8 +65,10 @@ public class ManageReplays : MonoBehaviour
         Replay replay = new Replay(general.seed, general.mapSize, general.difficulty, general.activeAIStrength, general.activePlayersNr, general.victoryCondition,
             general.currentGameStepId+1, orders, gameStepCheckSums);
 
-        binaryFormatter.Serialize(fileStream, replay);
-        fileStream.Close();
+        using (FileStream fileStream = File.Create("Replays/" + fileName))
+        {
+            binaryFormatter.Serialize(fileStream, replay);
+        }
         Debug.Log("Successfully saved replay: " + fileName);
     }
 
@@ -79,21 +80,27 @@ public class ManageReplays : MonoBehaviour
             return;
         }
         Debug.Log("Loading Replay..");
+        BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new SaveFileBinder();
+        Replay ld;
+        using (FileStream file = File.Open("Replays/" + fileName, FileMode.Open))
+        {
+            ld = (Replay)bf.Deserialize(file);
+        }
+
         general.noMoreIntro = 1;
         loadingIsInProgress = 1;
 
         DestroyEverythingSavable();
 
-        BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open("Replays/" + fileName, FileMode.Open);
-
-
-        Replay ld = (Replay)bf.Deserialize(file);
-
-        ReCreateEverythingFromReplay(ld);
-
-        file.Close();
-        loadingIsInProgress = 0;
+        try
+        {
+            ReCreateEverythingFromReplay(ld);
+        }
+        finally
+        {
+            loadingIsInProgress = 0;
+        }
         Debug.Log("Replay loaded successfully");
     }
 

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -131,9 +133,10 @@ public class Saving : MonoBehaviour
         gs.localControlledPlayerRaceId = general.locallyControlledPlayer.race.id;
 
         BinaryFormatter binaryFormatter = new BinaryFormatter();
-        FileStream fileStream = File.Create(saveGameDirectory + "/" + fileName);
-        binaryFormatter.Serialize(fileStream, gs);
-        fileStream.Close();
+        using (FileStream fileStream = File.Create(saveGameDirectory + "/" + fileName))
+        {
+            binaryFormatter.Serialize(fileStream, gs);
+        }
         general.manageAnalytics.LevelSaved();
         Debug.Log("Saved game: " + fileName);
     }
@@ -146,9 +149,12 @@ public class Saving : MonoBehaviour
             return;
         }
         BinaryFormatter binaryFormatter = new BinaryFormatter();
-        FileStream fileStream = File.Open(path, FileMode.Open);
-        GameState gs = (GameState)binaryFormatter.Deserialize(fileStream);
-        fileStream.Close();
+        binaryFormatter.Binder = new SaveFileBinder();
+        GameState gs;
+        using (FileStream fileStream = File.Open(path, FileMode.Open))
+        {
+            gs = (GameState)binaryFormatter.Deserialize(fileStream);
+        }
 
         // The map is generated again from the saved seed and settings, then the saved state replaces what changed.
         general.difficulty = gs.difficulty;
@@ -437,5 +443,25 @@ public class Saving : MonoBehaviour
                 controlGroup.Add(t);
             }
         }
+    }
+}
+
+// Lets a save or replay file name only the types the game writes into one (its save and replay data and the lists
+// of them; arrays are bound by their element type), so that loading a file from elsewhere builds no other object.
+public class SaveFileBinder : SerializationBinder
+{
+    static readonly HashSet<Type> savedTypes = new HashSet<Type> {
+        typeof(GameState), typeof(ThingData), typeof(CircleData), typeof(ArrowData), typeof(ConnectionData), typeof(PlayerData),
+        typeof(List<int>), typeof(List<ThingData>), typeof(List<CircleData>), typeof(List<ArrowData>), typeof(List<ConnectionData>), typeof(List<PlayerData>),
+        typeof(Replay), typeof(Order), typeof(CheckSum) };
+
+    public override Type BindToType(string assemblyName, string typeName)
+    {
+        Type type = Type.GetType(typeName + ", " + assemblyName);
+        if (type == null || !savedTypes.Contains(type))
+        {
+            throw new SerializationException("Not a type of a save or replay: " + typeName);
+        }
+        return type;
     }
 }
