@@ -314,9 +314,9 @@ public class InGameActionButton : MonoBehaviour
 				if (manageUI.CanResearch(furtherType, owningPlayer) == 1)
 				{
 					general.AddOrderActionButton(type, furtherType, owningThing, owningPlayer);
+					general.manageSound.PlaySound(general.manageSound.techResearched, -1, 0);
 				}
 				manageUI.SwitchToButtonsGroup((int)ButtonsGroup.Technologies, owningThing, 1);
-				general.manageSound.PlaySound(general.manageSound.techResearched, -1, 0);
 				break;
 			
 			case 8: //mehr technologien anzeigen

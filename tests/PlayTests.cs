@@ -412,7 +412,8 @@ public class PlayTests
     }
 
     // Switching the bar to another thing's buttons removes the old action buttons whole: none is left
-    // behind for the next refresh to trip over.
+    // behind for the next refresh to trip over. Taking the wall out of the selection gives the bar back to
+    // the storehouse: no wall button (deconstruct) stays to act on it.
     [Fact]
     public void TheBarKeepsNoOldActionButtons()
     {
@@ -429,6 +430,8 @@ public class PlayTests
             Input.SetKey(KeyCode.LeftShift, false); GameHost.Run("wait 1");
             GameHost.Run("wait 2");
             Assert.Equal(Ids(new[] { storehouse }), Ids(Me.netSelectedThings));
+            Assert.Equal(storehouse.thingType.ownsButtonGroup, UI.activeButtonsGroup);
+            Assert.DoesNotContain(ActionButtons(), b => b.type == ConstantsAndTools.INGAMEACTIONS_DECONSTRUCT);
             Assert.Equal(UI.inGameActionButtons.Count, GameObject.FindGameObjectsWithTag("InGameActionButton").Length);
             Assert.All(ActionButtons(), b => Assert.NotNull(b));
         });

@@ -413,7 +413,7 @@ public class ManageSound : MonoBehaviour
         if (musicAudioSource != null)
         {
             musicAudioSource.audioSource.Stop();
-            Destroy(musicAudioSource);
+            Destroy(musicAudioSource.gameObject);
         }
         countDownToPlayNextMusic = 2000;
         Debug.Log("Ingame music stopped");

@@ -334,13 +334,10 @@ public class CameraMoves : MonoBehaviour {
 
         float margins2 = 0;
 
-        // Get camera position
-        Vector2 pos = camTrans.position;
-
         // The rect
         Rect vr = new Rect();
-        vr.x = pos.x - margins;
-        vr.y = pos.y - margins;
+        vr.x = -margins;
+        vr.y = -margins;
         vr.width = Screen.width + 2 * margins;
         vr.height = Screen.height + 2 * margins;
 
@@ -359,8 +356,8 @@ public class CameraMoves : MonoBehaviour {
 
         // The rect
         vr = new Rect();
-        vr.x = pos.x - margins2;
-        vr.y = pos.y - margins2;
+        vr.x = -margins2;
+        vr.y = -margins2;
         vr.width = Screen.width + 2 * margins2;
         vr.height = Screen.height + 2 * margins2;
 

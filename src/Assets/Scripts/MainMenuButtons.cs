@@ -116,9 +116,10 @@ public class MainMenuButtons : MonoBehaviour
 
     private void Update()
     {
-        Rect rect = new Rect(transform.position.x - 0.5f * rectTransform.rect.width,
-            transform.position.y - 0.5f * rectTransform.rect.height,
-            rectTransform.rect.width, rectTransform.rect.height);
+        Vector3 scale = transform.lossyScale;
+        Rect rect = new Rect(transform.position.x + scale.x * rectTransform.rect.x,
+            transform.position.y + scale.y * rectTransform.rect.y,
+            scale.x * rectTransform.rect.width, scale.y * rectTransform.rect.height);
         int active = 1;
         if (button != null)
         {
@@ -140,8 +141,7 @@ public class MainMenuButtons : MonoBehaviour
                 }
                 if (tipText != string.Empty && mouseOverDuration >= 100f)
                 {
-                    manageUI.ShowToolTip(transform.position.x - 0.5f * rectTransform.rect.width,
-                        transform.position.y - 0.5f * rectTransform.rect.height, tipText);
+                    manageUI.ShowToolTip(rect.x, rect.y, tipText);
                 }
 
             }
@@ -157,7 +157,7 @@ public class MainMenuButtons : MonoBehaviour
     public void CustomMouseEnter()
     {
         if (disabled > 0) { return; }
-        if (button.interactable == false) { return; }
+        if (button != null && button.interactable == false) { return; }
         if (slider != null) { return; }
         transform.localScale = new Vector3(1.03f, 1.03f, 1.03f);
     }
@@ -532,6 +532,7 @@ public class MainMenuButtons : MonoBehaviour
                 {
                     g.GetComponent<Button>().interactable = true;
                 }
+                g.GetComponent<MainMenuButtons>().tipText = string.Empty;
             }
         }
         else
@@ -1342,7 +1343,7 @@ public class MainMenuButtons : MonoBehaviour
     {
         //parse from manageUI.setSeedField.text
         uint result;
-        uint.TryParse(manageUI.setSeedField.text, out result);
+        if (!uint.TryParse(manageUI.setSeedField.text, out result)) { return; }
         general.multiplayerSeed = result;
         general.multiplayerSeedIsFixed = 1;
         Debug.Log("multiseed: " + general.multiplayerSeed);

@@ -1214,8 +1214,9 @@ public class ManageUI : MonoBehaviour {
         {
             if (t.thingType.ownsButtonGroup > ConstantsAndTools.DEFAULTBUTTONSGROUP)
             {
-                if (activeButtonsGroup != t.thingType.ownsButtonGroup)
+                if (activeButtonsGroup == t.thingType.ownsButtonGroup)
                 {
+                    activeButtonsGroupOwner = t;
                     List<GameObject> actionButtons = new List<GameObject>(GameObject.FindGameObjectsWithTag("InGameActionButton"));
                     foreach(GameObject g in actionButtons)
                     {
@@ -1251,10 +1252,10 @@ public class ManageUI : MonoBehaviour {
 
     public void ShowToolTip(float tx, float ty, string str)
     {
-        toolTipTextComponent.text = toolTipText;
         toolTipTextComponent.color = Color.white;
         if(toolTipText != str) {
-            toolTipText = StringMaxWidth(str, tooltipMaxLineLength);
+            toolTipText = str;
+            toolTipTextComponent.text = StringMaxWidth(str, tooltipMaxLineLength);
         }
         toolTipGroup.SetActive(true);
         float finalTX = Mathf.Clamp(tx, 0f, Screen.width - toolTipWidth);
@@ -1840,6 +1841,9 @@ public class ManageUI : MonoBehaviour {
             }
             if (subs == 0) {
                 tempString = tempString.Remove(0, 1);
+                if (tempString.Length <= maxWidth) {
+                    finalString += tempString;
+                }
             } else {
                 finalString += tempString.Substring(0, subs);
                 tempString = tempString.Remove(0, subs);
@@ -2329,9 +2333,9 @@ public class ManageUI : MonoBehaviour {
         {
             str = str.Insert(length - 3, " ");
         }
-        if (length > 7)
+        if (length > 6)
         {
-            str = str.Insert(length - 7, string.Empty);
+            str = str.Insert(length - 6, " ");
         }
         return str;
     }
