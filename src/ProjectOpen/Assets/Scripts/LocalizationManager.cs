@@ -41,7 +41,7 @@ public class LocalizationManager : MonoBehaviour
 
         CreateLocalizationOptions();
 
-        currentLocalization = localizationOptions[2];
+        currentLocalization = localizationOptions.Find(lo => lo.fname.ToLower().Contains("english"));
     }
 
     void CreateLocalizationOptions()
@@ -52,6 +52,7 @@ public class LocalizationManager : MonoBehaviour
     public void PopulateLocalizationFromHardCodedPart1()
     {
         dictionary.Clear();
+        charLimitDictionary.Clear();
         string prefix = "other";
         AddPhrase(prefix + "_price_followed_by_resource_amounts", "Price");
         AddPhrase(prefix + "_monster_pointer", "Monster");
@@ -227,7 +228,7 @@ public class LocalizationManager : MonoBehaviour
         {
             if (rt != null)
             {
-                name = rt.name.ToLower();
+                name = rt.technicalName.ToLower();
                 AddPhrase(prefix + "_" + name + "_name", rt.name,8);
             }
         }
@@ -447,7 +448,7 @@ public class LocalizationManager : MonoBehaviour
                 int i = header.Key.IndexOf("_");
                 if(i > 0)
                 {
-                    string subKey = header.Key.Substring(i);
+                    string subKey = header.Key.Substring(0, i);
                     if(subKey == "title")
                     {
                         charLimitDictionary[header.Key] = 25;

@@ -70,10 +70,12 @@ public class LocalizedText : MonoBehaviour
                 if (general.localizationManager == null)
                 {
                     Debug.LogError("Locamanager null");
+                    return;
                 }
                 if (general.localizationManager.dictionary == null)
                 {
                     Debug.LogError("Locamagnaer.dictionary null");
+                    return;
                 }
                 if (!general.localizationManager.dictionary.ContainsKey(technical_name))
                 {
