@@ -46,6 +46,7 @@ public class AI : MonoBehaviour {
     public void CleanLastGameAI(){
         aiUpdateTimers.Clear();
         aiSlowActionTimers.Clear();
+        aiSlowActionTimerMaxs.Clear();
         aiAttackTimers.Clear();
         aiAttackTimerMaxs.Clear();
 
@@ -207,7 +208,7 @@ public class AI : MonoBehaviour {
     void BasicAgressiveUpdate(int i)
     {
         if ((sentAttacks < maxAttacks)&&
-            (general.levelDuration > 1000*timeBeforeFirstAttack*1000/Mathf.Min(2000,general.difficulty)) &&
+            (general.levelDuration > timeBeforeFirstAttack*1000/Mathf.Min(2000,general.difficulty)) &&
             (aiAttackTimers[i] <= 0))
         {
             aiAttackTimers[i] = aiAttackTimerMaxs[i];
@@ -234,7 +235,7 @@ public class AI : MonoBehaviour {
                         {
                             removeOneSentAttackTimer = removeOneSentAttackTimerMax;
                         }
-                        if (sentAttacks > maxAttacks)
+                        if (sentAttacks >= maxAttacks)
                         {
                             break;
                         }
@@ -275,7 +276,7 @@ public class AI : MonoBehaviour {
         circlesSortedByFoodPotency.Sort((Circle c1, Circle c2) => (c2.terrainType.aiFoodPotency.CompareTo(c1.terrainType.aiFoodPotency)));
         foreach (Circle circle in circlesSortedByFoodPotency)
         {
-            if (CircleIsSafe(p, circle, Mathf.Min(5000, p.circles.Count)) > 0)
+            if (CircleIsSafe(p, circle, Mathf.Min(5000, p.circles.Count * 1000)) > 0)
             {
                 if (circle.IsValidForBuyingForPlayer(p, null) > 0)
                 {
@@ -293,11 +294,11 @@ public class AI : MonoBehaviour {
         }
         foreach (Circle circle in p.circles)
         {
-            if (CircleIsSafe(p, circle, Mathf.Min(5000, p.circles.Count)) <= 0)
+            if (CircleIsSafe(p, circle, Mathf.Min(5000, p.circles.Count * 1000)) <= 0)
             {
                 foreach (Circle friendlyCircle in circle.connectedCircles)
                 {
-                    if (CircleIsSafe(p, friendlyCircle, Mathf.Min(5000,p.circles.Count)) > 0)
+                    if (CircleIsSafe(p, friendlyCircle, Mathf.Min(5000,p.circles.Count * 1000)) > 0)
                     {
                         RetreatWorkersFromDangerousCircle(p, circle, friendlyCircle);
                     }
@@ -455,7 +456,8 @@ public class AI : MonoBehaviour {
             }
         }
         targetCircles[p.id].Sort((Circle c1,Circle c2) => (c1.ownerCombinedAIValue.CompareTo(c2.ownerCombinedAIValue)));
-        targetCircles[p.id].Sort((Circle c1, Circle c2) => (c1.terrainType.poisonDuration.CompareTo(c2.terrainType.poisonDuration)));
+        targetCircles[p.id].Sort((Circle c1, Circle c2) => (c1.terrainType.poisonDuration != c2.terrainType.poisonDuration ?
+            c1.terrainType.poisonDuration.CompareTo(c2.terrainType.poisonDuration) : c1.ownerCombinedAIValue.CompareTo(c2.ownerCombinedAIValue)));
     }
 
     Circle SelectMainGatherCircle(Player p)
@@ -712,7 +714,7 @@ public class AI : MonoBehaviour {
                 if (currentWorkers > idealWorkers && t.IsCertainlyMovingToAnotherCircleOrCircleArea()==0)
                 {
                     Circle resCircle = p.circles[general.rnd.Range(0,p.circles.Count)];
-                    if (CircleIsSafe(p, resCircle, Mathf.Min(5000, p.circles.Count)) > 0)
+                    if (CircleIsSafe(p, resCircle, Mathf.Min(5000, p.circles.Count * 1000)) > 0)
                     {
                         t.StopAllMovements();
                         t.ResetTargetThing();
