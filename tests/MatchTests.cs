@@ -228,6 +228,7 @@ public class MatchTests
         Assert.Equal(1, next.hasBeenOwnedByPlayers[me.id]);
         Assert.Contains("Circles/Text: 2", GameHost.Screen());
         Assert.Equal(next.ownerCombinedAIValue.ToString(), next.circleBadge.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+        foreach (Player p in g.players) Assert.Equal(g.circles.Where(c => c.owner == p), p.circles); // each once, also the monsters'
 
         // The match's end silences the ambients.
         Run("key Escape", "click EndGameButton", "wait 2");
@@ -269,6 +270,39 @@ public class MatchTests
         Vector3 camera = Camera.main.transform.position;
         Assert.Equal(at.x / 1000f, camera.x, 2);
         Assert.Equal(at.y / 1000f * g.angleY / 1000f, camera.y, 2);
+    });
+
+    // Job 23: the factions that cannot discover send their first attack once the delay before it has passed:
+    // 250 s, divided by the difficulty (125 s on Hard).
+    [Fact]
+    public void TheFirstAttackComesAfterTheDelayOfTheDifficulty() => Session(_ =>
+    {
+        General g = StartMatch(8);
+        Assert.Equal(2000, g.difficulty);
+        Assert.True(RunUntil(() => g.ai.timeOfLastAttack > 0, 140 * 60, 60), "no attack by " + g.levelDuration);
+        Assert.InRange(g.ai.timeOfLastAttack, 125000, 140000);
+    });
+
+    // Job 23: a computer recruits workers and lays farms only in a circle where none of its things was hurt
+    // lately: a second for each circle it owns, five at most.
+    [Fact]
+    public void ComputersRecruitWorkersAndLayFarmsOnlyInQuietCircles() => Session(_ =>
+    {
+        General g = StartMatch(4, 2, Computers(1, 4, 1));
+        Player p = g.players[5];
+        var known = new HashSet<Thing>(p.things);
+        int built = 0;
+        for (int f = 0; f < 1200; f++)
+        {
+            Run("wait 1");
+            foreach (Thing t in p.things.Where(t => t != null && known.Add(t) && (t.thingType.technicalName == "worker" || t.thingType.technicalName == "farm")))
+            {
+                built++;
+                int quiet = g.levelDuration - t.circle.aiLastBattleEndedMoments[p.id];
+                Assert.True(quiet >= Mathf.Min(5000, 1000 * p.circles.Count), t.thingType.technicalName + " at " + g.levelDuration + ", quiet for " + quiet);
+            }
+        }
+        Assert.True(built > 0);
     });
 
     // Job 24: a build button's tooltip on hover, the tooltip of another player's creature while the left

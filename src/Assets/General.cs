@@ -1689,10 +1689,7 @@ public class General : MonoBehaviour
     {
         foreach(Player p in players)
         {
-            if(p.canDiscover == 1)
-            {
-                p.circles.Clear();
-            }
+            p.circles.Clear();
         }
         foreach(Circle c in circles)
         {

@@ -677,6 +677,7 @@ public class MonsterHuntType
     {
         this.id = id;
         this.name = name;
+        this.description = description;
         this.thingType = thingType;
         count = 1;
         this.mapSizeNr = mapSizeNr;

@@ -477,8 +477,8 @@ public class GenerateMap : MonoBehaviour {
         Circle c = tgo.GetComponent<Circle> ();
         general.circles.Add (c);
 
-        int row = xx / (general.circleSizeInNodes + general.halfConnectionLength);
-        int col = yy / (general.circleSizeInNodes + general.halfConnectionLength);
+        int row = xx / (general.circleSizeInNodes + 2 * general.halfConnectionLength);
+        int col = yy / (general.circleSizeInNodes + 2 * general.halfConnectionLength);
         general.circlesGrid [row, col] = c;
 
         c.Init (id, xx, yy, tterrainType, tdifficulty, trichness);

@@ -146,7 +146,7 @@ public partial class ManageContent : MonoBehaviour {
                 thingType.xpForFight = 1000 * Mathf.RoundToInt(thingType.level);
             }
             if (thingType.xpForFrag == -1) {
-                thingType.xpForFrag = 1000 * Mathf.RoundToInt(Mathf.Max(1, Mathf.Ceil(thingType.aiValue / 2)));
+                thingType.xpForFrag = 1000 * Mathf.RoundToInt(Mathf.Max(1, Mathf.Ceil(thingType.aiValue / 2f)));
             }
         }
     }
