@@ -575,7 +575,7 @@ public class Thing :  MonoBehaviour {
 					if(realRegen > 0) {
 						GainHealth(realRegen, 1);
 					} else {
-						TakeDamage(realRegen, null, 0, 1, V2Int.Zero(), 0, 0, 0);
+						TakeDamage(-realRegen, null, 0, 1, V2Int.Zero(), 0, 0, 0);
 					}
 				}
 			}
@@ -2112,8 +2112,12 @@ public class Thing :  MonoBehaviour {
 			if(circle.things[i].ValidForSplashDamage() == 1 || circle.things[i] == targetThing) {
 				if(circle.things[i].CanBeFoughtByPlayer(player) == 1 || thingType.splashDealsDamagesAllies > 0 && circle.things[i].thingType.canBeAttacked > 0) {
 					if(V2Int.Distance(currentPos, circle.things[i].currentPos) <= splashRadius) {
+						Thing hit = circle.things[i];
 						ApplyPoisonAndOthersToAThing(circle.things[i]);
 						circle.things[i].TakeDamage(amount,thing, 0, 0, currentPos , knockBackDistance, 0, 1000);
+						if(circle.things.Contains(hit) == false) { //killed: the next thing has moved to this index
+							i--;
+						}
 					}
 				}
 			}
@@ -2121,10 +2125,14 @@ public class Thing :  MonoBehaviour {
 		foreach(Circle c in circle.connectedCircles) {
 			for(int i = 0; i < c.things.Count; i++) {
 				if(c.things[i].ValidForSplashDamage() == 1 || c.things[i] == targetThing) {
-					if(c.things[i].CanBeFoughtByPlayer(player) == 1 || thingType.splashRadius > 0 && c.things[i].thingType.canBeAttacked > 0) {
+					if(c.things[i].CanBeFoughtByPlayer(player) == 1 || thingType.splashDealsDamagesAllies > 0 && c.things[i].thingType.canBeAttacked > 0) {
 						if(V2Int.Distance(currentPos, c.things[i].currentPos) <= splashRadius) {
+							Thing hit = c.things[i];
 							ApplyPoisonAndOthersToAThing(c.things[i]);
 							c.things[i].TakeDamage(amount, thing, 0, 0, currentPos, knockBackDistance, 0, 1000);
+							if(c.things.Contains(hit) == false) {
+								i--;
+							}
 						}
 					}
 				}
@@ -2164,6 +2172,7 @@ public class Thing :  MonoBehaviour {
 			for(int i = 0; i < noTargetSpawnedThings.Count; i++) {
 				if(noTargetSpawnedThings[i] == null) {
 					noTargetSpawnedThings.RemoveAt(i);
+					i--;
 					continue;
 				} else {
 					if(noTargetSpawnedThings[i].circle != circle) {
@@ -2176,6 +2185,7 @@ public class Thing :  MonoBehaviour {
 						}
 						if(stillInConnection <= 0) {
 							noTargetSpawnedThings.RemoveAt(i);
+							i--;
 							continue;
 						}
 					}
@@ -2245,12 +2255,8 @@ public class Thing :  MonoBehaviour {
 			return null;
 		}
 		int randomIndex = general.rnd.Range(0, potentialTargets.Count-1);
-		int safetyIndex = randomIndex - 1;
-		if(randomIndex == 0) {
-			safetyIndex = potentialTargets.Count - 1;
-		}
 		int i = randomIndex;
-		while(i != safetyIndex) {
+		do {
 			if(potentialTargets[i].thingType.canAttack == 1 && potentialTargets[i].thingType.isWorker == 0 && potentialTargets[i].thingType.isBuilding == 0 && potentialTargets[i].thingType.isDummy == 0 && potentialTargets[i].player != player && potentialTargets[i].sleepingUntil < general.levelDuration) {
 				highestPlayerThingToBeFought = potentialTargets[i];
 				break;
@@ -2259,10 +2265,10 @@ public class Thing :  MonoBehaviour {
 			if(i > potentialTargets.Count - 1) {
 				i = 0;
 			}
-		}
+		} while(i != randomIndex);
 		if(highestPlayerThingToBeFought == null) { //no combat units, seek something else
 			i = randomIndex;
-			while(i != safetyIndex) {
+			do {
 				if(potentialTargets[i].thingType.canAttack == 1 && potentialTargets[i].thingType.isWorker == 0 && potentialTargets[i].thingType.isDummy == 0 && potentialTargets[i].player != player && potentialTargets[i].sleepingUntil < general.levelDuration) {
 					highestPlayerThingToBeFought = potentialTargets[i];
 					break;
@@ -2271,11 +2277,11 @@ public class Thing :  MonoBehaviour {
 				if(i > potentialTargets.Count - 1) {
 					i = 0;
 				}
-			}
+			} while(i != randomIndex);
 		}
 		if(highestPlayerThingToBeFought == null) { //no combat units, seek something else
 			i = randomIndex;
-			while(i != safetyIndex) {
+			do {
 				if(potentialTargets[i].thingType.canAttack == 1 && potentialTargets[i].thingType.isDummy == 0 && potentialTargets[i].player != player && potentialTargets[i].sleepingUntil < general.levelDuration) {
 					highestPlayerThingToBeFought = potentialTargets[i];
 					break;
@@ -2284,11 +2290,11 @@ public class Thing :  MonoBehaviour {
 				if(i > potentialTargets.Count - 1) {
 					i = 0;
 				}
-			}
+			} while(i != randomIndex);
 		}
 		if(highestPlayerThingToBeFought == null) { //Anything that's not dummy or wall
 			i = randomIndex;
-			while(i != safetyIndex) {
+			do {
 				if(potentialTargets[i].thingType.isDummy == 0 && potentialTargets[i].thingType.isWall == 0 && potentialTargets[i].player != player && potentialTargets[i].sleepingUntil < general.levelDuration) {
 					highestPlayerThingToBeFought = potentialTargets[i];
 					break;
@@ -2297,11 +2303,11 @@ public class Thing :  MonoBehaviour {
 				if(i > potentialTargets.Count - 1) {
 					i = 0;
 				}
-			}
+			} while(i != randomIndex);
 		}
 		if(highestPlayerThingToBeFought == null) { //Anything that's not dummy
 			i = randomIndex;
-			while(i != safetyIndex) { 
+			do {
 				if(potentialTargets[i].thingType.isDummy == 0 && potentialTargets[i].player != player && potentialTargets[i].sleepingInitially <= 0) {
 					highestPlayerThingToBeFought = potentialTargets[i];
 					break;
@@ -2310,7 +2316,7 @@ public class Thing :  MonoBehaviour {
 				if(i > potentialTargets.Count - 1) {
 					i = 0;
 				}
-			}
+			} while(i != randomIndex);
 		}
 		return highestPlayerThingToBeFought;
 	}
@@ -2449,7 +2455,7 @@ public class Thing :  MonoBehaviour {
 				dealingThing.GainXp(thingType.xpForFight);
 			}
 			if(dealingThing.thingType.lifeStealFactor != 0 && thingType.isBuilding <= 0) {
-				dealingThing.GainHealth(realDamage * dealingThing.thingType.lifeStealFactor, 1);
+				dealingThing.GainHealth(realDamage * dealingThing.thingType.lifeStealFactor / 1000, 1);
 			}
 		} else { //Poison kill
 			fraggingPlayer = playerThatAppliedBurnOrPoison;
@@ -3976,7 +3982,7 @@ public class Thing :  MonoBehaviour {
 				toShow = toShow + "<color=#7fcf20> +" + (thingType.poisonDps/1000f) + " " + dictionary["stats_poison_damage"]+" ("+ (thingType.poisonDuration/1000) + " " + dictionary["stats_second_time_unit"] + ")" + "</color>";
 			}
 			if(thingType.targetSleepDuration > 0) {
-				toShow = toShow + "<color=#7fcf20> + " + dictionary["stats_target_falls_asleep_for"] + " " + thingType.targetSleepDuration + " " + dictionary["stats_second_time_unit"] + "</color>";
+				toShow = toShow + "<color=#7fcf20> + " + dictionary["stats_target_falls_asleep_for"] + " " + (thingType.targetSleepDuration/1000) + " " + dictionary["stats_second_time_unit"] + "</color>";
 			}
 			if(thingType.burnDuration > 0) {
 				toShow = toShow + "<color=#7fcf20> +" + dictionary["stats_burning_damage"] + ": " + (thingType.burnDps/1000f) + " ("+ (thingType.burnDuration/1000) + " " + dictionary["stats_second_time_unit"] + ")" + "</color>";

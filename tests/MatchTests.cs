@@ -173,6 +173,58 @@ public class MatchTests
         Assert.All(flames, p => Assert.True(p == null));
     });
 
+    // Job 20: a storehouse of the monsters put in the start circle, the one thing there besides a dummy that the
+    // player's towers may fight, is attacked wherever it stands in the circle's list.
+    [Fact]
+    public void ALoneEnemyBuildingInTheCircleIsAttacked() => Session(_ =>
+    {
+        General g = StartMatch(12);
+        Player me = g.locallyControlledPlayer;
+        Thing storehouse = Spawn(g, "storehouse", g.players[0], me.startCircle);
+        int hp = storehouse.hp;
+        Assert.True(RunUntil(() => storehouse.hp < hp, 600, 5));
+        Assert.Contains(me.things, t => t.targetThing == storehouse);
+    });
+
+    // Job 20: a vampire's hit heals it by its life steal, half of the damage dealt, not to full health.
+    [Fact]
+    public void AVampireHealsByHalfOfTheDamageItDeals() => Session(_ =>
+    {
+        General g = StartMatch(12);
+        Circle home = g.locallyControlledPlayer.startCircle;
+        Thing vampire = Spawn(g, "vampire", g.locallyControlledPlayer, home);
+        for (int i = 0; i < 2; i++) Spawn(g, "zombie", g.players[0], home);
+        int last = vampire.hp, rise = 0;
+        for (int i = 0; i < 600 && vampire.hasBeenDestroyed == 0; i++)
+        {
+            Run("wait 1");
+            rise = Math.Max(rise, vampire.hp - last);
+            last = vampire.hp;
+        }
+        Assert.InRange(rise, 1, vampire.damage * vampire.thingType.lifeStealFactor / 1000 + 2000); // + a regeneration tick
+    });
+
+    // Job 20: a golem's splash at a circle's gate hits its enemies across the connection, not its own things there.
+    [Fact]
+    public void SplashSparesTheAttackersOwnThingsInTheNextCircle() => Session(_ =>
+    {
+        General g = StartMatch(12);
+        Player me = g.locallyControlledPlayer, monsters = g.players[0];
+        Circle home = me.startCircle, next = home.connectedCircles.First(c => c.terrainType.isWater == 0);
+        V2Int dir = V2Int.ADividedByIntB(V2Int.AMinusB(next.currentPos, home.currentPos), 11000);
+        V2Int golemAt = V2Int.APlusB(home.currentPos, V2Int.ATimesIntB(dir, 4800)), knightAt = V2Int.APlusB(home.currentPos, V2Int.ATimesIntB(dir, 4300));
+        V2Int storehouseAt = V2Int.AMinusB(next.currentPos, V2Int.ATimesIntB(dir, 4800));
+        // the monsters' golem at the gate of the player's circle, fighting a knight; their storehouse just across
+        Thing storehouse = g.generateMap.CreateThing(storehouseAt.x, storehouseAt.y, g.manageContent.thingTypes[2], next, monsters, null, 1, 0);
+        Thing golem = g.generateMap.CreateThing(golemAt.x, golemAt.y, g.manageContent.thingTypes.First(t => t.technicalName == "golem"), home, monsters, null, 0, 0);
+        g.generateMap.CreateThing(knightAt.x, knightAt.y, g.manageContent.thingTypes.First(t => t.technicalName == "knight"), home, me, null, 0, 0);
+        Thing wall = home.wallPoints[home.connectedCircleDirections[home.connectedCircles.IndexOf(next)]].thing;
+        int wallHp = wall.hp;
+        Assert.True(RunUntil(() => wall.hp < wallHp - 2 * golem.damage, 900, 5));
+        Assert.True(V2Int.Distance(golem.currentPos, storehouse.currentPos) <= golem.thingType.splashRadius);
+        Assert.Equal(storehouse.hpMax, storehouse.hp);
+    });
+
     // Job 21: the super dummy cheat; selected workers hit it, reach their XP and become Master Workers
     // that keep their identity and selection.
     [Fact]
@@ -232,6 +284,27 @@ public class MatchTests
         // The match's end silences the ambients.
         Run("key Escape", "click EndGameButton", "wait 2");
         Assert.All(seen, c => Assert.True(c.ambientAudioSource == null));
+    });
+
+    // Job 22: walls taken with a circle change sides in the circle's lists too: the new owner's own things, no
+    // more hostile to it; the old owner's to fight.
+    [Fact]
+    public void TakenWallsChangeSidesInTheCirclesLists() => Session(_ =>
+    {
+        General g = StartMatch(16);
+        Player me = g.locallyControlledPlayer;
+        Circle next = me.startCircle.connectedCircles.First(c => c.things.Any(t => t.thingType.isWall > 0 && t.player != me));
+        Player old = next.owner;
+        List<Thing> walls = next.things.Where(t => t.thingType.isWall > 0).ToList();
+        for (int i = 0; i < 6; i++) Spawn(g, "dragon_l3", me, next);
+        Assert.True(RunUntil(() => next.owner == me, 1800));
+        walls = walls.Where(w => w.hasBeenDestroyed == 0).ToList();
+        Assert.NotEmpty(walls);
+        CirclePlayerList mine = next.circlePlayerLists[me.id], theirs = next.circlePlayerLists[old.id];
+        Assert.All(walls, w => Assert.Contains(w, mine.ourThings));
+        Assert.All(walls, w => Assert.DoesNotContain(w, theirs.ourThings));
+        Assert.All(walls, w => Assert.DoesNotContain(w, mine.hostileThings));
+        Assert.All(walls, w => Assert.Contains(w, theirs.fightableThings));
     });
 
     // Job 23: two "Ultimate" computers (50000 bonus resources each) on a 3 x 3 map harvest, build, research and

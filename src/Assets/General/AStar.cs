@@ -106,6 +106,7 @@ public class AStar: MonoBehaviour {
             p = FindAPointWithPos (ourWallpoint.attackPointOutside);
             if (p == null) {
                 Debug.LogError ("P = null. ourWallpoint: " + ourWallpoint.currentPos + " attpointOutside: " + ourWallpoint.attackPointOutside + "  tpoint: " + tpoint.currentPos);
+                return;
             }
             dist = V2Int.Distance (tpoint.currentPos, p.currentPos);
             tpoint.AddNeighbour (p, dist, 0);
@@ -291,7 +292,7 @@ public class AStar: MonoBehaviour {
             ps2 = p2.circle.terrainType.penaltySpeedFactor;
         }
         if (p1.circle == p2.circle) {
-            returnCost += p1.neighbourDistancesOurSide [p2Index] * ps1 / 1000;
+            returnCost += (p1.neighbourDistancesOurSide [p2Index] + p1.neighbourDistancesTheirSide [p2Index]) * ps1 / 1000;
         } else {
             returnCost += p1.neighbourDistancesOurSide [p2Index] * ps1 / 1000;
             returnCost += p1.neighbourDistancesTheirSide [p2Index] * ps2 / 1000;

@@ -1276,8 +1276,19 @@ public class Circle : MonoBehaviour
                     if (tthing.player != owner)
                     {
                         tthing.player.things.Remove(tthing);
-                        circlePlayerLists[tthing.player.id].fightableThings.Remove(tthing);
-                        circlePlayerLists[tthing.player.id].hostileThings.Remove(tthing);
+                        circlePlayerLists[tthing.player.id].ourThings.Remove(tthing);
+                        circlePlayerLists[owner.id].fightableThings.Remove(tthing);
+                        circlePlayerLists[owner.id].hostileThings.Remove(tthing);
+
+                        //still the old owner's here: what the old owner can fight or fears once it is the new owner's
+                        if (tthing.CanBeFoughtByPlayer(owner) > 0)
+                        {
+                            circlePlayerLists[tthing.player.id].fightableThings.Add(tthing);
+                        }
+                        if (tthing.IsHostileForPlayer(owner) > 0)
+                        {
+                            circlePlayerLists[tthing.player.id].hostileThings.Add(tthing);
+                        }
 
                         if (!owner.things.Contains(tthing))
                         {
