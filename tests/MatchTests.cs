@@ -94,9 +94,12 @@ public class MatchTests
         Assert.True(label);
         Assert.True(me.resourcesHarvestedEver.Sum() >= 100);
 
+        // The bar shows the resources as the frame began: those of the step before.
+        int wood = me.resources[0], food = me.resources[1];
+        Run("wait 1");
         string screen = GameHost.Screen();
-        Assert.Equal("Wood/Text: " + me.resources[0], Line(screen, "Wood/Text:"));
-        Assert.Equal("Food/Text: " + me.resources[1], Line(screen, "Food/Text:"));
+        Assert.Equal("Wood/Text: " + wood, Line(screen, "Wood/Text:"));
+        Assert.Equal("Food/Text: " + food, Line(screen, "Food/Text:"));
         Assert.Equal("Workers/Text: 2", Line(screen, "Workers/Text:"));
 
         // A pumpkin-man killed in the circle leaves its loot (20 food, one time in four) to the player.
@@ -193,6 +196,7 @@ public class MatchTests
         General g = StartMatch(12);
         Circle home = g.locallyControlledPlayer.startCircle;
         Thing vampire = Spawn(g, "vampire", g.locallyControlledPlayer, home);
+        vampire.hp = vampire.hpMax / 2; // wounded, so that its first hit heals it
         for (int i = 0; i < 2; i++) Spawn(g, "zombie", g.players[0], home);
         int last = vampire.hp, rise = 0;
         for (int i = 0; i < 600 && vampire.hasBeenDestroyed == 0; i++)
