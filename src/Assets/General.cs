@@ -627,6 +627,7 @@ public class General : MonoBehaviour
         {
             generateMap.CreateThingFromRequest(createThingRequests[i]);
             createThingRequests.RemoveAt(i);
+            i--;
         }
 
         for(int i = 0; i < manageUI.inGameActionButtons.Count; i++)

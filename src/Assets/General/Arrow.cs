@@ -312,8 +312,12 @@ public class Arrow : MonoBehaviour{
 				if (circle.things [i].ValidForSplashDamage () == 1 || circle.things [i] == targetThing) {
 					if (circle.things[i].CanBeFoughtByPlayer(player) == 1) {
 						if (V2Int.Distance (currentPos, circle.things[i].currentPos) <= thingType.splashRadius) {
+							Thing hit = circle.things [i];
 							ApplyPoisonsAndOthers (circle.things [i]);
 							circle.things[i].TakeDamage(dm, shootingThing, 0, 0, knockingPos, thingType.knockBackDistance, dontGainXp, 1000);
+							if (circle.things.Contains (hit) == false) { //killed: the next thing has moved to this index
+								i--;
+							}
 						}
 					}
 				}
@@ -323,8 +327,12 @@ public class Arrow : MonoBehaviour{
 					if (neigh.things[i].ValidForSplashDamage() == 1 || neigh.things[i] == targetThing) {
 						if (neigh.things[i].CanBeFoughtByPlayer(player) == 1) {
 							if (V2Int.Distance (currentPos, neigh.things[i].currentPos) <= thingType.splashRadius) {
+								Thing hit = neigh.things [i];
 								ApplyPoisonsAndOthers (neigh.things [i]);
 								neigh.things[i].TakeDamage(dm, shootingThing, 0, 0, knockingPos, thingType.knockBackDistance, dontGainXp, 1000);
+								if (neigh.things.Contains (hit) == false) {
+									i--;
+								}
 							}
 						}
 					}
