@@ -455,7 +455,6 @@ public class AI : MonoBehaviour {
                 }
             }
         }
-        targetCircles[p.id].Sort((Circle c1,Circle c2) => (c1.ownerCombinedAIValue.CompareTo(c2.ownerCombinedAIValue)));
         targetCircles[p.id].Sort((Circle c1, Circle c2) => (c1.terrainType.poisonDuration != c2.terrainType.poisonDuration ?
             c1.terrainType.poisonDuration.CompareTo(c2.terrainType.poisonDuration) : c1.ownerCombinedAIValue.CompareTo(c2.ownerCombinedAIValue)));
     }
