@@ -58,7 +58,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[0].knockBackDistance = 250;
         thingTypes[0].canBeAttacked = 1;
         thingTypes[0].isBuildable = 1;
-        thingTypes[0].prices[(int)ResourceType.FOOD] = 150;
+        thingTypes[0].prices[ResourceType.FOOD] = 150;
         thingTypes[0].unlockRequirements.Add(thingTypes[2]);
         thingTypes[0].xpToNextLevel = 220 * 1000;
         thingTypes[0].nextLevelThingType = thingTypes[45];
@@ -90,7 +90,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[2].isDropOff = 1;
         thingTypes[2].isBuildable = 1;
         thingTypes[2].multiBuild = 0;
-        thingTypes[2].prices[(int)ResourceType.WOOD] = 50;
+        thingTypes[2].prices[ResourceType.WOOD] = 50;
         thingTypes[2].isBuilding = 1;
         thingTypes[2].xpToNextLevel = 1000 * 1000;
         thingTypes[2].nextLevelThingType = thingTypes[38];
@@ -109,11 +109,11 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[3].pivot.y = 0.1f;
         thingTypes[3].richnessValue = 10;
         thingTypes[3].isBuildable = 1;
-        thingTypes[3].prices[(int)ResourceType.WOOD] = 200;
+        thingTypes[3].prices[ResourceType.WOOD] = 200;
         thingTypes[3].hp = 50 * 1000;
         thingTypes[3].isHarvestable = 1;
         thingTypes[3].harvestSoundList = general.manageSound.farmSounds;
-        thingTypes[3].resourceType = resourceTypes[(int)ResourceType.FOOD];
+        thingTypes[3].resourceType = resourceTypes[ResourceType.FOOD];
         thingTypes[3].resourceAmountTotal = 180;
         thingTypes[3].resourceAmountPerHarvest = 3 * general.harvestingMultiplier;
         thingTypes[3].periodicXpGain = 1000;
@@ -130,7 +130,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[4].spriteWater = blueBerrieBushSpriteWater;
         thingTypes[4].richnessValue = 10;
         thingTypes[4].isHarvestable = 1;
-        thingTypes[4].resourceType = resourceTypes[(int)ResourceType.FOOD];
+        thingTypes[4].resourceType = resourceTypes[ResourceType.FOOD];
         thingTypes[4].resourceAmountPerHarvest = 15 * general.harvestingMultiplier;
         thingTypes[4].resourceAmountTotal = 300;
         thingTypes[4].harvestSoundList = general.manageSound.bushHarvestSounds;
@@ -147,7 +147,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[5].hp = 120000;
         thingTypes[5].canAttack = 1;
         thingTypes[5].canBeAttacked = 1;
-        thingTypes[5].prices[(int)ResourceType.FOOD] = 80;
+        thingTypes[5].prices[ResourceType.FOOD] = 80;
         thingTypes[5].iterateTimerMax = 10;
         thingTypes[5].fragCreateThingType = thingTypes[5];
         thingTypes[5].unSpawnDelay = 300 * 1000;
@@ -170,9 +170,9 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[6].splashRadius = 1500;
         thingTypes[6].canAttack = 1;
         thingTypes[6].canBeAttacked = 1;
-        thingTypes[6].prices[(int)ResourceType.WOOD] = 10;
-        thingTypes[6].prices[(int)ResourceType.FOOD] = 200;
-        thingTypes[6].loots[(int)ResourceType.GOLD] = 20;
+        thingTypes[6].prices[ResourceType.WOOD] = 10;
+        thingTypes[6].prices[ResourceType.FOOD] = 200;
+        thingTypes[6].loots[ResourceType.GOLD] = 20;
         thingTypes[6].uiOrder = 5.5f;
         thingTypes[6].unlockRequirements.Add(thingTypes[2]);
 
@@ -190,8 +190,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[7].canAttack = 1;
         thingTypes[7].canBeAttacked = 1;
         thingTypes[7].isBuildable = 1;
-        thingTypes[7].prices[(int)ResourceType.FOOD] = 150;
-        thingTypes[7].loots[(int)ResourceType.WOOD] = 20;
+        thingTypes[7].prices[ResourceType.FOOD] = 150;
+        thingTypes[7].loots[ResourceType.WOOD] = 20;
         thingTypes[7].unlockRequirements.Add(thingTypes[2]);
         thingTypes[7].xpToNextLevel = 120 * 1000;
         thingTypes[7].nextLevelThingType = thingTypes[26];
@@ -215,8 +215,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[9].canAttack = 1;
         thingTypes[9].canBeAttacked = 1;
         thingTypes[9].isBuildable = 1;
-        thingTypes[9].prices[(int)ResourceType.FOOD] = 100;
-        thingTypes[9].prices[(int)ResourceType.GOLD] = 150;
+        thingTypes[9].prices[ResourceType.FOOD] = 100;
+        thingTypes[9].prices[ResourceType.GOLD] = 150;
         thingTypes[9].unlockRequirements.Add(thingTypes[2]);
         thingTypes[9].xpToNextLevel = 300 * 1000;
         thingTypes[9].nextLevelThingType = thingTypes[28];
@@ -228,7 +228,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[11].sprite = fishSprite;
         thingTypes[11].richnessValue = 10;
         thingTypes[11].isHarvestable = 1;
-        thingTypes[11].resourceType = resourceTypes[(int)ResourceType.FOOD];
+        thingTypes[11].resourceType = resourceTypes[ResourceType.FOOD];
         thingTypes[11].isMobile = 1;
         thingTypes[11].speed = 15;
         thingTypes[11].speedUpFactor = 200;
@@ -245,7 +245,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[12].richnessValue = 25;
         thingTypes[12].isHarvestable = 1;
         thingTypes[12].harvestSoundList = general.manageSound.mineSounds;
-        thingTypes[12].resourceType = resourceTypes[(int)ResourceType.GOLD];
+        thingTypes[12].resourceType = resourceTypes[ResourceType.GOLD];
         thingTypes[12].resourceAmountTotal = 200;
         thingTypes[12].resourceAmountPerHarvest = 2 * general.harvestingMultiplier;
         thingTypes[12].reSpawnDelay = 600 * 1000 * respawnDelayMultiplier / 1000;
@@ -266,8 +266,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[13].damage = 12000;
         thingTypes[13].canAttack = 1;
         thingTypes[13].canBeAttacked = 1;
-        thingTypes[13].prices[(int)ResourceType.FOOD] = 150;
-        thingTypes[13].loots[(int)ResourceType.WOOD] = 20;
+        thingTypes[13].prices[ResourceType.FOOD] = 150;
+        thingTypes[13].loots[ResourceType.WOOD] = 20;
         thingTypes[13].uiOrder = 6f;
         thingTypes[13].unlockRequirements.Add(thingTypes[2]);
 
@@ -287,8 +287,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[14].canAttack = 1;
         thingTypes[14].canBeAttacked = 1;
         thingTypes[14].isBuildable = 1;
-        thingTypes[14].prices[(int)ResourceType.WOOD] = 100;
-        thingTypes[14].prices[(int)ResourceType.FOOD] = 150;
+        thingTypes[14].prices[ResourceType.WOOD] = 100;
+        thingTypes[14].prices[ResourceType.FOOD] = 150;
         thingTypes[14].unlockRequirements.Add(thingTypes[2]);
         thingTypes[14].xpToNextLevel = 110 * 1000;
         thingTypes[14].nextLevelThingType = thingTypes[24];
@@ -314,8 +314,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[15].canAttack = 1;
         thingTypes[15].canBeAttacked = 1;
         thingTypes[15].isBuildable = 1;
-        thingTypes[15].prices[(int)ResourceType.FOOD] = 100;
-        thingTypes[15].prices[(int)ResourceType.GOLD] = 500;
+        thingTypes[15].prices[ResourceType.FOOD] = 100;
+        thingTypes[15].prices[ResourceType.GOLD] = 500;
         thingTypes[15].unlockRequirements.Add(thingTypes[2]);
         thingTypes[15].xpToNextLevel = 280 * 1000;
         thingTypes[15].nextLevelThingType = thingTypes[36];
@@ -338,9 +338,9 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[16].arrowSprite = arrowNecromancerSprite;
         thingTypes[16].rangedWeaponType = 2;
         thingTypes[16].canBeAttacked = 1;
-        thingTypes[16].prices[(int)ResourceType.FOOD] = 500;
-        thingTypes[16].prices[(int)ResourceType.GOLD] = 100;
-        thingTypes[16].loots[(int)ResourceType.WOOD] = 20;
+        thingTypes[16].prices[ResourceType.FOOD] = 500;
+        thingTypes[16].prices[ResourceType.GOLD] = 100;
+        thingTypes[16].loots[ResourceType.WOOD] = 20;
         thingTypes[16].uiOrder = 9f;
         thingTypes[16].unlockRequirements.Add(thingTypes[2]);
 
@@ -351,7 +351,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[17].richnessValue = 10;
         thingTypes[17].isHarvestable = 1;
         thingTypes[17].resourceAmountPerHarvest = 10 * general.harvestingMultiplier;
-        thingTypes[17].resourceType = resourceTypes[(int)ResourceType.FOOD];
+        thingTypes[17].resourceType = resourceTypes[ResourceType.FOOD];
         thingTypes[17].harvestSoundList = general.manageSound.bushHarvestSounds;
         thingTypes[17].reSpawnDelay = 180 * 1000 * respawnDelayMultiplier / 1000;
 
@@ -363,7 +363,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[18].isHarvestable = 1;
         thingTypes[18].resourceAmountPerHarvest = 1 * general.harvestingMultiplier;
         thingTypes[18].resourceAmountTotal = 50;
-        thingTypes[18].resourceType = resourceTypes[(int)ResourceType.WOOD];
+        thingTypes[18].resourceType = resourceTypes[ResourceType.WOOD];
         thingTypes[18].nonMobileAnimation = "Static";
 
         thingTypes[19].name = "Wizard";
@@ -385,7 +385,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[19].canAttack = 1;
         thingTypes[19].canBeAttacked = 1;
         thingTypes[19].isBuildable = 1;
-        thingTypes[19].prices[(int)ResourceType.GOLD] = 3000;
+        thingTypes[19].prices[ResourceType.GOLD] = 3000;
         thingTypes[19].unlockRequirements.Add(thingTypes[2]);
         thingTypes[19].xpToNextLevel = 2200 * 1000;
         thingTypes[19].nextLevelThingType = thingTypes[30];
@@ -398,7 +398,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[20].richnessValue = 70;
         thingTypes[20].isHarvestable = 1;
         thingTypes[20].harvestSoundList = general.manageSound.mineSounds;
-        thingTypes[20].resourceType = resourceTypes[(int)ResourceType.GOLD];
+        thingTypes[20].resourceType = resourceTypes[ResourceType.GOLD];
         thingTypes[20].resourceAmountTotal = 400;
         thingTypes[20].resourceAmountPerHarvest = 10 * general.harvestingMultiplier;
         thingTypes[20].reSpawnDelay = 600 * 1000 * respawnDelayMultiplier / 1000;
@@ -414,7 +414,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[21].canAttack = 1;
         thingTypes[21].canBeAttacked = 1;
         thingTypes[21].isBuildable = 0;
-        thingTypes[21].loots[(int)ResourceType.FOOD] = 20;
+        thingTypes[21].loots[ResourceType.FOOD] = 20;
         thingTypes[21].poisonDamageFactor = 0;
 
         thingTypes[22].name = "Pumpkin necromancer";
@@ -433,9 +433,9 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[22].damage = 12000;
         thingTypes[22].range = general.circleSizeInNodes;
         thingTypes[22].arrowSprite = arrowYellowMagic;
-        thingTypes[22].prices[(int)ResourceType.WOOD] = 300;
-        thingTypes[22].prices[(int)ResourceType.FOOD] = 300;
-        thingTypes[22].loots[(int)ResourceType.FOOD] = 100;
+        thingTypes[22].prices[ResourceType.WOOD] = 300;
+        thingTypes[22].prices[ResourceType.FOOD] = 300;
+        thingTypes[22].loots[ResourceType.FOOD] = 100;
         thingTypes[22].isNecromancer = 1;
         thingTypes[22].necromancyResult = thingTypes[21];
         thingTypes[22].necromancyResultsNr = 1;
@@ -459,8 +459,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[23].canAttack = 1;
         thingTypes[23].canBeAttacked = 1;
         thingTypes[23].isBuildable = 1;
-        thingTypes[23].prices[(int)ResourceType.WOOD] = 200;
-        thingTypes[23].prices[(int)ResourceType.FOOD] = 300;
+        thingTypes[23].prices[ResourceType.WOOD] = 200;
+        thingTypes[23].prices[ResourceType.FOOD] = 300;
         thingTypes[23].uiOrder = 1f;
         thingTypes[23].inButtonGroups.Clear();
         thingTypes[23].inButtonGroups.Add(7);
@@ -482,7 +482,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[24].arrowSprite = arrowSprite;
         thingTypes[24].canAttack = 1;
         thingTypes[24].canBeAttacked = 1;
-        thingTypes[24].loots[(int)ResourceType.FOOD] = 100;
+        thingTypes[24].loots[ResourceType.FOOD] = 100;
         thingTypes[24].xpToNextLevel = 500 * 1000;
         thingTypes[24].nextLevelThingType = thingTypes[25];
 
@@ -501,7 +501,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[25].arrowSprite = arrowSprite;
         thingTypes[25].canAttack = 1;
         thingTypes[25].canBeAttacked = 1;
-        thingTypes[25].loots[(int)ResourceType.FOOD] = 50;
+        thingTypes[25].loots[ResourceType.FOOD] = 50;
         thingTypes[25].xpToNextLevel = 500 * 1000;
 
 
@@ -519,7 +519,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[26].damage = 15000;
         thingTypes[26].canAttack = 1;
         thingTypes[26].canBeAttacked = 1;
-        thingTypes[26].loots[(int)ResourceType.WOOD] = 40;
+        thingTypes[26].loots[ResourceType.WOOD] = 40;
         thingTypes[26].xpToNextLevel = 450 * 1000;
         thingTypes[26].nextLevelThingType = thingTypes[27];
         thingTypes[26].fireDamageFactor = 400;
@@ -538,7 +538,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[27].damage = 30000;
         thingTypes[27].canAttack = 1;
         thingTypes[27].canBeAttacked = 1;
-        thingTypes[27].loots[(int)ResourceType.WOOD] = 100;
+        thingTypes[27].loots[ResourceType.WOOD] = 100;
         thingTypes[27].xpToNextLevel = 900 * 1000;
         thingTypes[27].nextLevelThingType = thingTypes[46];
         thingTypes[27].fireDamageFactor = 300;
@@ -614,7 +614,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[31].sprite = goldFishSprite;
         thingTypes[31].richnessValue = 50;
         thingTypes[31].isHarvestable = 1;
-        thingTypes[31].resourceType = resourceTypes[(int)ResourceType.GOLD];
+        thingTypes[31].resourceType = resourceTypes[ResourceType.GOLD];
         thingTypes[31].resourceAmountTotal = 300;
         thingTypes[31].resourceAmountPerHarvest = 50 * general.harvestingMultiplier;
         thingTypes[31].isMobile = 1;
@@ -641,13 +641,13 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[32].knockBackDistance = 250;
         thingTypes[32].canAttack = 1;
         thingTypes[32].canBeAttacked = 1;
-        thingTypes[32].prices[(int)ResourceType.WOOD] = 100;
-        thingTypes[32].prices[(int)ResourceType.FOOD] = 100;
+        thingTypes[32].prices[ResourceType.WOOD] = 100;
+        thingTypes[32].prices[ResourceType.FOOD] = 100;
         thingTypes[32].range = general.circleSizeInNodes;
         thingTypes[32].freezeDuration = 8000;
         thingTypes[32].freezeFactor = 500;
         thingTypes[32].arrowSprite = arrowSprite;
-        thingTypes[32].loots[(int)ResourceType.WOOD] = 20;
+        thingTypes[32].loots[ResourceType.WOOD] = 20;
         thingTypes[32].uiOrder = 7f;
         thingTypes[32].unlockRequirements.Add(thingTypes[2]);
 
@@ -663,12 +663,12 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[33].hp = 400000;
         thingTypes[33].canAttack = 1;
         thingTypes[33].canBeAttacked = 1;
-        thingTypes[33].prices[(int)ResourceType.WOOD] = 100;
-        thingTypes[33].prices[(int)ResourceType.FOOD] = 100;
+        thingTypes[33].prices[ResourceType.WOOD] = 100;
+        thingTypes[33].prices[ResourceType.FOOD] = 100;
         thingTypes[33].poisonDuration = 30000;
         thingTypes[33].splashRadius = 1000;
         thingTypes[33].poisonDps = 3000;
-        thingTypes[33].loots[(int)ResourceType.WOOD] = 30;
+        thingTypes[33].loots[ResourceType.WOOD] = 30;
         thingTypes[33].fragCreateThingType = thingTypes[5];
         thingTypes[33].uiOrder = 3f;
         thingTypes[33].unlockRequirements.Add(thingTypes[2]);
@@ -698,12 +698,12 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[34].canAttack = 1;
         thingTypes[34].canBeAttacked = 1;
         thingTypes[34].isBuildable = 1;
-        thingTypes[34].prices[(int)ResourceType.WOOD] = 4000;
-        thingTypes[34].prices[(int)ResourceType.FOOD] = 6000;
+        thingTypes[34].prices[ResourceType.WOOD] = 4000;
+        thingTypes[34].prices[ResourceType.FOOD] = 6000;
         thingTypes[34].unlockRequirements.Add(thingTypes[2]);
         thingTypes[34].xpToNextLevel = 7000 * 1000;
         thingTypes[34].nextLevelThingType = thingTypes[73];
-        thingTypes[34].loots[(int)ResourceType.WOOD] = 600;
+        thingTypes[34].loots[ResourceType.WOOD] = 600;
         thingTypes[34].uiOrder = 11f;
 
         thingTypes[35].name = "Apprentice";
@@ -726,10 +726,10 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[35].arrowSprite = arrowNecromancerSprite;
         thingTypes[35].canAttack = 1;
         thingTypes[35].canBeAttacked = 1;
-        thingTypes[35].loots[(int)ResourceType.GOLD] = 50;
+        thingTypes[35].loots[ResourceType.GOLD] = 50;
         thingTypes[35].isBuildable = 1;
-        thingTypes[35].prices[(int)ResourceType.FOOD] = 3500;
-        thingTypes[35].prices[(int)ResourceType.WOOD] = 3500;
+        thingTypes[35].prices[ResourceType.FOOD] = 3500;
+        thingTypes[35].prices[ResourceType.WOOD] = 3500;
         thingTypes[35].unlockRequirements.Add(thingTypes[2]);
         thingTypes[35].xpToNextLevel = 800000;
         thingTypes[35].nextLevelThingType = thingTypes[75];
@@ -756,7 +756,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[36].healAmount = 50000;
         thingTypes[36].canAttack = 1;
         thingTypes[36].canBeAttacked = 1;
-        thingTypes[36].loots[(int)ResourceType.FOOD] = 200;
+        thingTypes[36].loots[ResourceType.FOOD] = 200;
         thingTypes[36].ownsButtonGroup = 3;
 
         thingTypes[37].name = "Mermaid Spearman";
@@ -773,13 +773,13 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[37].damage = 40000;
         thingTypes[37].canAttack = 1;
         thingTypes[37].canBeAttacked = 1;
-        thingTypes[37].prices[(int)ResourceType.WOOD] = 100;
-        thingTypes[37].prices[(int)ResourceType.FOOD] = 400;
+        thingTypes[37].prices[ResourceType.WOOD] = 100;
+        thingTypes[37].prices[ResourceType.FOOD] = 400;
         thingTypes[37].range = general.circleSizeInNodes;
         thingTypes[37].poisonDuration = 60000;
         thingTypes[37].poisonDps = 5000;
         thingTypes[37].arrowSprite = arrowMermaidSpearSprite;
-        thingTypes[37].loots[(int)ResourceType.FOOD] = 50;
+        thingTypes[37].loots[ResourceType.FOOD] = 50;
         thingTypes[37].uiOrder = 8f;
         thingTypes[37].unlockRequirements.Add(thingTypes[2]);
 
@@ -867,9 +867,9 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[42].arrowSprite = arrowYellowMagic;
         thingTypes[42].canAttack = 1;
         thingTypes[42].canBeAttacked = 1;
-        thingTypes[42].loots[(int)ResourceType.WOOD] = 500;
+        thingTypes[42].loots[ResourceType.WOOD] = 500;
         thingTypes[42].isBuildable = 1;
-        thingTypes[42].prices[(int)ResourceType.GOLD] = 3500;
+        thingTypes[42].prices[ResourceType.GOLD] = 3500;
         thingTypes[42].xpForFrag = 200000;
         thingTypes[42].circleRegenFactor = 1300;
         thingTypes[42].uiOrder = 13f;
@@ -894,9 +894,9 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[43].arrowSprite = arrowRedMagic;
         thingTypes[43].canAttack = 1;
         thingTypes[43].canBeAttacked = 1;
-        thingTypes[43].loots[(int)ResourceType.FOOD] = 500;
+        thingTypes[43].loots[ResourceType.FOOD] = 500;
         thingTypes[43].isBuildable = 1;
-        thingTypes[43].prices[(int)ResourceType.GOLD] = 4000;
+        thingTypes[43].prices[ResourceType.GOLD] = 4000;
         thingTypes[43].xpForFrag = 200000;
         thingTypes[43].circleCoolDownFactor = 960;
         thingTypes[43].uiOrder = 12f;
@@ -911,7 +911,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[44].richnessValue = 800;
         thingTypes[44].isHarvestable = 1;
         thingTypes[44].harvestSoundList = general.manageSound.mineSounds;
-        thingTypes[44].resourceType = resourceTypes[(int)ResourceType.GOLD];
+        thingTypes[44].resourceType = resourceTypes[ResourceType.GOLD];
         thingTypes[44].resourceAmountTotal = 600;
         thingTypes[44].resourceAmountPerHarvest = 1 * general.harvestingMultiplier;
         thingTypes[44].reSpawnDelay = 900 * 1000 * respawnDelayMultiplier / 1000;
@@ -949,7 +949,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[46].damage = 50000;
         thingTypes[46].canAttack = 1;
         thingTypes[46].canBeAttacked = 1;
-        thingTypes[46].loots[(int)ResourceType.WOOD] = 150;
+        thingTypes[46].loots[ResourceType.WOOD] = 150;
         thingTypes[46].xpToNextLevel = 1300 * 1000;
         thingTypes[46].beingKnockbackedFactor = 600;
         thingTypes[46].fireDamageFactor = 200;
@@ -971,11 +971,11 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[47].damage = 90000;
         thingTypes[47].canAttack = 1;
         thingTypes[47].canBeAttacked = 1;
-        thingTypes[47].prices[(int)ResourceType.WOOD] = 5000;
-        thingTypes[47].prices[(int)ResourceType.GOLD] = 5000;
+        thingTypes[47].prices[ResourceType.WOOD] = 5000;
+        thingTypes[47].prices[ResourceType.GOLD] = 5000;
         thingTypes[47].freezeDuration = 10000;
         thingTypes[47].freezeFactor = 200;
-        thingTypes[47].loots[(int)ResourceType.FOOD] = 400;
+        thingTypes[47].loots[ResourceType.FOOD] = 400;
         thingTypes[47].circleCoolDownFactor = 950;
         thingTypes[47].circleRegenFactor = 2000;
         thingTypes[47].uiOrder = 10f;
@@ -1010,13 +1010,13 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[49].aiValue = 3000;
         thingTypes[49].isMobile = 1;
         thingTypes[49].hp = 3000000;
-        thingTypes[49].prices[(int)ResourceType.WOOD] = 5000;
-        thingTypes[49].prices[(int)ResourceType.GOLD] = 5000;
+        thingTypes[49].prices[ResourceType.WOOD] = 5000;
+        thingTypes[49].prices[ResourceType.GOLD] = 5000;
         thingTypes[49].speed = 50;
         thingTypes[49].damage = 200000;
         thingTypes[49].canAttack = 1;
         thingTypes[49].canBeAttacked = 1;
-        thingTypes[49].loots[(int)ResourceType.WOOD] = 800;
+        thingTypes[49].loots[ResourceType.WOOD] = 800;
         thingTypes[49].xpToNextLevel = 5000 * 1000;
         thingTypes[49].fragCreateThingType = thingTypes[48];
         thingTypes[49].fragCreateThingAmount = 3;
@@ -1076,8 +1076,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[53].canAttack = 1;
         thingTypes[53].canBeAttacked = 1;
         thingTypes[53].isBuildable = 1;
-        thingTypes[53].prices[(int)ResourceType.WOOD] = 120;
-        thingTypes[53].prices[(int)ResourceType.GOLD] = 75;
+        thingTypes[53].prices[ResourceType.WOOD] = 120;
+        thingTypes[53].prices[ResourceType.GOLD] = 75;
         thingTypes[53].unlockRequirements.Add(thingTypes[2]);
         thingTypes[53].xpToNextLevel = 350 * 1000;
         thingTypes[53].nextLevelThingType = thingTypes[54];
@@ -1143,12 +1143,12 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[56].canAttack = 1;
         thingTypes[56].canBeAttacked = 1;
         thingTypes[56].isBuildable = 1;
-        thingTypes[56].prices[(int)ResourceType.WOOD] = 300;
-        thingTypes[56].prices[(int)ResourceType.FOOD] = 50;
+        thingTypes[56].prices[ResourceType.WOOD] = 300;
+        thingTypes[56].prices[ResourceType.FOOD] = 50;
         thingTypes[56].unlockRequirements.Add(thingTypes[2]);
         thingTypes[56].xpToNextLevel = 500 * 1000;
         thingTypes[56].nextLevelThingType = thingTypes[57];
-        thingTypes[56].loots[(int)ResourceType.WOOD] = 20;
+        thingTypes[56].loots[ResourceType.WOOD] = 20;
         thingTypes[56].uiOrder = 5f;
 
         thingTypes[57].name = "Master Axe Thrower";
@@ -1172,7 +1172,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[57].xpToNextLevel = 800 * 1000;
         thingTypes[57].nextLevelThingType = thingTypes[58];
         thingTypes[57].level = 2;
-        thingTypes[57].loots[(int)ResourceType.WOOD] = 50;
+        thingTypes[57].loots[ResourceType.WOOD] = 50;
 
         thingTypes[58].name = "Expert Axe Thrower";
         thingTypes[58].technicalName = "axe_thrower_l3";
@@ -1194,7 +1194,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[58].canBeAttacked = 1;
         thingTypes[58].xpToNextLevel = 1500 * 1000;
         thingTypes[58].level = 3;
-        thingTypes[58].loots[(int)ResourceType.WOOD] = 150;
+        thingTypes[58].loots[ResourceType.WOOD] = 150;
 
         thingTypes[59].name = "Goblin";
         thingTypes[59].technicalName = "goblin";
@@ -1208,12 +1208,12 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[59].canAttack = 1;
         thingTypes[59].speed = 35;
         thingTypes[59].canBeAttacked = 1;
-        thingTypes[59].loots[(int)ResourceType.WOOD] = 20;
+        thingTypes[59].loots[ResourceType.WOOD] = 20;
         thingTypes[59].xpToNextLevel = 120 * 1000;
         thingTypes[59].nextLevelThingType = thingTypes[88];
         thingTypes[59].groupId = 1;
         thingTypes[59].isBuildable = 1;
-        thingTypes[59].prices[(int)ResourceType.FOOD] = 150;
+        thingTypes[59].prices[ResourceType.FOOD] = 150;
         thingTypes[59].uiOrder = 30f;
         thingTypes[59].inButtonGroups.Clear();
         thingTypes[59].inButtonGroups.Add(5);
@@ -1235,7 +1235,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[60].speed = 25;
         thingTypes[60].canAttack = 1;
         thingTypes[60].canBeAttacked = 1;
-        thingTypes[60].loots[(int)ResourceType.FOOD] = 200;
+        thingTypes[60].loots[ResourceType.FOOD] = 200;
         thingTypes[60].xpToNextLevel = 1000 * 1000;
         thingTypes[60].rallyToMeGroupId = 1;
         thingTypes[60].rallyToMeCoolDown = 8000;
@@ -1295,7 +1295,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[64].isBuildable = 1;
         thingTypes[64].multiBuild = 0;
         thingTypes[64].canSpawnInPlayerStartCircle = 0;
-        thingTypes[64].prices[(int)ResourceType.WOOD] = 3000;
+        thingTypes[64].prices[ResourceType.WOOD] = 3000;
         thingTypes[64].inButtonGroups.Clear();
         thingTypes[64].inButtonGroups.Add(3);
         thingTypes[64].nonMobileAnimation = "Static";
@@ -1317,7 +1317,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[65].isBuildable = 1;
         thingTypes[65].multiBuild = 0;
         thingTypes[65].canSpawnInPlayerStartCircle = 0;
-        thingTypes[65].prices[(int)ResourceType.WOOD] = 5000;
+        thingTypes[65].prices[ResourceType.WOOD] = 5000;
         thingTypes[65].inButtonGroups.Clear();
         thingTypes[65].inButtonGroups.Add(3);
         thingTypes[65].nonMobileAnimation = "Static";
@@ -1336,9 +1336,9 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[67].hp = 50 * 1000;
         thingTypes[67].isBuildable = 1;
         thingTypes[67].isBuildable = 1;
-        thingTypes[67].prices[(int)ResourceType.FOOD] = 1000;
-        thingTypes[67].prices[(int)ResourceType.WOOD] = 1000;
-        thingTypes[67].prices[(int)ResourceType.GOLD] = 1000;
+        thingTypes[67].prices[ResourceType.FOOD] = 1000;
+        thingTypes[67].prices[ResourceType.WOOD] = 1000;
+        thingTypes[67].prices[ResourceType.GOLD] = 1000;
         thingTypes[67].xpForFight = 1000;
         thingTypes[67].xpForFrag = 1000;
         thingTypes[67].canBeAttacked = 1;
@@ -1365,7 +1365,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[68].isBuildable = 1;
         thingTypes[68].canSpawnInPlayerStartCircle = 0;
         thingTypes[68].multiBuild = 0;
-        thingTypes[68].prices[(int)ResourceType.WOOD] = 1000;
+        thingTypes[68].prices[ResourceType.WOOD] = 1000;
         thingTypes[68].inButtonGroups.Clear();
         thingTypes[68].inButtonGroups.Add(2);
         thingTypes[68].ownerIsCircleOwner = 1;
@@ -1385,9 +1385,9 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[69].canBeAttacked = 1;
         thingTypes[69].extraLives = 1;
         thingTypes[69].isBuildable = 1;
-        thingTypes[69].prices[(int)ResourceType.FOOD] = 500;
-        thingTypes[69].prices[(int)ResourceType.GOLD] = 800;
-        thingTypes[69].loots[(int)ResourceType.WOOD] = 50;
+        thingTypes[69].prices[ResourceType.FOOD] = 500;
+        thingTypes[69].prices[ResourceType.GOLD] = 800;
+        thingTypes[69].loots[ResourceType.WOOD] = 50;
         thingTypes[69].xpToNextLevel = 400 * 1000;
         thingTypes[69].nextLevelThingType = thingTypes[70];
         thingTypes[69].inButtonGroups.Clear();
@@ -1409,7 +1409,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[70].damage = 80000;
         thingTypes[70].canAttack = 1;
         thingTypes[70].canBeAttacked = 1;
-        thingTypes[70].loots[(int)ResourceType.WOOD] = 80;
+        thingTypes[70].loots[ResourceType.WOOD] = 80;
         thingTypes[70].level = 2;
         thingTypes[70].xpToNextLevel = 1000 * 1000;
         thingTypes[70].nextLevelThingType = thingTypes[71];
@@ -1432,7 +1432,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[71].canAttack = 1;
         thingTypes[71].canBeAttacked = 1;
         thingTypes[71].level = 3;
-        thingTypes[71].loots[(int)ResourceType.WOOD] = 120;
+        thingTypes[71].loots[ResourceType.WOOD] = 120;
         thingTypes[71].extraLivesFromPreviousLevels = 1;
         thingTypes[71].beingKnockbackedFactor = 600;
         thingTypes[71].freezeAplicabilityFactor = 400;
@@ -1451,7 +1451,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[72].isBuildable = 1;
         thingTypes[72].canSpawnInPlayerStartCircle = 0;
         thingTypes[72].multiBuild = 0;
-        thingTypes[72].prices[(int)ResourceType.WOOD] = 1000;
+        thingTypes[72].prices[ResourceType.WOOD] = 1000;
         thingTypes[72].inButtonGroups.Clear();
         thingTypes[72].inButtonGroups.Add(2);
         thingTypes[72].nonMobileAnimation = "Static";
@@ -1485,7 +1485,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[73].canBeAttacked = 1;
         thingTypes[73].xpToNextLevel = 15000 * 1000;
         thingTypes[73].nextLevelThingType = thingTypes[74];
-        thingTypes[73].loots[(int)ResourceType.WOOD] = 1500;
+        thingTypes[73].loots[ResourceType.WOOD] = 1500;
 
         thingTypes[74].name = "Diamond Dragon";
         thingTypes[74].technicalName = "dragon_l3";
@@ -1510,7 +1510,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[74].arrowParticles = 1;
         thingTypes[74].canAttack = 1;
         thingTypes[74].canBeAttacked = 1;
-        thingTypes[74].loots[(int)ResourceType.WOOD] = 1000;
+        thingTypes[74].loots[ResourceType.WOOD] = 1000;
 
         thingTypes[75].name = "Necromancer";
         thingTypes[75].technicalName = "necromancer_l2";
@@ -1533,7 +1533,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[75].canAttack = 1;
         thingTypes[75].canBeAttacked = 1;
         thingTypes[75].fragCreateThingType = thingTypes[5];
-        thingTypes[75].loots[(int)ResourceType.GOLD] = 200;
+        thingTypes[75].loots[ResourceType.GOLD] = 200;
         thingTypes[75].xpToNextLevel = 2200 * 1000;
         thingTypes[75].level = 2;
         thingTypes[75].nextLevelThingType = thingTypes[76];
@@ -1559,7 +1559,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[76].canAttack = 1;
         thingTypes[76].canBeAttacked = 1;
         thingTypes[76].fragCreateThingType = thingTypes[5];
-        thingTypes[76].loots[(int)ResourceType.GOLD] = 500;
+        thingTypes[76].loots[ResourceType.GOLD] = 500;
         thingTypes[76].xpToNextLevel = 1200 * 1000;
         thingTypes[76].level = 3;
 
@@ -1599,7 +1599,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[78].hp = 30000;
         thingTypes[78].isBuildable = 1;
         thingTypes[78].isBuildable = 1;
-        thingTypes[78].prices[(int)ResourceType.WOOD] = 200;
+        thingTypes[78].prices[ResourceType.WOOD] = 200;
         thingTypes[78].xpForFight = 1000;
         thingTypes[78].xpForFrag = 1000;
         thingTypes[78].canBeAttacked = 1;
@@ -1628,7 +1628,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[79].richnessValue = 100;
         thingTypes[79].hp = 50000;
         thingTypes[79].isBuildable = 1;
-        thingTypes[79].prices[(int)ResourceType.WOOD] = 500;
+        thingTypes[79].prices[ResourceType.WOOD] = 500;
         thingTypes[79].xpForFight = 1000;
         thingTypes[79].xpForFrag = 1000;
         thingTypes[79].canBeAttacked = 1;
@@ -1648,7 +1648,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[80].richnessValue = 100;
         thingTypes[80].hp = 30000;
         thingTypes[80].isBuildable = 1;
-        thingTypes[80].prices[(int)ResourceType.WOOD] = 200;
+        thingTypes[80].prices[ResourceType.WOOD] = 200;
         thingTypes[80].xpForFight = 1000;
         thingTypes[80].xpForFrag = 1000;
         thingTypes[80].canBeAttacked = 1;
@@ -1695,9 +1695,9 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[82].canAttack = 1;
         thingTypes[82].canBeAttacked = 1;
         thingTypes[82].isBuildable = 1;
-        thingTypes[82].prices[(int)ResourceType.FOOD] = 300;
-        thingTypes[82].prices[(int)ResourceType.GOLD] = 300;
-        thingTypes[82].loots[(int)ResourceType.WOOD] = 50;
+        thingTypes[82].prices[ResourceType.FOOD] = 300;
+        thingTypes[82].prices[ResourceType.GOLD] = 300;
+        thingTypes[82].loots[ResourceType.WOOD] = 50;
         thingTypes[82].xpToNextLevel = 90 * 1000;
         thingTypes[82].nextLevelThingType = thingTypes[83];
         thingTypes[82].inButtonGroups.Clear();
@@ -1722,7 +1722,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[83].damage = 25000;
         thingTypes[83].canAttack = 1;
         thingTypes[83].canBeAttacked = 1;
-        thingTypes[83].loots[(int)ResourceType.WOOD] = 70;
+        thingTypes[83].loots[ResourceType.WOOD] = 70;
         thingTypes[83].xpToNextLevel = 240 * 1000;
         thingTypes[83].level = 2;
         thingTypes[83].nextLevelThingType = thingTypes[84];
@@ -1743,7 +1743,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[84].damage = 60000;
         thingTypes[84].canAttack = 1;
         thingTypes[84].canBeAttacked = 1;
-        thingTypes[84].loots[(int)ResourceType.WOOD] = 120;
+        thingTypes[84].loots[ResourceType.WOOD] = 120;
         thingTypes[84].xpToNextLevel = 350 * 1000;
         thingTypes[84].level = 3;
         thingTypes[84].nextLevelThingType = thingTypes[85];
@@ -1764,7 +1764,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[85].damage = 100000;
         thingTypes[85].canAttack = 1;
         thingTypes[85].canBeAttacked = 1;
-        thingTypes[85].loots[(int)ResourceType.WOOD] = 150;
+        thingTypes[85].loots[ResourceType.WOOD] = 150;
         thingTypes[85].xpToNextLevel = 550 * 1000;
         thingTypes[85].level = 4;
         thingTypes[85].nextLevelThingType = thingTypes[86];
@@ -1785,7 +1785,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[86].damage = 140000;
         thingTypes[86].canAttack = 1;
         thingTypes[86].canBeAttacked = 1;
-        thingTypes[86].loots[(int)ResourceType.WOOD] = 200;
+        thingTypes[86].loots[ResourceType.WOOD] = 200;
         thingTypes[86].xpToNextLevel = 1000 * 1000;
         thingTypes[86].level = 5;
         thingTypes[86].nextLevelThingType = thingTypes[87];
@@ -1806,7 +1806,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[87].damage = 200000;
         thingTypes[87].canAttack = 1;
         thingTypes[87].canBeAttacked = 1;
-        thingTypes[87].loots[(int)ResourceType.WOOD] = 300;
+        thingTypes[87].loots[ResourceType.WOOD] = 300;
         thingTypes[87].xpToNextLevel = 400 * 1000;
         thingTypes[87].level = 6;
         thingTypes[87].lifeStealFactor = 1000;
@@ -1827,7 +1827,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[88].damage = 12000;
         thingTypes[88].speed = 35;
         thingTypes[88].canBeAttacked = 1;
-        thingTypes[88].loots[(int)ResourceType.WOOD] = 20;
+        thingTypes[88].loots[ResourceType.WOOD] = 20;
         thingTypes[88].xpToNextLevel = 250 * 1000;
         thingTypes[88].level = 2;
         thingTypes[88].nextLevelThingType = thingTypes[89];
@@ -1849,7 +1849,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[89].coolDown = 1500;
         thingTypes[89].speed = 35;
         thingTypes[89].canBeAttacked = 1;
-        thingTypes[89].loots[(int)ResourceType.WOOD] = 20;
+        thingTypes[89].loots[ResourceType.WOOD] = 20;
         thingTypes[89].xpToNextLevel = 400 * 1000;
         thingTypes[89].level = 3;
         thingTypes[89].nextLevelThingType = thingTypes[90];
@@ -1872,7 +1872,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[90].speed = 35;
         thingTypes[90].canBeAttacked = 1;
         thingTypes[90].level = 4;
-        thingTypes[90].loots[(int)ResourceType.WOOD] = 30;
+        thingTypes[90].loots[ResourceType.WOOD] = 30;
         thingTypes[90].groupId = 1;
         thingTypes[90].stealFactor = 1000;
 
@@ -1895,8 +1895,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[91].knockBackDistance = 1500;
         thingTypes[91].canAttack = 1;
         thingTypes[91].canBeAttacked = 1;
-        thingTypes[91].prices[(int)ResourceType.FOOD] = 1200;
-        thingTypes[91].prices[(int)ResourceType.GOLD] = 800;
+        thingTypes[91].prices[ResourceType.FOOD] = 1200;
+        thingTypes[91].prices[ResourceType.GOLD] = 800;
         thingTypes[91].xpToNextLevel = 2000 * 1000; 
         thingTypes[91].beingKnockbackedFactor = 100;
         thingTypes[91].stealFactor = 1000;
@@ -1915,7 +1915,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[92].isWall = 1;
         thingTypes[92].pathFindingPenalty = 10;
         thingTypes[92].isBuildable = 1;
-        thingTypes[92].prices[(int)ResourceType.WOOD] = 800;
+        thingTypes[92].prices[ResourceType.WOOD] = 800;
         thingTypes[92].canBeAttacked = 1;
         thingTypes[92].unlockRequirements.Add(thingTypes[2]);
         thingTypes[92].xpToNextLevel = 2000 * 1000;
@@ -2299,7 +2299,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[108].xpForFight = 1000;
         thingTypes[108].xpToNextLevel = 1000 * 1000;
         thingTypes[108].nextLevelThingType = thingTypes[109];
-        thingTypes[108].prices[(int)ResourceType.WOOD] = 1500;
+        thingTypes[108].prices[ResourceType.WOOD] = 1500;
         thingTypes[108].canBeAttacked = 1;
         thingTypes[108].uiOrder = 0.5f;
         thingTypes[108].nonMobileAnimation = "Static";
@@ -2319,7 +2319,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[109].pathFindingPenalty = 30;
         thingTypes[109].level = 3;
         thingTypes[109].xpForFight = 1000;
-        thingTypes[109].prices[(int)ResourceType.WOOD] = 4000;
+        thingTypes[109].prices[ResourceType.WOOD] = 4000;
         thingTypes[109].canBeAttacked = 1;
         thingTypes[109].uiOrder = 0.5f;
         thingTypes[109].nonMobileAnimation = "Static";
@@ -2340,9 +2340,9 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[112].damage = 12000;
         thingTypes[112].canAttack = 1;
         thingTypes[112].canBeAttacked = 1;
-        thingTypes[112].prices[(int)ResourceType.WOOD] = 120;
-        thingTypes[112].prices[(int)ResourceType.FOOD] = 50;
-        thingTypes[112].loots[(int)ResourceType.WOOD] = 20;
+        thingTypes[112].prices[ResourceType.WOOD] = 120;
+        thingTypes[112].prices[ResourceType.FOOD] = 50;
+        thingTypes[112].loots[ResourceType.WOOD] = 20;
         thingTypes[112].xpToNextLevel = 300 * 1000;
         thingTypes[112].nextLevelThingType = thingTypes[116];
         thingTypes[112].poisonDamageFactor = 200;
@@ -2381,7 +2381,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[114].hp = 150000;
         thingTypes[114].isHarvestable = 1;
         thingTypes[114].harvestSoundList = general.manageSound.farmSounds;
-        thingTypes[114].resourceType = resourceTypes[(int)ResourceType.FOOD];
+        thingTypes[114].resourceType = resourceTypes[ResourceType.FOOD];
         thingTypes[114].resourceAmountTotal = 300;
         thingTypes[114].resourceAmountPerHarvest = 3 * general.harvestingMultiplier;
         thingTypes[114].periodicXpGain = 1000;
@@ -2401,7 +2401,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[115].isHarvestable = 1;
         thingTypes[115].harvestSoundList = general.manageSound.farmSounds;
         thingTypes[115].level = 3;
-        thingTypes[115].resourceType = resourceTypes[(int)ResourceType.FOOD];
+        thingTypes[115].resourceType = resourceTypes[ResourceType.FOOD];
         thingTypes[115].resourceAmountTotal = 600;
         thingTypes[115].resourceAmountPerHarvest = 3 * general.harvestingMultiplier;
 
@@ -2419,7 +2419,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[116].damage = 20000;
         thingTypes[116].canAttack = 1;
         thingTypes[116].canBeAttacked = 1;
-        thingTypes[116].loots[(int)ResourceType.WOOD] = 40;
+        thingTypes[116].loots[ResourceType.WOOD] = 40;
         thingTypes[116].level = 2;
         thingTypes[116].makesLevelUpSound = 0;
         thingTypes[116].poisonDamageFactor = 200;
@@ -2447,7 +2447,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[117].arrowScaleSpeed = 100;
         thingTypes[117].canAttack = 1;
         thingTypes[117].canBeAttacked = 1;
-        thingTypes[117].prices[(int)ResourceType.GOLD] = 400;
+        thingTypes[117].prices[ResourceType.GOLD] = 400;
         thingTypes[117].damage = 10000;
         thingTypes[117].targetSleepDuration = 10000;
         thingTypes[117].poisonDamageFactor = 200;
@@ -2487,8 +2487,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[124].isBuildable = 1;
         thingTypes[124].multiBuild = 0;
         thingTypes[124].maxCountToSpawnInCircle = 1;
-        thingTypes[124].prices[(int)ResourceType.WOOD] = 200;
-        thingTypes[124].prices[(int)ResourceType.FOOD] = 500;
+        thingTypes[124].prices[ResourceType.WOOD] = 200;
+        thingTypes[124].prices[ResourceType.FOOD] = 500;
         thingTypes[124].isBuilding = 1;
         thingTypes[124].hp = 300 * 1000;
         thingTypes[124].canBeAttacked = 1;
@@ -2500,7 +2500,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[124].inButtonGroups.Clear();
         thingTypes[124].inButtonGroups.Add(7);
         thingTypes[124].makesLevelUpSound = 0;
-        thingTypes[124].passiveIncomes[(int)ResourceType.GOLD] = 4;
+        thingTypes[124].passiveIncomes[ResourceType.GOLD] = 4;
         thingTypes[124].passiveIncomeCoolDown = 4000;
         thingTypes[124].nonMobileAnimation = "Static";
 
@@ -2522,8 +2522,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[125].canAttack = 1;
         thingTypes[125].canBeAttacked = 1;
         thingTypes[125].isBuildable = 1;
-        thingTypes[125].prices[(int)ResourceType.WOOD] = 200;
-        thingTypes[125].prices[(int)ResourceType.FOOD] = 500;
+        thingTypes[125].prices[ResourceType.WOOD] = 200;
+        thingTypes[125].prices[ResourceType.FOOD] = 500;
         thingTypes[125].uiOrder = 2f;
         thingTypes[125].inButtonGroups.Clear();
         thingTypes[125].inButtonGroups.Add(7);
@@ -2550,8 +2550,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[126].canAttack = 1;
         thingTypes[126].canBeAttacked = 1;
         thingTypes[126].isBuildable = 1;
-        thingTypes[126].prices[(int)ResourceType.FOOD] = 800;
-        thingTypes[126].prices[(int)ResourceType.GOLD] = 200;
+        thingTypes[126].prices[ResourceType.FOOD] = 800;
+        thingTypes[126].prices[ResourceType.GOLD] = 200;
         thingTypes[126].uiOrder = 3f;
         thingTypes[126].inButtonGroups.Clear();
         thingTypes[126].inButtonGroups.Add(7);
@@ -2573,7 +2573,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[127].periodicXpGain = 1000;
         thingTypes[127].nextLevelThingType = thingTypes[128];
         thingTypes[127].makesLevelUpSound = 0;
-        thingTypes[127].passiveIncomes[(int)ResourceType.GOLD] = 6;
+        thingTypes[127].passiveIncomes[ResourceType.GOLD] = 6;
         thingTypes[127].passiveIncomeCoolDown = 4000;
         thingTypes[127].nonMobileAnimation = "Static";
 
@@ -2589,7 +2589,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[128].hp = 900 * 1000;
         thingTypes[128].canBeAttacked = 1;
         thingTypes[128].makesLevelUpSound = 0;
-        thingTypes[128].passiveIncomes[(int)ResourceType.GOLD] = 10;
+        thingTypes[128].passiveIncomes[ResourceType.GOLD] = 10;
         thingTypes[128].passiveIncomeCoolDown = 4000;
         thingTypes[128].nonMobileAnimation = "Static";
 
@@ -2689,8 +2689,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[137].arrowParticles = 1;
         thingTypes[137].canAttack = 1;
         thingTypes[137].canBeAttacked = 1;
-        thingTypes[137].prices[(int)ResourceType.WOOD] = 2000;
-        thingTypes[137].prices[(int)ResourceType.FOOD] = 5000;
+        thingTypes[137].prices[ResourceType.WOOD] = 2000;
+        thingTypes[137].prices[ResourceType.FOOD] = 5000;
         thingTypes[137].damage = 5000;
         thingTypes[137].beingKnockbackedFactor = 400;
 
@@ -2704,7 +2704,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[138].shadowSprite = shadowWide;
         thingTypes[138].richnessValue = 10;
         thingTypes[138].isHarvestable = 1;
-        thingTypes[138].resourceType = resourceTypes[(int)ResourceType.WOOD];
+        thingTypes[138].resourceType = resourceTypes[ResourceType.WOOD];
         thingTypes[138].resourceAmountTotal = 200;
         thingTypes[138].dropsThingType = thingTypes[18];
         thingTypes[138].reSpawnDelay = 240 * 1000 * respawnDelayMultiplier / 1000;
@@ -2723,8 +2723,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[139].freezeFactor = 400;
         thingTypes[139].canBeAttacked = 1;
         thingTypes[139].isBuildable = 1;
-        thingTypes[139].prices[(int)ResourceType.FOOD] = 300;
-        thingTypes[139].loots[(int)ResourceType.WOOD] = 40;
+        thingTypes[139].prices[ResourceType.FOOD] = 300;
+        thingTypes[139].loots[ResourceType.WOOD] = 40;
         thingTypes[139].inButtonGroups.Clear();
         thingTypes[139].inButtonGroups.Add(5);
         thingTypes[139].uiOrder = 10;
@@ -2742,7 +2742,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[140].shadowSprite = shadowWide;
         thingTypes[140].richnessValue = 20;
         thingTypes[140].isHarvestable = 1;
-        thingTypes[140].resourceType = resourceTypes[(int)ResourceType.WOOD];
+        thingTypes[140].resourceType = resourceTypes[ResourceType.WOOD];
         thingTypes[140].resourceAmountTotal = 500;
         thingTypes[140].resourceAmountPerHarvest = 15 * general.harvestingMultiplier;
         thingTypes[140].dropsThingType = thingTypes[33];
@@ -2773,7 +2773,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[142].technicalName = "diamond_fish";
         thingTypes[142].richnessValue = 140;
         thingTypes[142].isHarvestable = 1;
-        thingTypes[142].resourceType = resourceTypes[(int)ResourceType.GOLD];
+        thingTypes[142].resourceType = resourceTypes[ResourceType.GOLD];
         thingTypes[142].resourceAmountTotal = 1000;
         thingTypes[142].resourceAmountPerHarvest = 100 * general.harvestingMultiplier;
         thingTypes[142].isMobile = 1;
@@ -2802,8 +2802,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[143].lineAttackRadius = thingTypes[143].splashRadius;
         thingTypes[143].canBeAttacked = 1;
         thingTypes[143].isBuildable = 1;
-        thingTypes[143].prices[(int)ResourceType.WOOD] = 200;
-        thingTypes[143].prices[(int)ResourceType.GOLD] = 500;
+        thingTypes[143].prices[ResourceType.WOOD] = 200;
+        thingTypes[143].prices[ResourceType.GOLD] = 500;
         thingTypes[143].uiOrder = 2f;
         thingTypes[143].inButtonGroups.Clear();
         thingTypes[143].inButtonGroups.Add(7);
