@@ -123,7 +123,7 @@ public partial class ManageContent : MonoBehaviour
         races[1].technicalName = "king";
         races[1].description = "Never lets his guard down.";
         races[1].recommendedForAI = 1;
-        races[1].startResourceBonuses[0] = 300;
+        races[1].startResourceBonuses[ResourceType.WOOD] = 300;
         races[1].startThings.Add(new ThingPack(thingTypes[0], 2, 2));
         races[1].newCircleThings.Add(new ThingPack(thingTypes[2], 1, 1));
         races[1].newCircleThings.Add(new ThingPack(thingTypes[23], 2, 2));
@@ -132,7 +132,7 @@ public partial class ManageContent : MonoBehaviour
         races[2].technicalName = "mage";
         races[2].description = "Loves reading books & casting fireballs.";
         races[2].recommendedForAI = 1;
-        races[2].startResourceBonuses[2] = 400;
+        races[2].startResourceBonuses[ResourceType.GOLD] = 400;
         races[2].startThings.Add(new ThingPack(thingTypes[0], 2, 2));
         races[2].newCircleThings.Add(new ThingPack(thingTypes[2], 1, 1));
         races[2].newCircleThings.Add(new ThingPack(thingTypes[23], 1, 1));
@@ -142,7 +142,7 @@ public partial class ManageContent : MonoBehaviour
         races[3].technicalName = "barbarian";
         races[3].description = "A man of few words and many axes. Each new concquered circle draws more warriors to his side.";
         races[3].recommendedForAI = 1;
-        races[3].startResourceBonuses[1] = 400; 
+        races[3].startResourceBonuses[ResourceType.FOOD] = 400; 
         races[3].startThings.Add(new ThingPack(thingTypes[0], 2, 2)); 
         races[3].newCircleThings.Add(new ThingPack(thingTypes[56], 3, 3));
         races[3].newCircleThings.Add(new ThingPack(thingTypes[2], 1, 1));
@@ -152,7 +152,7 @@ public partial class ManageContent : MonoBehaviour
         races[4].technicalName = "farmer";
         races[4].description = "Ephius was a renown merchant before he was crowned the king of a small Circle. He's acumen with resources allows him to find gold anywhere.";
         races[4].recommendedForAI = 1;
-        races[4].startResourceBonuses[1] = 400;
+        races[4].startResourceBonuses[ResourceType.FOOD] = 400;
         races[4].startThings.Add(new ThingPack(thingTypes[0], 4, 4)); 
         races[4].startThings.Add(new ThingPack(thingTypes[124], 1, 1));
         races[4].newCircleThings.Add(new ThingPack(thingTypes[2], 1, 1));
@@ -201,12 +201,12 @@ public partial class ManageContent : MonoBehaviour
         races[7].startThings.Add(new ThingPack(thingTypes[0], 1, 1)); 
         races[7].newCircleThings.Add(new ThingPack(thingTypes[2], 1, 1));
         races[7].newCircleThings.Add(new ThingPack(thingTypes[23], 1, 1));
-        races[7].startResourceBonuses[0] =
-            -general.startWood + thingTypes[2].prices[0];
-        races[7].startResourceBonuses[1] =
-            -general.startFood + thingTypes[2].prices[1];
-        races[7].startResourceBonuses[2] =
-            -general.startGold + thingTypes[2].prices[2];
+        races[7].startResourceBonuses[ResourceType.WOOD] =
+            -general.startWood + thingTypes[2].prices[ResourceType.WOOD];
+        races[7].startResourceBonuses[ResourceType.FOOD] =
+            -general.startFood + thingTypes[2].prices[ResourceType.FOOD];
+        races[7].startResourceBonuses[ResourceType.GOLD] =
+            -general.startGold + thingTypes[2].prices[ResourceType.GOLD];
 
         races[8].name = "Laura the Lifegiver";
         races[8].technicalName = "laura";
@@ -277,7 +277,7 @@ public partial class ManageContent : MonoBehaviour
         races[12].startThings.Add(new ThingPack(thingTypes[0], 2, 2));
         races[12].newCircleThings.Add(new ThingPack(thingTypes[2], 1, 1));
         races[12].newCircleThings.Add(new ThingPack(thingTypes[23], 1, 1));
-        races[12].startResourceBonuses[0] = 1000;
+        races[12].startResourceBonuses[ResourceType.WOOD] = 1000;
         races[12].reqruitList.Clear();
         races[12].reqruitList.AddRange(new ThingType[] { 
             thingTypes[2],
@@ -293,7 +293,7 @@ public partial class ManageContent : MonoBehaviour
         races[13].recommendedForAI = 1;
         races[13].startThings.Add(new ThingPack(thingTypes[0], 2, 2));
         races[13].unlockMapSizeId = 3;
-        races[13].startResourceBonuses[0] = 300;
+        races[13].startResourceBonuses[ResourceType.WOOD] = 300;
         races[13].newCircleThings.Add(new ThingPack(thingTypes[2], 1, 1));
         races[13].newCircleThings.Add(new ThingPack(thingTypes[23], 1, 1));
         races[13].newCircleThings.Add(new ThingPack(thingTypes[1], 3, 3));
@@ -360,7 +360,7 @@ public partial class ManageContent : MonoBehaviour
         races[16].startThings.Add(new ThingPack(thingTypes[9], 1, 1));
         races[16].startThings.Add(new ThingPack(thingTypes[14], 5, 5));
         races[16].startThings.Add(new ThingPack(thingTypes[7], 10, 10));
-        races[16].startResourceBonuses[2] = 100;
+        races[16].startResourceBonuses[ResourceType.GOLD] = 100;
         races[16].reqruitList.Clear();
         races[16].unlockDifficultyId = 4;
 
@@ -384,7 +384,7 @@ public partial class ManageContent : MonoBehaviour
         races[18].name = "Demian the Dragon";
         races[18].technicalName = "demian";
         races[18].description = "Demian used to be a cruel and uncaring beast, until discovering a philosophy of peace. He is now building a kingdom that serves the poorest people. The peasants love him.";
-        races[18].startResourceBonuses[2] = 400;
+        races[18].startResourceBonuses[ResourceType.GOLD] = 400;
         races[18].newCircleThings.Add(new ThingPack(thingTypes[2], 1, 1));
         races[18].newCircleThings.Add(new ThingPack(thingTypes[23], 1, 1));
         races[18].newCircleThings.Add(new ThingPack(thingTypes[0], 2, 2));

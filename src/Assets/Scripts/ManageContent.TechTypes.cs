@@ -24,8 +24,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[0].sprite = meleeDam;
 		techTypes[0].bonusType = 0;
 		techTypes[0].appliesToGroup = 2;
-		techTypes[0].prices[0] = 300;//ore
-		techTypes[0].prices[1] = 300;//metal
+		techTypes[0].prices[ResourceType.WOOD] = 300;
+		techTypes[0].prices[ResourceType.FOOD] = 300;
 		techTypes[0].damageFactor = 1100; //first tech level adds 10% damage
 		techTypes[0].inButtonGroups.Clear();
 		techTypes[0].inButtonGroups.Add(7);
@@ -37,9 +37,9 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[1].sprite = meleeDamL2;
 		techTypes[1].bonusType = 0;
 		techTypes[1].appliesToGroup = 2;
-		//->do NOT set prices[0] - it is the ore and set to 0 intentionaly!!
-		techTypes[1].prices[1] = 500;//metal
-		techTypes[1].prices[2] = 300;//crystals
+		//->do NOT set prices[ResourceType.WOOD] - it is set to 0 intentionaly!!
+		techTypes[1].prices[ResourceType.FOOD] = 500;
+		techTypes[1].prices[ResourceType.GOLD] = 300;
 		techTypes[1].damageFactor = 1150; //2nd tech level adds 15% damage
 		techTypes[1].unlockRequirements.Add(techTypes[0]); //need previous tech to unlock
 		techTypes[1].inButtonGroups.Clear();
@@ -52,9 +52,9 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[2].sprite = meleeDamL3;
 		techTypes[2].bonusType = 0;
 		techTypes[2].appliesToGroup = 2;
-		//-> no ore again
-		techTypes[2].prices[1] = 1000;//metal
-		techTypes[2].prices[2] = 800;//crystals
+		//-> no wood again
+		techTypes[2].prices[ResourceType.FOOD] = 1000;
+		techTypes[2].prices[ResourceType.GOLD] = 800;
 		techTypes[2].damageFactor = 1100; //3rd tech level adds 10% damage
 		techTypes[2].unlockRequirements.Add(techTypes[1]);
 		techTypes[2].inButtonGroups.Clear();
@@ -67,9 +67,9 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[3].sprite = meleeDamL4;
 		techTypes[3].bonusType = 0;
 		techTypes[3].appliesToGroup = 2;
-		//->no ore again
-		techTypes[3].prices[1] = 3000;//metal
-		techTypes[3].prices[2] = 3000;//crystals
+		//->no wood again
+		techTypes[3].prices[ResourceType.FOOD] = 3000;
+		techTypes[3].prices[ResourceType.GOLD] = 3000;
 		techTypes[3].damageFactor = 1150; //4th tech level adds 15% damage
 		techTypes[3].unlockRequirements.Add(techTypes[2]);
 		techTypes[3].inButtonGroups.Clear();
@@ -82,9 +82,9 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[4].sprite = meleeDamL5;
 		techTypes[4].bonusType = 0;
 		techTypes[4].appliesToGroup = 2;
-		//->no ore again
-		techTypes[4].prices[1] = 8000;//metal
-		techTypes[4].prices[2] = 8000;//crystals
+		//->no wood again
+		techTypes[4].prices[ResourceType.FOOD] = 8000;
+		techTypes[4].prices[ResourceType.GOLD] = 8000;
 		techTypes[4].damageFactor = 1200; //adds 20% damage
 		techTypes[4].unlockRequirements.Add(techTypes[3]);
 		techTypes[4].inButtonGroups.Clear();
@@ -100,8 +100,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[5].bonusType = 0;
 		techTypes[5].sprite = rangedDam;
 		techTypes[5].appliesToGroup = 3;
-		techTypes[5].prices[0] = 400;
-		techTypes[5].prices[1] = 400;
+		techTypes[5].prices[ResourceType.WOOD] = 400;
+		techTypes[5].prices[ResourceType.FOOD] = 400;
 		techTypes[5].damageFactor = 1100; //first tech level adds 10% damage
 		techTypes[5].inButtonGroups.Clear();
 		techTypes[5].inButtonGroups.Add(7);
@@ -113,8 +113,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[6].sprite = rangedDamL2;
 		techTypes[6].bonusType = 0;
 		techTypes[6].appliesToGroup = 3;
-		techTypes[6].prices[1] = 500;
-		techTypes[6].prices[2] = 600;
+		techTypes[6].prices[ResourceType.FOOD] = 500;
+		techTypes[6].prices[ResourceType.GOLD] = 600;
 		techTypes[6].damageFactor = 1150; //2nd tech level adds 15% damage
 		techTypes[6].unlockRequirements.Add(techTypes[5]);
 		techTypes[6].inButtonGroups.Clear();
@@ -127,8 +127,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[7].sprite = rangedDamL3;
 		techTypes[7].bonusType = 0;
 		techTypes[7].appliesToGroup = 3;
-		techTypes[7].prices[1] = 1500;
-		techTypes[7].prices[2] = 1200;
+		techTypes[7].prices[ResourceType.FOOD] = 1500;
+		techTypes[7].prices[ResourceType.GOLD] = 1200;
 		techTypes[7].damageFactor = 1100; //3rd tech level adds 10% damage
 		techTypes[7].unlockRequirements.Add(techTypes[6]);
 		techTypes[7].inButtonGroups.Clear();
@@ -141,8 +141,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[8].sprite = rangedDamL4;
 		techTypes[8].bonusType = 0;
 		techTypes[8].appliesToGroup = 3;
-		techTypes[8].prices[1] = 4000;
-		techTypes[8].prices[2] = 4000;
+		techTypes[8].prices[ResourceType.FOOD] = 4000;
+		techTypes[8].prices[ResourceType.GOLD] = 4000;
 		techTypes[8].damageFactor = 1200; //4th tech level adds 20% damage
 		techTypes[8].unlockRequirements.Add(techTypes[7]);
 		techTypes[8].inButtonGroups.Clear();
@@ -155,8 +155,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[9].sprite = rangedDamL5;
 		techTypes[9].bonusType = 0;
 		techTypes[9].appliesToGroup = 3;
-		techTypes[9].prices[1] = 9000;
-		techTypes[9].prices[2] = 9000;
+		techTypes[9].prices[ResourceType.FOOD] = 9000;
+		techTypes[9].prices[ResourceType.GOLD] = 9000;
 		techTypes[9].damageFactor = 1200; //5th tech level adds 20% damage
 		techTypes[9].unlockRequirements.Add(techTypes[8]);
 		techTypes[9].inButtonGroups.Clear();
@@ -170,8 +170,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[10].sprite = offenciveMind;
 		techTypes[10].bonusType = 0;
 		techTypes[10].appliesToGroup = 4;
-		techTypes[10].prices[0] = 1000;
-		techTypes[10].prices[1] = 1000;
+		techTypes[10].prices[ResourceType.WOOD] = 1000;
+		techTypes[10].prices[ResourceType.FOOD] = 1000;
 		techTypes[10].damageFactor = 1100; //first tech level effects everyone - all classes
 		techTypes[10].inButtonGroups.Clear();
 		techTypes[10].inButtonGroups.Add(7);
@@ -183,8 +183,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[11].sprite = offenciveMindL2;
 		techTypes[11].bonusType = 0;
 		techTypes[11].appliesToGroup = 4;
-		techTypes[11].prices[0] = 3000;
-		techTypes[11].prices[1] = 4000;
+		techTypes[11].prices[ResourceType.WOOD] = 3000;
+		techTypes[11].prices[ResourceType.FOOD] = 4000;
 		techTypes[11].damageFactor = 1150; //second tech level effects everyone - all classes
 		techTypes[11].unlockRequirements.Add(techTypes[10]);
 		techTypes[11].inButtonGroups.Clear();
@@ -197,8 +197,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[12].sprite = offenciveMindL3;
 		techTypes[12].bonusType = 0;
 		techTypes[12].appliesToGroup = 4;
-		techTypes[12].prices[0] = 5000;
-		techTypes[12].prices[1] = 8000;
+		techTypes[12].prices[ResourceType.WOOD] = 5000;
+		techTypes[12].prices[ResourceType.FOOD] = 8000;
 		techTypes[12].damageFactor = 1150; //third tech level effects everyone - all classes
 		techTypes[12].unlockRequirements.Add(techTypes[11]);
 		techTypes[12].inButtonGroups.Clear();
@@ -213,7 +213,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[13].sprite = meleeArmor;
 		techTypes[13].bonusType = 1;
 		techTypes[13].appliesToGroup = 2;
-		techTypes[13].prices[1] = 300;//metal
+		techTypes[13].prices[ResourceType.FOOD] = 300;
 		techTypes[13].armorBonus = 2;
 		techTypes[13].inButtonGroups.Clear();
 		techTypes[13].inButtonGroups.Add(7);
@@ -225,8 +225,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[14].sprite = meleeArmorL2;
 		techTypes[14].bonusType = 1;
 		techTypes[14].appliesToGroup = 2;
-		techTypes[14].prices[1] = 600;//metal
-		techTypes[14].prices[2] = 200;//crystals
+		techTypes[14].prices[ResourceType.FOOD] = 600;
+		techTypes[14].prices[ResourceType.GOLD] = 200;
 		techTypes[14].armorBonus = 3;
 		techTypes[14].unlockRequirements.Add(techTypes[13]);
 		techTypes[14].inButtonGroups.Clear();
@@ -239,8 +239,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[15].sprite = meleeArmorL3;
 		techTypes[15].bonusType = 1;
 		techTypes[15].appliesToGroup = 2;
-		techTypes[15].prices[1] = 1000;//metal
-		techTypes[15].prices[2] = 500;//crystals
+		techTypes[15].prices[ResourceType.FOOD] = 1000;
+		techTypes[15].prices[ResourceType.GOLD] = 500;
 		techTypes[15].armorBonus = 4;
 		techTypes[15].unlockRequirements.Add(techTypes[14]);
 		techTypes[15].inButtonGroups.Clear();
@@ -253,8 +253,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[16].sprite = meleeArmorL4;
 		techTypes[16].bonusType = 1;
 		techTypes[16].appliesToGroup = 2;
-		techTypes[16].prices[1] = 4000;//metal
-		techTypes[16].prices[2] = 1200;//crystals
+		techTypes[16].prices[ResourceType.FOOD] = 4000;
+		techTypes[16].prices[ResourceType.GOLD] = 1200;
 		techTypes[16].armorBonus = 6;
 		techTypes[16].unlockRequirements.Add(techTypes[15]);
 		techTypes[16].inButtonGroups.Clear();
@@ -267,8 +267,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[17].sprite = meleeArmorL5;
 		techTypes[17].bonusType = 1;
 		techTypes[17].appliesToGroup = 2;
-		techTypes[17].prices[1] = 8000;//metal
-		techTypes[17].prices[2] = 3500;//crystals
+		techTypes[17].prices[ResourceType.FOOD] = 8000;
+		techTypes[17].prices[ResourceType.GOLD] = 3500;
 		techTypes[17].armorBonus = 10;
 		techTypes[17].unlockRequirements.Add(techTypes[16]);
 		techTypes[17].inButtonGroups.Clear();
@@ -284,7 +284,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[18].sprite = rangedArmor;
 		techTypes[18].bonusType = 1;
 		techTypes[18].appliesToGroup = 3;
-		techTypes[18].prices[1] = 500;
+		techTypes[18].prices[ResourceType.FOOD] = 500;
 		techTypes[18].armorBonus = 2;
 		techTypes[18].inButtonGroups.Clear();
 		techTypes[18].inButtonGroups.Add(7);
@@ -296,8 +296,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[19].sprite = rangedArmorL2;
 		techTypes[19].bonusType = 1;
 		techTypes[19].appliesToGroup = 3;
-		techTypes[19].prices[1] = 1000;
-		techTypes[19].prices[2] = 200;
+		techTypes[19].prices[ResourceType.FOOD] = 1000;
+		techTypes[19].prices[ResourceType.GOLD] = 200;
 		techTypes[19].armorBonus = 3;
 		techTypes[19].unlockRequirements.Add(techTypes[18]);
 		techTypes[19].inButtonGroups.Clear();
@@ -310,8 +310,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[20].sprite = rangedArmorL3;
 		techTypes[20].bonusType = 1;
 		techTypes[20].appliesToGroup = 3;
-		techTypes[20].prices[1] = 2000;
-		techTypes[20].prices[2] = 500;
+		techTypes[20].prices[ResourceType.FOOD] = 2000;
+		techTypes[20].prices[ResourceType.GOLD] = 500;
 		techTypes[20].armorBonus = 4;
 		techTypes[20].unlockRequirements.Add(techTypes[19]);
 		techTypes[20].inButtonGroups.Clear();
@@ -324,8 +324,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[21].sprite = rangedArmorL4;
 		techTypes[21].bonusType = 1;
 		techTypes[21].appliesToGroup = 3;
-		techTypes[21].prices[1] = 5000;
-		techTypes[21].prices[2] = 2000;
+		techTypes[21].prices[ResourceType.FOOD] = 5000;
+		techTypes[21].prices[ResourceType.GOLD] = 2000;
 		techTypes[21].armorBonus = 6;
 		techTypes[21].unlockRequirements.Add(techTypes[20]);
 		techTypes[21].inButtonGroups.Clear();
@@ -338,8 +338,8 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[22].sprite = rangedArmorL5;
 		techTypes[22].bonusType = 1;
 		techTypes[22].appliesToGroup = 3;
-		techTypes[22].prices[1] = 9000;
-		techTypes[22].prices[2] = 4000;
+		techTypes[22].prices[ResourceType.FOOD] = 9000;
+		techTypes[22].prices[ResourceType.GOLD] = 4000;
 		techTypes[22].armorBonus = 10;
 		techTypes[22].unlockRequirements.Add(techTypes[21]);
 		techTypes[22].inButtonGroups.Clear();

@@ -72,7 +72,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[1].shadowSprite = shadowWide;
         thingTypes[1].richnessValue = 10;
         thingTypes[1].isHarvestable = 1;
-        thingTypes[1].resourceType = resourceTypes[0];
+        thingTypes[1].resourceType = resourceTypes[ResourceType.WOOD];
         thingTypes[1].resourceAmountTotal = 200;
         thingTypes[1].dropsThingType = thingTypes[18];
         thingTypes[1].reSpawnDelay = 240 * 1000 * respawnDelayMultiplier / 1000;
