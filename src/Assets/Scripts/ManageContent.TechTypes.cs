@@ -30,7 +30,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[0].inButtonGroups.Clear();
 		techTypes[0].inButtonGroups.Add(7);
 		techTypes[0].uiOrder = 5f;
-		techTypes[0].description = "+" + ((int)((techTypes[0].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_melee"]; //we use % because this totally flexible - we can change damage factors later without altering the text and it still shows the correct percentage
+		techTypes[0].description = "+" + ((techTypes[0].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_melee"]; //we use % because this totally flexible - we can change damage factors later without altering the text and it still shows the correct percentage
 
 		techTypes[1].name = "Sharper Swords 2";
 		techTypes[1].technicalName = "melee_dam_2";
@@ -45,7 +45,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[1].inButtonGroups.Clear();
 		techTypes[1].inButtonGroups.Add(7);
 		techTypes[1].uiOrder = 5f;
-		techTypes[1].description = "+" + ((int)((techTypes[1].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_melee"];
+		techTypes[1].description = "+" + ((techTypes[1].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_melee"];
 		
 		techTypes[2].name = "Sharper Swords 3";
 		techTypes[2].technicalName = "melee_dam_3";
@@ -60,7 +60,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[2].inButtonGroups.Clear();
 		techTypes[2].inButtonGroups.Add(7);
 		techTypes[2].uiOrder = 5f;
-		techTypes[2].description = "+" + ((int)((techTypes[2].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_melee"];
+		techTypes[2].description = "+" + ((techTypes[2].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_melee"];
 		
 		techTypes[3].name = "Sharper Swords 4";
 		techTypes[3].technicalName = "melee_dam_4";
@@ -75,7 +75,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[3].inButtonGroups.Clear();
 		techTypes[3].inButtonGroups.Add(7);
 		techTypes[3].uiOrder = 5f;
-		techTypes[3].description = "+" + ((int)((techTypes[3].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_melee"];
+		techTypes[3].description = "+" + ((techTypes[3].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_melee"];
 
 		techTypes[4].name = "Sharper Swords 5";
 		techTypes[4].technicalName = "melee_dam_5";
@@ -90,7 +90,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[4].inButtonGroups.Clear();
 		techTypes[4].inButtonGroups.Add(7);
 		techTypes[4].uiOrder = 5f;
-		techTypes[4].description = "+" + ((int)((techTypes[4].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_melee"];
+		techTypes[4].description = "+" + ((techTypes[4].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_melee"];
 		
 
 
@@ -106,7 +106,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[5].inButtonGroups.Clear();
 		techTypes[5].inButtonGroups.Add(7);
 		techTypes[5].uiOrder = 7f;
-		techTypes[5].description = "+" + ((int)((techTypes[5].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_ranged"];
+		techTypes[5].description = "+" + ((techTypes[5].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_ranged"];
 		
 		techTypes[6].name = "Improve Shooting 2";
 		techTypes[6].technicalName = "ranged_dam_2";
@@ -120,7 +120,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[6].inButtonGroups.Clear();
 		techTypes[6].inButtonGroups.Add(7);
 		techTypes[6].uiOrder = 7f;
-		techTypes[6].description = "+" + ((int)((techTypes[6].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_ranged"];
+		techTypes[6].description = "+" + ((techTypes[6].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_ranged"];
 		
 		techTypes[7].name = "Improve Shooting 3";
 		techTypes[7].technicalName = "ranged_dam_3";
@@ -134,7 +134,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[7].inButtonGroups.Clear();
 		techTypes[7].inButtonGroups.Add(7);
 		techTypes[7].uiOrder = 7f;
-		techTypes[7].description = "+" + ((int)((techTypes[7].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_ranged"];
+		techTypes[7].description = "+" + ((techTypes[7].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_ranged"];
 		
 		techTypes[8].name = "Improve Shooting 4";
 		techTypes[8].technicalName = "ranged_dam_4";
@@ -148,7 +148,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[8].inButtonGroups.Clear();
 		techTypes[8].inButtonGroups.Add(7);
 		techTypes[8].uiOrder = 7f;
-		techTypes[8].description = "+" + ((int)((techTypes[8].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_ranged"];
+		techTypes[8].description = "+" + ((techTypes[8].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_ranged"];
 		
 		techTypes[9].name = "Improve Shooting 5";
 		techTypes[9].technicalName = "ranged_dam_5";
@@ -162,7 +162,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[9].inButtonGroups.Clear();
 		techTypes[9].inButtonGroups.Add(7);
 		techTypes[9].uiOrder = 7f;
-		techTypes[9].description = "+" + ((int)((techTypes[9].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_ranged"];
+		techTypes[9].description = "+" + ((techTypes[9].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_ranged"];
 
 
 		techTypes[10].name = "Offensive Mindset";
@@ -176,7 +176,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[10].inButtonGroups.Clear();
 		techTypes[10].inButtonGroups.Add(7);
 		techTypes[10].uiOrder = 9f;
-		techTypes[10].description = "+" + ((int)((techTypes[10].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_everyone_offencive_mind"];
+		techTypes[10].description = "+" + ((techTypes[10].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_everyone_offencive_mind"];
 		
 		techTypes[11].name = "Offensive Mindset 2";
 		techTypes[11].technicalName = "offencive_2";
@@ -190,7 +190,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[11].inButtonGroups.Clear();
 		techTypes[11].inButtonGroups.Add(7);
 		techTypes[11].uiOrder = 9f;
-		techTypes[11].description = "+" + ((int)((techTypes[11].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_everyone_offencive_mind"];
+		techTypes[11].description = "+" + ((techTypes[11].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_everyone_offencive_mind"];
 		
 		techTypes[12].name = "Offensive Mindset 3";
 		techTypes[12].technicalName = "offencive_3";
@@ -204,7 +204,7 @@ public partial class ManageContent : MonoBehaviour
 		techTypes[12].inButtonGroups.Clear();
 		techTypes[12].inButtonGroups.Add(7);
 		techTypes[12].uiOrder = 9f;
-		techTypes[12].description = "+" + ((int)((techTypes[12].damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_everyone_offencive_mind"];
+		techTypes[12].description = "+" + ((techTypes[12].damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_everyone_offencive_mind"];
 		
 		
 		//armor upgrades here
@@ -361,9 +361,9 @@ public partial class ManageContent : MonoBehaviour
 			switch (tech.bonusType){
 				case 0: //refer back to the template function to check that it is never different - but just to be sure, its written here again!
 				switch(tech.appliesToGroup){
-					case 2: tech.description = "+" + ((int)((tech.damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_melee"]; break;
-					case 3: tech.description = "+" + ((int)((tech.damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_ranged"]; break;
-					case 4: tech.description = "+" + ((int)((tech.damageFactor-1000)/10)) + "% " + dict["technology_damage_bonus_everyone_offencive_mind"]; break;
+					case 2: tech.description = "+" + ((tech.damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_melee"]; break;
+					case 3: tech.description = "+" + ((tech.damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_ranged"]; break;
+					case 4: tech.description = "+" + ((tech.damageFactor-1000)/10) + "% " + dict["technology_damage_bonus_everyone_offencive_mind"]; break;
 				}
 				break;
 				case 1:
