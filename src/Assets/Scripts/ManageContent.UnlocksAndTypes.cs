@@ -324,10 +324,10 @@ public class ThingType
         armorMaterial = -1;
         weaponMaterial = -1;
         int timeEachFrame = 1000;
-        attackingAnimationFrameEndTimes.Add((1) * (timeEachFrame / 1));
-        for (int timestamp = 1; timestamp < (20); timestamp++)
+        attackingAnimationFrameEndTimes.Add(timeEachFrame);
+        for (int i = 1; i < 20; i++)
         {
-            attackingAnimationFrameEndTimes.Add((1 + timestamp) * (timeEachFrame / 1));
+            attackingAnimationFrameEndTimes.Add((1 + i) * timeEachFrame);
         }
         SetMovingAnimationFrameEndTimes(90);
         actualAttackFrame = 2;
@@ -484,9 +484,9 @@ public class ThingType
     {
         movingAnimationFrameEndTimes.Clear();
         movingAnimationFrameEndTimes.Add(frameBaseDuration);
-        for (int timestamp = 1; timestamp < (20); timestamp++)
+        for (int i = 1; i < 20; i++)
         {
-            movingAnimationFrameEndTimes.Add((1 + timestamp) * (frameBaseDuration));
+            movingAnimationFrameEndTimes.Add((1 + i) * frameBaseDuration);
         }
     }
 
