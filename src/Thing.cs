@@ -1255,7 +1255,7 @@ public class Thing :  MonoBehaviour {
 				}
 			}
 			if(circle.isVisible == 1) {
-				int deathSound = thingType.deathSplorpcType;
+				int deathSound = thingType.deathSplorchType;
 				switch(deathSound) {
 					case(1):
 						manageSound.PlaySoundInWorldRandom(manageSound.deathSplorchSmall, currentPos);

@@ -160,7 +160,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[6].sprite = golemSprite;
         thingTypes[6].spriteWater = golemSpriteWater;
         thingTypes[6].soundSet = (int)SoundSet.MECHANICAL;
-        thingTypes[6].deathSplorpcType = 1;
+        thingTypes[6].deathSplorchType = 1;
         thingTypes[6].armorMaterial = 1;
         thingTypes[6].aiValue = 100;
         thingTypes[6].isMobile = 1;
@@ -203,7 +203,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[9].sprite = knightSprite;
         thingTypes[9].spriteWater = knightSpriteWater;
         thingTypes[9].soundSet = (int)SoundSet.PLAYER;
-        thingTypes[9].deathSplorpcType = 1;
+        thingTypes[9].deathSplorchType = 1;
         thingTypes[9].armorMaterial = 2;
         thingTypes[9].weaponMaterial = 2;
         thingTypes[9].aiValue = 65;
@@ -548,7 +548,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[28].sprite = knightL2Sprite;
         thingTypes[28].spriteWater = knightL2SpriteWater;
         thingTypes[28].soundSet = (int)SoundSet.PLAYER;
-        thingTypes[28].deathSplorpcType = 1;
+        thingTypes[28].deathSplorchType = 1;
         thingTypes[28].armorMaterial = 2;
         thingTypes[28].weaponMaterial = 2;
         thingTypes[28].aiValue = 100;
@@ -569,7 +569,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[29].sprite = knightL3Sprite;
         thingTypes[29].spriteWater = knightL3SpriteWater;
         thingTypes[29].soundSet = (int)SoundSet.PLAYER;
-        thingTypes[29].deathSplorpcType = 1;
+        thingTypes[29].deathSplorchType = 1;
         thingTypes[29].armorMaterial = 2;
         thingTypes[29].weaponMaterial = 2;
         thingTypes[29].aiValue = 200;
@@ -680,7 +680,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[34].spriteWater = dragonSpriteWater;
         thingTypes[34].soundSet = (int)SoundSet.MECHANICAL;
         thingTypes[34].rangedWeaponType = 4;
-        thingTypes[34].deathSplorpcType = 1;
+        thingTypes[34].deathSplorchType = 1;
         thingTypes[34].aiValue = 1000;
         thingTypes[34].isMobile = 1;
         thingTypes[34].speed = 50;
@@ -959,7 +959,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[47].sprite = mermaidLordSprite;
         thingTypes[47].spriteWater = mermaidLordSpriteWater;
         thingTypes[47].soundSet = (int)SoundSet.MERMAID;
-        thingTypes[47].deathSplorpcType = 1;
+        thingTypes[47].deathSplorchType = 1;
         thingTypes[47].armorMaterial = 2;
         thingTypes[47].weaponMaterial = 2;
         thingTypes[47].aiValue = 1400;
@@ -1006,7 +1006,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[49].sprite = crawlerMotherSprite;
         thingTypes[49].spriteWater = crawlerMotherSpriteWater;
         thingTypes[49].soundSet = (int)SoundSet.MECHANICAL;
-        thingTypes[49].deathSplorpcType = 1;
+        thingTypes[49].deathSplorchType = 1;
         thingTypes[49].aiValue = 3000;
         thingTypes[49].isMobile = 1;
         thingTypes[49].hp = 3000000;
@@ -1044,7 +1044,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[51].sprite = waverSprite;
         thingTypes[51].spriteWater = waverSpriteWater;
         thingTypes[51].soundSet = (int)SoundSet.MECHANICAL;
-        thingTypes[51].deathSplorpcType = 1;
+        thingTypes[51].deathSplorchType = 1;
         thingTypes[51].weaponMaterial = 2;
         thingTypes[51].aiValue = 1500;
         thingTypes[51].isMobile = 1;
@@ -1064,7 +1064,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[53].sprite = horseArcherSprite;
         thingTypes[53].spriteWater = horseArcherSpriteWater;
         thingTypes[53].soundSet = (int)SoundSet.PLAYER;
-        thingTypes[53].deathSplorpcType = 1;
+        thingTypes[53].deathSplorchType = 1;
         thingTypes[53].aiValue = 60;
         thingTypes[53].isMobile = 1;
         thingTypes[53].hp = 250000;
@@ -1089,7 +1089,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[54].sprite = horseArcherL2Sprite;
         thingTypes[54].spriteWater = horseArcherL2SpriteWater;
         thingTypes[54].soundSet = (int)SoundSet.PLAYER;
-        thingTypes[54].deathSplorpcType = 1;
+        thingTypes[54].deathSplorchType = 1;
         thingTypes[54].aiValue = 200;
         thingTypes[54].isMobile = 1;
         thingTypes[54].hp = 500000;
@@ -1225,7 +1225,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[60].sprite = goblinKingSprite;
         thingTypes[59].spriteWater = goblinSpriteWater;
         thingTypes[59].soundSet = (int)SoundSet.MERMAID;
-        thingTypes[59].deathSplorpcType = 1;
+        thingTypes[59].deathSplorchType = 1;
         thingTypes[60].armorMaterial = 2;
         thingTypes[60].weaponMaterial = 2;
         thingTypes[60].aiValue = 300;
@@ -1245,7 +1245,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[61].sprite = knightBossSprite;
         thingTypes[61].spriteWater = knightBossSpriteWater;
         thingTypes[61].soundSet = (int)SoundSet.PLAYER;
-        thingTypes[61].deathSplorpcType = 1;
+        thingTypes[61].deathSplorchType = 1;
         thingTypes[61].ownerSprite = circle200;
         thingTypes[61].ownerSpriteWater = circle200Water;
         thingTypes[61].armorMaterial = 2;
@@ -1466,7 +1466,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[73].spriteWater = dragonL2SpriteWater;
         thingTypes[73].soundSet = (int)SoundSet.MECHANICAL;
         thingTypes[73].rangedWeaponType = 4;
-        thingTypes[73].deathSplorpcType = 1;
+        thingTypes[73].deathSplorchType = 1;
         thingTypes[73].aiValue = 1300;
         thingTypes[73].isMobile = 1;
         thingTypes[73].speed = 50;
@@ -1494,7 +1494,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[74].spriteWater = dragonL3SpriteWater;
         thingTypes[74].soundSet = (int)SoundSet.MECHANICAL;
         thingTypes[74].rangedWeaponType = 4;
-        thingTypes[74].deathSplorpcType = 1;
+        thingTypes[74].deathSplorchType = 1;
         thingTypes[74].aiValue = 2000;
         thingTypes[74].isMobile = 1;
         thingTypes[74].speed = 50;
@@ -1881,7 +1881,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[91].sprite = goblinHugeSprite;
         thingTypes[91].spriteWater = goblinHugeSpriteWater;
         thingTypes[91].soundSet = (int)SoundSet.GOBLIN;
-        thingTypes[91].deathSplorpcType = 1;
+        thingTypes[91].deathSplorchType = 1;
         thingTypes[91].weaponMaterial = 2;
         thingTypes[91].aiValue = 1200;
         thingTypes[91].level = 1;
@@ -2612,8 +2612,8 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[135].ownerSprite = circle200;
         thingTypes[135].ownerSpriteWater = circle200Water;
         thingTypes[135].soundSet = (int)SoundSet.PLAYER;
-        thingTypes[135].deathSplorpcType = 1;
-        thingTypes[135].deathSplorpcType = 1;
+        thingTypes[135].deathSplorchType = 1;
+        thingTypes[135].deathSplorchType = 1;
         thingTypes[135].armorMaterial = 2;
         thingTypes[135].weaponMaterial = 2;
         thingTypes[135].colliderRadius = 2;
@@ -2639,7 +2639,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[136].sprite = knightBossSprite;
         thingTypes[136].spriteWater = knightBossSpriteWater;
         thingTypes[136].soundSet = (int)SoundSet.PLAYER;
-        thingTypes[136].deathSplorpcType = 1;
+        thingTypes[136].deathSplorchType = 1;
         thingTypes[136].armorMaterial = 2;
         thingTypes[136].weaponMaterial = 2;
         thingTypes[136].ownerSprite = circle200;
@@ -2671,7 +2671,7 @@ public partial class ManageContent : MonoBehaviour {
         thingTypes[137].sprite = frogWitchSprite;
         thingTypes[137].spriteWater = frogWitchSpriteWater;
         thingTypes[137].soundSet = (int)SoundSet.FROG;
-        thingTypes[137].deathSplorpcType = 1;
+        thingTypes[137].deathSplorchType = 1;
         thingTypes[137].aiValue = 1000;
         thingTypes[137].isMobile = 1;
         thingTypes[137].speed = 30;

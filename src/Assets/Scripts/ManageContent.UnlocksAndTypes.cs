@@ -277,7 +277,7 @@ public class ThingType
     public Vector2 pivotSideTop;
     public Vector2 pivotSideGate;
     public int placementRadius;
-    public int deathSplorpcType;
+    public int deathSplorchType;
     public int soundSet;
     public int rangedWeaponType;
     public int stealFactor;
@@ -458,7 +458,7 @@ public class ThingType
 
         placementRadius = -1;
 
-        deathSplorpcType = 0;
+        deathSplorchType = 0;
         soundSet = -1;
 
         rangedWeaponType = 0;
