@@ -126,7 +126,7 @@ public partial class ManageContent : MonoBehaviour {
     }
 
 
-    private void AdjustThingTypesInMystyeryBoxes() {
+    private void AdjustThingTypesInMysteryBoxes() {
         int cost;
         foreach (ThingType thingType in thingTypes) {
             if (thingType.mysteryBoxRarity != -1) {

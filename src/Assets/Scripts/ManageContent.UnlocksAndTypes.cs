@@ -119,7 +119,7 @@ public partial class ManageContent : MonoBehaviour
     }
 
     // Compares the uiorder of things
-    private static int AlphabeticalOrder(ThingType a, ThingType b)
+    private static int CompareUiOrder(ThingType a, ThingType b)
     {
         return a.uiOrder.CompareTo(b.uiOrder);
     }

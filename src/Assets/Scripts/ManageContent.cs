@@ -461,7 +461,7 @@ public partial class ManageContent : MonoBehaviour // this is for defining thing
         SetAIValuesForCombatThingsThatDontHaveIt();  // each thing that does combat will have an "enemy array" that determines who it will prefer to attack so that the outcomes of fights involves strategy ("close" will be chosen for "buildingQuality" type things who can't run away)
         AddApplicableTechsToThingTypes();  // find the applicableTechs in each of the .techs list inside the units which was built earlier
         SetThingTypeAdditionalAutomaticValues();  // set more unit values (need to happen after tech is loaded to  instead of in unit constructor because it needs to know what the tech level is for some of these
-        AdjustThingTypesInMystyeryBoxes();  // mystery boxes, etc are lazy loaded
+        AdjustThingTypesInMysteryBoxes();  // mystery boxes, etc are lazy loaded
         AssembleThingTypesInUiOrder();  // this is used for loading resource in order and also for creating buttons for it
         AssembleThingTypesForRank();
         AssembleTechTypesInUiOrder();
