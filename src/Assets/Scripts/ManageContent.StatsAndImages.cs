@@ -549,29 +549,29 @@ public partial class ManageContent : MonoBehaviour {
 
     private void CreatePropTypes() {
         int terrainTypesThatHaveProps = 9;
-        int cM = 6;
-        int propTypeAmount = terrainTypesThatHaveProps * cM;
+        int propTypesPerTerrainType = 6;
+        int propTypeAmount = terrainTypesThatHaveProps * propTypesPerTerrainType;
         for (int i = 0; i < propTypeAmount; i++) {
             propTypes.Add(new PropType(i));
         }
 
         int startIndex = 0;
         CreatePropTypesForPrimaryTerrainType(terrainTypes[0], startIndex);
-        startIndex += cM;
+        startIndex += propTypesPerTerrainType;
         CreatePropTypesForPrimaryTerrainType(terrainTypes[1], startIndex);
-        startIndex += cM;
+        startIndex += propTypesPerTerrainType;
         CreatePropTypesForPrimaryTerrainType(terrainTypes[2], startIndex);
-        startIndex += cM;
+        startIndex += propTypesPerTerrainType;
         CreatePropTypesForPrimaryTerrainType(terrainTypes[3], startIndex);
-        startIndex += cM;
+        startIndex += propTypesPerTerrainType;
         CreatePropTypesForPrimaryTerrainType(terrainTypes[4], startIndex);
-        startIndex += cM;
+        startIndex += propTypesPerTerrainType;
         CreatePropTypesForPrimaryTerrainType(terrainTypes[5], startIndex);
-        startIndex += cM;
+        startIndex += propTypesPerTerrainType;
         CreatePropTypesForPrimaryTerrainType(terrainTypes[7], startIndex);
-        startIndex += cM;
+        startIndex += propTypesPerTerrainType;
         CreatePropTypesForPrimaryTerrainType(terrainTypes[14], startIndex);
-        startIndex += cM;
+        startIndex += propTypesPerTerrainType;
         CreatePropTypesForPrimaryTerrainType(terrainTypes[18], startIndex);
 
         foreach (PropType propType in propTypes) {

@@ -518,9 +518,9 @@ public partial class ManageContent : MonoBehaviour // this is for defining thing
     {
         int resourceTypeCount = 3; // wood, food, gold
         
-        for (int resourceTypeTextCount = 0; resourceTypeTextCount < resourceTypeCount; resourceTypeTextCount++)
+        for (int i = 0; i < resourceTypeCount; i++)
         {
-            resourceTypes.Add(new ResourceType(resourceTypeTextCount));
+            resourceTypes.Add(new ResourceType(i));
         }
         resourceTypes[0].name = "Wood";
         resourceTypes[0].technicalName = "wood";
