@@ -55,7 +55,7 @@ public class AI : MonoBehaviour {
         mainSafeCircles.Clear();
     }
 
-    public void StarAIs()
+    public void StartAIs()
     {
         CleanLastGameAI();
 
@@ -391,7 +391,7 @@ public class AI : MonoBehaviour {
 
     void SendCircleToAttackCircle(Circle c, Circle goToCircle, Player tplayer,int skipUnitsSmartly)
     {
-        int gg = 0;
+        int sentThings = 0;
         foreach (Thing tthing in c.things)
         {
             if (tthing.player == tplayer && tthing.thingType.isMobile>0)
@@ -411,7 +411,7 @@ public class AI : MonoBehaviour {
                                 {
                                     tthing.seekTargetsInConnectedCircle = goToCircle;
                                 }
-                                gg++;
+                                sentThings++;
                             }
                         }
                     }
@@ -419,7 +419,7 @@ public class AI : MonoBehaviour {
             }
         }
 
-        if(gg > 0)
+        if(sentThings > 0)
         {
             if(goToCircle.owner ==general.locallyControlledPlayer && general.manageUI.cameraMoves.DistanceFromV2Point(goToCircle.currentPos) > 7 && 
                general.manageUI.EventBadgeOfTypeForPointExists(0,goToCircle.currentPos) <= 0)
@@ -673,8 +673,8 @@ public class AI : MonoBehaviour {
     void BuildHealerInSafeCircleIfNeeded(Player p)
     {
 
-        Circle licencedCircle = mainSafeCircles[p.id];
-        if (licencedCircle == null)
+        Circle safeCircle = mainSafeCircles[p.id];
+        if (safeCircle == null)
         {
             return;
         }
@@ -684,11 +684,11 @@ public class AI : MonoBehaviour {
             return;
         }
 
-        if (licencedCircle.IsValidForBuyingForPlayer(p, null) <= 0)
+        if (safeCircle.IsValidForBuyingForPlayer(p, null) <= 0)
         {
             return;
         }
-        foreach (Thing t in licencedCircle.things)
+        foreach (Thing t in safeCircle.things)
         {
             if (t.thingType.healAmount > 0)
             {
@@ -696,8 +696,8 @@ public class AI : MonoBehaviour {
             }
         }
 
-        generateMap.Buy(licencedCircle.currentPos.x, licencedCircle.currentPos.y, manageContent.thingTypes[15],
-            licencedCircle, null, p);
+        generateMap.Buy(safeCircle.currentPos.x, safeCircle.currentPos.y, manageContent.thingTypes[15],
+            safeCircle, null, p);
 
     }
 

@@ -450,12 +450,12 @@ public class Thing :  MonoBehaviour {
 		if(speedingUpMultiplier < 1000) {
 			speedingUpMultiplier = Mathf.Min(1000, speedingUpMultiplier + Mathf.Max(1,general.dTime * 5 * thingType.speedUpFactor/1000));
 		}
-		int realDistancePerSlowDown = realSpeed * general.dTime * 60 / 1000 * speedingUpMultiplier / 1000;
+		int distancePerStep = realSpeed * general.dTime * 60 / 1000 * speedingUpMultiplier / 1000;
 		if(movementList.Count > 0) {
-			if(V2Int.Distance(currentPos, movementList[0]) > realDistancePerSlowDown * 1.5f) {
+			if(V2Int.Distance(currentPos, movementList[0]) > distancePerStep * 1.5f) {
 				V2Int dif = V2Int.AMinusB(movementList[0], currentPos);
-				hspeed = realDistancePerSlowDown * dif.x/dif.magnitude;
-				vspeed = realDistancePerSlowDown * dif.y/dif.magnitude;
+				hspeed = distancePerStep * dif.x/dif.magnitude;
+				vspeed = distancePerStep * dif.y/dif.magnitude;
 				if(general.CircleWithPoint(movementList[0].x, movementList[0].y, 0) == null) {
 					Debug.LogError("movementlist[0] is outside of any circle!");
 				}
@@ -1718,17 +1718,17 @@ public class Thing :  MonoBehaviour {
 	void SeekDropOff() {
 		Thing highestDropOff = null;
 		int highestPrefLevel = -1;
-		int highestPrefLevelXpMax = -1;
+		int highestPrefLevelXp = -1;
 		for(int i = 0; i < circle.things.Count; i++) {
 			if(circle.things[i].thingType.isDropOff == 1 && circle.things[i].player == player) {
 				if(circle.things[i].thingType.level > highestPrefLevel) {
 					highestDropOff = circle.things[i];
 					highestPrefLevel = circle.things[i].thingType.level;
-					highestPrefLevelXpMax = circle.things[i].xp;
+					highestPrefLevelXp = circle.things[i].xp;
 				} else if(circle.things[i].thingType.level == highestPrefLevel) {
-					if(circle.things[i].xp > highestPrefLevelXpMax) {
+					if(circle.things[i].xp > highestPrefLevelXp) {
 						highestDropOff = circle.things[i];
-						highestPrefLevelXpMax = circle.things[i].xp;
+						highestPrefLevelXp = circle.things[i].xp;
 					}
 				}
 			}
@@ -2042,7 +2042,7 @@ public class Thing :  MonoBehaviour {
 				manualAnimationTime = thingType.attackingAnimationFrameEndTimes[manualAnimationFrame-1] + 1;
 				manualAnimation = "attacking";
 			}
-			int realValue; // for animation flipping horisontal
+			int targetDx; // for animation flipping horisontal
 			if(thingType.range <= general.meleeRange) {//Melee
 				int fightDamage = damage;
 				if(circle.isVisible == 1) {
@@ -2054,7 +2054,7 @@ public class Thing :  MonoBehaviour {
 				} else {
 					DealSplashDamage(fightDamage, thingType.splashRadius, thingType.knockBackDistance);
 				}
-				realValue = targetThing.currentPos.x - currentPos.x;
+				targetDx = targetThing.currentPos.x - currentPos.x;
 			} else { //Ranged
 				if(circle.isVisible == 1) {
 					switch (thingType.rangedWeaponType) {
@@ -2091,7 +2091,7 @@ public class Thing :  MonoBehaviour {
 				for(int i = 0; i < thingType.projectileCount; i++) {
 					CreateArrow(0, 0, thing, null, damage);
 				}
-				realValue = targetThing.currentPos.x - currentPos.x;
+				targetDx = targetThing.currentPos.x - currentPos.x;
 				if(IsMoving() == 0 && player.isHumanPlayer <= 0 && targetThing != null  && circle != targetThing.circle &&  V2Int.Distance(currentPos, targetThing.currentPos) >= thingType.range - 200) {
 					if(circle.ContainsHostilesToPlayer(player) <= 0) {
 						MoveToThing(targetThing);
@@ -2101,8 +2101,8 @@ public class Thing :  MonoBehaviour {
 					}
 				}
 			}
-			if(Mathf.Abs(realValue) > 200 && thingType.isBuilding <= 0) {
-				UpdateVisualWithHorisontal(realValue);
+			if(Mathf.Abs(targetDx) > 200 && thingType.isBuilding <= 0) {
+				UpdateVisualWithHorisontal(targetDx);
 			}
 		}
 	}
@@ -2511,18 +2511,18 @@ public class Thing :  MonoBehaviour {
 		}
 		beingKnockedBack = 1;
 		int knockBackDistance = baseDistance * thingType.beingKnockbackedFactor * Mathf.Min(1000, circle.terrainType.nativeSpeedFactor)/ 1000 / 1000;
-		V2Int thisToiThing = V2Int.AMinusB(currentPos, knockingPos); //shove away from attacker's X,Y
-		if(thisToiThing.magnitude == 0) { //if somehow exactly superimposed
+		V2Int awayFromKnocker = V2Int.AMinusB(currentPos, knockingPos); //shove away from attacker's X,Y
+		if(awayFromKnocker.magnitude == 0) { //if somehow exactly superimposed
 			return;
 		}
-		int knockBackX = currentPos.x + knockBackDistance * thisToiThing.x / thisToiThing.magnitude;
-		int knockBackY = currentPos.y + knockBackDistance * thisToiThing.y / thisToiThing.magnitude;
+		int knockBackX = currentPos.x + knockBackDistance * awayFromKnocker.x / awayFromKnocker.magnitude;
+		int knockBackY = currentPos.y + knockBackDistance * awayFromKnocker.y / awayFromKnocker.magnitude;
 		knockBackTargetPos = new V2Int(knockBackX, knockBackY);
 		int loops = 50;
 		while(circle.PointIsInCircle(knockBackTargetPos.x, knockBackTargetPos.y, 500, 1) == 0 || circle.AreaWithPoint(knockBackTargetPos.x, knockBackTargetPos.y, 1) != currentCircleArea && loops > 0) {
 			knockBackDistance = knockBackDistance / 2;
-			knockBackX = currentPos.x + knockBackDistance * thisToiThing.x / thisToiThing.magnitude;
-			knockBackY = currentPos.y + knockBackDistance * thisToiThing.y / thisToiThing.magnitude;
+			knockBackX = currentPos.x + knockBackDistance * awayFromKnocker.x / awayFromKnocker.magnitude;
+			knockBackY = currentPos.y + knockBackDistance * awayFromKnocker.y / awayFromKnocker.magnitude;
 			knockBackTargetPos = new V2Int(knockBackX, knockBackY);
 			loops--;
 			if(knockBackDistance <= 25) {
@@ -3619,13 +3619,13 @@ public class Thing :  MonoBehaviour {
 			GainHealth(healthGain, 1);
 		}
 		if(thingType.nextLevelThingType != null) {
-			currentHealthPercentage = xp * 100/xpMax;
+			int currentXpPercentage = xp * 100/xpMax;
 			xpMax = thingType.xpToNextLevel/1000 * traitXpMaxFactor;
-			healthGain = Mathf.Max(0, currentHealthPercentage * xpMax/100 - xp);
-			if(healthGain < 1000) {
-				healthGain = 0;
+			int xpGain = Mathf.Max(0, currentXpPercentage * xpMax/100 - xp);
+			if(xpGain < 1000) {
+				xpGain = 0;
 			}
-			GainXp(healthGain);
+			GainXp(xpGain);
 		}
 		CalcDamage();
 		regenFactor = traitRegenFactor;

@@ -405,7 +405,7 @@ public class General : MonoBehaviour
             manageUI.CameraDistanceReset();
             isPaused = 0;
             manageUI.UpdateDifficultyName();
-            ai.StarAIs();
+            ai.StartAIs();
 
             manageUI.cameraMoves.EnableSky();
 
@@ -908,8 +908,8 @@ public class General : MonoBehaviour
             return V2Int.Zero();
         }
         V2Int tv2 = V2Int.AMinusB(p2, p1);
-        V2Int phantomUv23 = V2Int.ADividedByIntB(tv2, tv2.magnitude);
-        return V2Int.ATimesIntB(phantomUv23, distance);
+        V2Int unitVector = V2Int.ADividedByIntB(tv2, tv2.magnitude);
+        return V2Int.ATimesIntB(unitVector, distance);
     }
 
     public static Vector2 TranslateTowardsPointVector2(Vector2 p1, Vector2 p2, float distance)
@@ -930,8 +930,7 @@ public class General : MonoBehaviour
             return V2Int.Zero();
         }
         V2Int tv2 = new V2Int(rnd.Range(-1000, 1001), rnd.Range(-1000, 1001));
-        V2Int phantomUv23 = V2Int.ADividedByIntB(V2Int.ATimesIntB(tv2, distance), tv2.magnitude);
-        return phantomUv23;
+        return V2Int.ADividedByIntB(V2Int.ATimesIntB(tv2, distance), tv2.magnitude);
     }
 
     public static int PointDirection(int x1, int y1, int x2, int y2)
@@ -1281,13 +1280,13 @@ public class General : MonoBehaviour
     public List<Thing> ListThingShuffledDeterministic(List<Thing> tthings)
     {
         Thing tResultingThing;
-        int rnd;
+        int swapIndex;
         for(int i = 0; i < tthings.Count; i++)
         {
             tResultingThing = tthings[i];
-            rnd = this.rnd.Range(i, tthings.Count);
-            tthings[i] = tthings[rnd];
-            tthings[rnd] = tResultingThing;
+            swapIndex = rnd.Range(i, tthings.Count);
+            tthings[i] = tthings[swapIndex];
+            tthings[swapIndex] = tResultingThing;
         }
         return tthings;
     }
@@ -1441,30 +1440,30 @@ public class General : MonoBehaviour
 
     public int EasierDifficulty()
     {
-        int multiplier = difficultyLevelMultipliers.IndexOf(difficulty);
-        multiplier = Mathf.Clamp(multiplier - 1, 0, difficultyLevelMultipliers.Count - 1);
-        return difficultyLevelMultipliers[multiplier];
+        int levelIndex = difficultyLevelMultipliers.IndexOf(difficulty);
+        levelIndex = Mathf.Clamp(levelIndex - 1, 0, difficultyLevelMultipliers.Count - 1);
+        return difficultyLevelMultipliers[levelIndex];
     }
 
     public int EasierAIDifficulty()
     {
-        int multiplier = aiDifficultyLevelMultipliers.IndexOf(activeAIStrength);
-        multiplier = Mathf.Clamp(multiplier - 1, 0, aiDifficultyLevelMultipliers.Count - 1);
-        return aiDifficultyLevelMultipliers[multiplier];
+        int levelIndex = aiDifficultyLevelMultipliers.IndexOf(activeAIStrength);
+        levelIndex = Mathf.Clamp(levelIndex - 1, 0, aiDifficultyLevelMultipliers.Count - 1);
+        return aiDifficultyLevelMultipliers[levelIndex];
     }
 
     public int HarderDifficulty()
     {
-        int multiplier = difficultyLevelMultipliers.IndexOf(difficulty);
-        multiplier = Mathf.Clamp(multiplier + 1, 0, difficultyLevelMultipliers.Count - 1);
-        return difficultyLevelMultipliers[multiplier];
+        int levelIndex = difficultyLevelMultipliers.IndexOf(difficulty);
+        levelIndex = Mathf.Clamp(levelIndex + 1, 0, difficultyLevelMultipliers.Count - 1);
+        return difficultyLevelMultipliers[levelIndex];
     }
 
     public int HarderAIDifficulty()
     {
-        int multiplier = aiDifficultyLevelMultipliers.IndexOf(activeAIStrength);
-        multiplier = Mathf.Clamp(multiplier + 1, 0, aiDifficultyLevelMultipliers.Count - 1);
-        return aiDifficultyLevelMultipliers[multiplier];
+        int levelIndex = aiDifficultyLevelMultipliers.IndexOf(activeAIStrength);
+        levelIndex = Mathf.Clamp(levelIndex + 1, 0, aiDifficultyLevelMultipliers.Count - 1);
+        return aiDifficultyLevelMultipliers[levelIndex];
     }
 
     public string DifficultyNameFromMultiplier(int m)
@@ -1635,11 +1634,11 @@ public class General : MonoBehaviour
 
     void GetAimMaps()
     {
-        int mapSize = 12;
-        aimMaps = new AimMap[mapSize + 1, mapSize + 1];
-        for(int i = 0; i < mapSize; i++)
+        int aimMapsPerSide = 12;
+        aimMaps = new AimMap[aimMapsPerSide + 1, aimMapsPerSide + 1];
+        for(int i = 0; i < aimMapsPerSide; i++)
         {
-            for(int j = 0; j < mapSize; j++)
+            for(int j = 0; j < aimMapsPerSide; j++)
             {
                 aimMaps[i, j] = new AimMap(i, j);
             }
@@ -2751,13 +2750,13 @@ public class General : MonoBehaviour
     public List<Player> ListPlayersShuffledPlayerScript(List<Player> tplayers)
     {
         Player tPlayer;
-        int rnd;
+        int swapIndex;
         for(int i = 0; i < tplayers.Count; i++)
         {
             tPlayer = tplayers[i];
-            rnd = playerScriptRnd.Range(i, tplayers.Count);
-            tplayers[i] = tplayers[rnd];
-            tplayers[rnd] = tPlayer;
+            swapIndex = playerScriptRnd.Range(i, tplayers.Count);
+            tplayers[i] = tplayers[swapIndex];
+            tplayers[swapIndex] = tPlayer;
         }
         return tplayers;
     }
@@ -2926,14 +2925,14 @@ public class General : MonoBehaviour
 
     public void CalculateScore(Player tplayer)
     {
-        int numerator = 0;
+        int total = 0;
         foreach(ThingType ttype in manageContent.thingTypes)
         {
-            numerator += tplayer.thingsOfTypeCreatedEver[ttype.id] * Mathf.Max(ttype.aiValue, ttype.richnessValue) / 10;
-            numerator += tplayer.thingsOfTypeFraggedEver[ttype.id] * Mathf.Max(ttype.aiValue, ttype.richnessValue) / 10;
+            total += tplayer.thingsOfTypeCreatedEver[ttype.id] * Mathf.Max(ttype.aiValue, ttype.richnessValue) / 10;
+            total += tplayer.thingsOfTypeFraggedEver[ttype.id] * Mathf.Max(ttype.aiValue, ttype.richnessValue) / 10;
         }
 
-        score = numerator;
+        score = total;
     }
 
     public void SetScores()

@@ -139,9 +139,9 @@ public class AStar: MonoBehaviour {
         if (c == d) {
             //spezialfall: wir laufen innerhalb eines kreises
             if (c.AreaWithPoint(startV2.x, startV2.y, 1) == d.AreaWithPoint(targetV2.x, targetV2.y, 1)) {
-                ThreadSafeList<V2Int> re = new ThreadSafeList<V2Int> ();
-                re.Add (targetV2);
-                return re;
+                ThreadSafeList<V2Int> directPath = new ThreadSafeList<V2Int> ();
+                directPath.Add (targetV2);
+                return directPath;
             }
         }
         APoint startPoint = new APoint (startV2, c, null, IsPointInner (c, startV2));
@@ -157,7 +157,7 @@ public class AStar: MonoBehaviour {
         startPoint.aStarG = 0;
         int errorTimer = aPointCount*2;
         float cGcost;
-        int targetPointHasBeenOpenListed = 0;
+        int targetPointReached = 0;
         while (errorTimer > 0) {
             errorTimer -= 1;
             APoint currentPoint = BestOpenListPoint ();
@@ -183,7 +183,7 @@ public class AStar: MonoBehaviour {
                 }
             }
             if (closedList.Contains (targetPoint)) {
-                targetPointHasBeenOpenListed = 1;
+                targetPointReached = 1;
                 break;
             }
             if (openList.Count <= 0) {
@@ -191,17 +191,17 @@ public class AStar: MonoBehaviour {
                 break;
             }
         }
-        if (targetPointHasBeenOpenListed == 0) {
+        if (targetPointReached == 0) {
             print ("Astar didn't find path. Errortimer: " + errorTimer);
             CleanStartAndTargetPoints (startPoint, targetPoint);
             return null;
         }
-        ThreadSafeList<V2Int> re2 = new ThreadSafeList<V2Int>();
+        ThreadSafeList<V2Int> path = new ThreadSafeList<V2Int>();
         ThreadSafeList<APoint> shortPath = new ThreadSafeList<APoint> ();
         errorTimer = aPointCount;
         APoint oppositeBackwardPoint = targetPoint;
-        re2.Add ((oppositeBackwardPoint).currentPos);
-        int b3 = 0;
+        path.Add ((oppositeBackwardPoint).currentPos);
+        int reachedStartPoint = 0;
         while (errorTimer > 0) {
             errorTimer -= 1;
             if (oppositeBackwardPoint == null) {
@@ -213,23 +213,23 @@ public class AStar: MonoBehaviour {
                 break;
             }
             oppositeBackwardPoint = oppositeBackwardPoint.aStarParent;
-            re2.Insert (0, oppositeBackwardPoint.currentPos);
+            path.Insert (0, oppositeBackwardPoint.currentPos);
             shortPath.Insert (0, oppositeBackwardPoint);
             if (oppositeBackwardPoint == startPoint) {
-                b3 = 1;
+                reachedStartPoint = 1;
                 break;
             }
         }
-        if (b3 == 0) {//somehow it didnt make it to the startpoint
+        if (reachedStartPoint == 0) {//somehow it didnt make it to the startpoint
             Debug.LogWarning ("Astar path construction didn't work");
             CleanStartAndTargetPoints (startPoint, targetPoint);
             return null;
         }
         CleanStartAndTargetPoints (startPoint, targetPoint);//man kann von jedem punkt aus hierhin kommen, das muss entfernt werden
-        if (IsPointInner (startPoint.circle, re2 [0]) <= 0) {
-            re2.RemoveAt (0);
+        if (IsPointInner (startPoint.circle, path [0]) <= 0) {
+            path.RemoveAt (0);
         }
-        return re2;
+        return path;
     }
     private ThreadSafeList<V2Int> GetSavedPathPath(SavedPath savedPath){
         while (savedPath.done <= 0) {

@@ -356,17 +356,17 @@ public class Arrow : MonoBehaviour{
 			if(general.CircleWithPoint(pp.x, pp.y, 0) == null){
 				nearestCircle = general.ClosestCircleToPoint (pp.x, pp.y);
 				V2Int jumpDir = V2Int.AMinusB (nearestCircle.currentPos, pp);
-				int whileResistance2 = 1000;
+				int triesLeft = 1000;
 				Debug.Log ("Arrow remove free place finding triggered");
-				while (jumpDir.magnitude > 500 && whileResistance2 > 0) {
-					whileResistance2 -= 1;
+				while (jumpDir.magnitude > 500 && triesLeft > 0) {
+					triesLeft -= 1;
 					pp = V2Int.APlusB (pp, V2Int.ADividedByIntB (jumpDir, 10));
 					if (general.CircleWithPoint (pp.x, pp.y, 0) != null) {
 						break;
 					}
 					jumpDir = V2Int.AMinusB (nearestCircle.currentPos, pp);
 				}
-				if (whileResistance2 <= 0) {
+				if (triesLeft <= 0) {
 					Debug.LogError ("arrow remove jumptopos didnt find suitable pos. Offset: " + jumpDir);
 				}
 			}

@@ -83,7 +83,7 @@ public class Circle : MonoBehaviour
     public int freezeDurationMultiplier;
     public int freezeEffectMultiplier;
     public int reservationsOffX;
-    public int reservationsOffy;
+    public int reservationsOffY;
 
     public List<Circle> connectedCircles = new List<Circle>();
     public List<int> connectedCircleDirections = new List<int>();
@@ -179,7 +179,7 @@ public class Circle : MonoBehaviour
         reservationsGridSize = Mathf.CeilToInt(2 * (general.circleSizeInNodes / 1000 + 2 * general.halfConnectionLength / 1000));
 
         reservationsOffX = 250;
-        reservationsOffy = 500;
+        reservationsOffY = 500;
         
         for (int i = 0; i < general.players.Count; i++)
         {
@@ -1066,9 +1066,9 @@ public class Circle : MonoBehaviour
                 int r = general.rnd.Range(0, thingsWithXpPotential.Count);
                 Thing thingToGetXp = thingsWithXpPotential[r];
 
-                int amount = thingToGetXp.GainXp(100000);
+                int leveledUp = thingToGetXp.GainXp(100000);
 
-                if (amount == 1)
+                if (leveledUp == 1)
                 {
                     thingsWithXpPotential.RemoveAt(r);
                 }
@@ -1723,14 +1723,14 @@ public class Circle : MonoBehaviour
         reservationsValidNodes.Clear();
 
         reservationsOffX = 250;
-        reservationsOffy = 0;
+        reservationsOffY = 0;
 
         for (int x = 0; x < reservationsGridSize; x++)
         {
             for (int y = 0; y < reservationsGridSize; y++)
             {
                 if (PointIsInCircle(lowerLeftCornerPos.x + reservationsOffX + 500 * x
-                    , lowerLeftCornerPos.y + reservationsOffy + 500 * y
+                    , lowerLeftCornerPos.y + reservationsOffY + 500 * y
                     , 600
                     , 1)
                     <= 0)

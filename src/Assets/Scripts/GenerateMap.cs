@@ -217,7 +217,7 @@ public class GenerateMap : MonoBehaviour {
         }
         foreach (ThingPack st in p.race.startThings) {
             int rInt = general.rnd.Range (st.countMin, st.countMax + 1);
-            for (int iiii = 0; iiii < rInt; iiii++) {
+            for (int i = 0; i < rInt; i++) {
 
                 CreateThing (c.currentPos.x, c.currentPos.y, st.thingType, c, p, null,0,0);
             }
@@ -624,7 +624,7 @@ public class GenerateMap : MonoBehaviour {
 
     public void CreateConnections () {
         List<Circle> closeCircles = new List<Circle> ();
-        int temp;
+        int closeCircleIndex;
         int connectionsForCircle;
         foreach (Circle c in general.circles) {
             closeCircles.Clear ();
@@ -653,10 +653,10 @@ public class GenerateMap : MonoBehaviour {
                 if (connectionsForCircle > 0 && general.rnd.Range(0,2 * connectionsForCircle)>=3 && general.IsAPlayersStartCircle(c) ==0) {
                     break;
                 }
-                temp = general.rnd.Range (0, closeCircles.Count);
-                if (ValidForNewConnection (c, closeCircles [temp]) == 1) {
-                    CreateConnection (c, closeCircles [temp], null, null);
-                    closeCircles.RemoveAt (temp);
+                closeCircleIndex = general.rnd.Range (0, closeCircles.Count);
+                if (ValidForNewConnection (c, closeCircles [closeCircleIndex]) == 1) {
+                    CreateConnection (c, closeCircles [closeCircleIndex], null, null);
+                    closeCircles.RemoveAt (closeCircleIndex);
                     connectionsForCircle++;
                 }
             }

@@ -194,18 +194,18 @@ public class Player
             thingsOfTypeFraggedEver.Add(0);
         }
 
-        foreach (ThingType HH in manageContent.thingTypes)
+        foreach (ThingType thingType in manageContent.thingTypes)
         {
             thingTypeHasBeenBuilt.Add(0);
-            if (HH.unlockRequirements.Count > 0) { thingTypeIsLocked.Add(1); }
+            if (thingType.unlockRequirements.Count > 0) { thingTypeIsLocked.Add(1); }
             else { thingTypeIsLocked.Add(0); }
             
         }
 
-        foreach (TechType TT in manageContent.techTypes)
+        foreach (TechType techType in manageContent.techTypes)
         {
             techTypeIsResearched.Add(0);
-            if (TT.unlockRequirements.Count > 0) { techTypeIsLocked.Add(1); }
+            if (techType.unlockRequirements.Count > 0) { techTypeIsLocked.Add(1); }
             else { techTypeIsLocked.Add(0); }
         }
     }

@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 
-public class ThreadSafeList<tvalue>
+public class ThreadSafeList<T>
 {
-	private List<tvalue> list;
+	private List<T> list;
 	private readonly object syncLock = new object();
 	public ThreadSafeList()
 	{
-		list = new List<tvalue>();
+		list = new List<T>();
 	}
-	public tvalue this[int key] {
+	public T this[int key] {
 		get {
 			lock (syncLock) {
 				return list[key];
@@ -28,19 +28,19 @@ public class ThreadSafeList<tvalue>
 			}
 		}
 	}
-	public void Add(tvalue val)
+	public void Add(T val)
 	{
 		lock (syncLock) {
 			list.Add(val);
 		}
 	}
-	public void Insert(int index, tvalue val)
+	public void Insert(int index, T val)
 	{
 		lock (syncLock) {
 			list.Insert (index, val);
 		}
 	}
-	public void Remove(tvalue item)
+	public void Remove(T item)
 	{
 		lock (syncLock) {
 			list.Remove(item);
