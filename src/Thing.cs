@@ -1179,10 +1179,9 @@ public class Thing :  MonoBehaviour {
 		if(thingType.effectOnFragger > -1) {
 			switch(thingType.effectOnFragger) {
 				case(1): //Explodes
-					Player explosionPlayer = fraggingPlayer;
 					if(fraggingPlayer != null) {
 						if(thingType.isDummy > 0) {
-							player = explosionPlayer;
+							player = fraggingPlayer;
 						}
 						generateMap.CreateSplashEffect(currentPos.x, currentPos.y, thingType);
 						DealSplashDamage(thingType.effectOnFraggerParameter1, thingType.effectOnFraggerParameter2, thingType.knockBackDistance);
@@ -1218,7 +1217,6 @@ public class Thing :  MonoBehaviour {
 					break;
 			}
 		}
-		Player originalFragger = fraggingPlayer; 
 		if(extraLives > 0 && ignoreExtraLives <= 0) {
 			LooseExtraLife();
 			hp = hpMax;
@@ -1255,8 +1253,7 @@ public class Thing :  MonoBehaviour {
 				}
 			}
 			if(circle.isVisible == 1) {
-				int deathSound = thingType.deathSplorpcType;
-				switch(deathSound) {
+				switch(thingType.deathSplorpcType) {
 					case(1):
 						manageSound.PlaySoundInWorldRandom(manageSound.deathSplorchSmall, currentPos);
 						break;
@@ -1299,7 +1296,7 @@ public class Thing :  MonoBehaviour {
 			for(int i = 0; i < thingType.loots.Count; i++) {
 				if(thingType.loots[i] != 0 && general.rnd.Range(0, Mathf.RoundToInt(100 *  thingType.lootChances[i])) * 0.01f < 1) {
 					int amount = thingType.loots[i] * fraggingPlayer.race.killLootFactor / 1000;
-					int amountBonus = Mathf.RoundToInt(amount/2);
+					int amountBonus = amount/2;
 					fraggingPlayer.resources[i] += amount;
 					player.resources[i] += amountBonus;
 					if(fraggingPlayer == general.locallyControlledPlayer) {
@@ -1373,7 +1370,7 @@ public class Thing :  MonoBehaviour {
 		if(manageUI.CanUpgrade(thing, player) == 1) {
 			general.SpendResourcesList(player, manageUI.GetPricesForActionButton(6, thing));
 			Debug.LogWarning("Restore here the deselction mechanism, this may have cause desync in cases where next level doesnt exist");
-			GainXp(Mathf.RoundToInt(Mathf.Ceil(xpMax - xp)));
+			GainXp(xpMax - xp);
 		}
 	}
 
@@ -2044,15 +2041,14 @@ public class Thing :  MonoBehaviour {
 			}
 			int targetDx; // for animation flipping horisontal
 			if(thingType.range <= general.meleeRange) {//Melee
-				int fightDamage = damage;
 				if(circle.isVisible == 1) {
 					PlayHitSound(thingType, targetThing);
 				}
 				if(thingType.splashRadius <= 0) {
 					ApplyPoisonAndOthersToAThing(targetThing);
-					targetThing.TakeDamage(fightDamage, thing, 0, 0, currentPos, thingType.knockBackDistance, 0, 1000);
+					targetThing.TakeDamage(damage, thing, 0, 0, currentPos, thingType.knockBackDistance, 0, 1000);
 				} else {
-					DealSplashDamage(fightDamage, thingType.splashRadius, thingType.knockBackDistance);
+					DealSplashDamage(damage, thingType.splashRadius, thingType.knockBackDistance);
 				}
 				targetDx = targetThing.currentPos.x - currentPos.x;
 			} else { //Ranged
@@ -3134,7 +3130,7 @@ public class Thing :  MonoBehaviour {
 		if(soundList.Count <= 0) {
 			return;
 		}
-		int randomIndex = Mathf.FloorToInt(UnityEngine.Random.Range(0, soundList.Count));
+		int randomIndex = UnityEngine.Random.Range(0, soundList.Count);
 		PlaySound(soundList[randomIndex], soundList[randomIndex].volume);
 	}
 
@@ -3571,7 +3567,7 @@ public class Thing :  MonoBehaviour {
 	}
 
 	public void PotentiallyGainSleepTime(int duration) {
-		sleepingUntil = Mathf.RoundToInt(Mathf.Max(general.levelDuration + duration, sleepingUntil));
+		sleepingUntil = Mathf.Max(general.levelDuration + duration, sleepingUntil);
 	}
 
 	public void WakeUp() {

@@ -953,11 +953,7 @@ public class General : MonoBehaviour
 
     public ThreadSafeList<V2Int> DoAstar(V2Int startV2, V2Int targetV2, Circle circle1, Circle circle2, int circleArea1, int circleArea2, Player tplayer)
     {
-        ThreadSafeList<V2Int> retListV2 = null;
-
-        retListV2 = aStar.Search(startV2, targetV2, circle1, circle2, circleArea1, circleArea2, tplayer);
-
-        return retListV2;
+        return aStar.Search(startV2, targetV2, circle1, circle2, circleArea1, circleArea2, tplayer);
     }
 
     public void CheckLossCondition()
@@ -2556,7 +2552,7 @@ public class General : MonoBehaviour
             Debug.LogWarning("Apply actionbuttonorder tplayer null");
         }
 
-        int buttonType = Mathf.RoundToInt(o.b);
+        int buttonType = o.b;
         int furtherType = o.i2;
         Thing owningThing = FindPlayerThing(tplayer, o.i1);
 
@@ -2696,8 +2692,7 @@ public class General : MonoBehaviour
 
     public CheckSum CheckSumOfGame()
     {
-        CheckSum cs = new CheckSum();
-        return cs;
+        return new CheckSum();
     }
 
     void DeleteOldCheckSums()

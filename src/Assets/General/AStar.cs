@@ -78,10 +78,9 @@ public class AStar: MonoBehaviour {
             p = FindAPointWithPos (tpoint.wallpoint.attackPointInside);
             dist = V2Int.Distance (tpoint.currentPos, p.currentPos);
             tpoint.AddNeighbour (p, dist, 0);
-            Circle cc = tpoint.circle.ConnectedCircleInDirection (tpoint.wallpoint.circleAreaToSplit);
-            WallPoint wpp = cc.wallPoints [general.OppositeDirection (tpoint.wallpoint.circleAreaToSplit)];
-            V2Int newp3 = wpp.attackPointOutside;
-            p = FindAPointWithPos (newp3);
+            Circle connectedCircle = tpoint.circle.ConnectedCircleInDirection (tpoint.wallpoint.circleAreaToSplit);
+            WallPoint oppositeWallPoint = connectedCircle.wallPoints [general.OppositeDirection (tpoint.wallpoint.circleAreaToSplit)];
+            p = FindAPointWithPos (oppositeWallPoint.attackPointOutside);
             dist = V2Int.Distance (tpoint.currentPos, p.currentPos);
             tpoint.AddNeighbour (p, dist/2, dist/2);
         }
@@ -110,10 +109,9 @@ public class AStar: MonoBehaviour {
             }
             dist = V2Int.Distance (tpoint.currentPos, p.currentPos);
             tpoint.AddNeighbour (p, dist, 0);
-            Circle cc = tpoint.circle.ConnectedCircleInDirection (ourWallpoint.circleAreaToSplit);
-            WallPoint wpp = cc.wallPoints [general.OppositeDirection (ourWallpoint.circleAreaToSplit)];
-            V2Int newp3 = wpp.attackPointOutside;
-            p = FindAPointWithPos (newp3);
+            Circle connectedCircle = tpoint.circle.ConnectedCircleInDirection (ourWallpoint.circleAreaToSplit);
+            WallPoint oppositeWallPoint = connectedCircle.wallPoints [general.OppositeDirection (ourWallpoint.circleAreaToSplit)];
+            p = FindAPointWithPos (oppositeWallPoint.attackPointOutside);
             if (p != null) {
                 dist = V2Int.Distance (tpoint.currentPos, p.currentPos);
                 tpoint.AddNeighbour (p, dist / 2, dist / 2);
@@ -200,7 +198,7 @@ public class AStar: MonoBehaviour {
         ThreadSafeList<APoint> shortPath = new ThreadSafeList<APoint> ();
         errorTimer = aPointCount;
         APoint oppositeBackwardPoint = targetPoint;
-        path.Add ((oppositeBackwardPoint).currentPos);
+        path.Add (oppositeBackwardPoint.currentPos);
         int reachedStartPoint = 0;
         while (errorTimer > 0) {
             errorTimer -= 1;
@@ -234,9 +232,8 @@ public class AStar: MonoBehaviour {
     private ThreadSafeList<V2Int> GetSavedPathPath(SavedPath savedPath){
         while (savedPath.done <= 0) {
         }
-        int j = 1;
         ThreadSafeList<V2Int> ret = new ThreadSafeList<V2Int> ();
-        for (int b = j; b < savedPath.path.Count; b++) {
+        for (int b = 1; b < savedPath.path.Count; b++) {
             ret.Add (savedPath.path[b].currentPos);
         }
         return ret;

@@ -90,11 +90,9 @@ public class Arrow : MonoBehaviour{
 		int x = targetThing.currentPos.x + targetThing.hspeed;
 		int y = targetThing.currentPos.y + targetThing.vspeed;
 		damage = tdamage;
-		V2Int t = new V2Int (x, y);
-		V2Int c = V2Int.AMinusB (t, currentPos);
-		int wag = (c).magnitude * thingType.accuracyLack / 1000;
-		x += general.rnd.Range (-wag, wag);
-		y += general.rnd.Range (-wag, wag);
+		int spread = V2Int.AMinusB (new V2Int (x, y), currentPos).magnitude * thingType.accuracyLack / 1000;
+		x += general.rnd.Range (-spread, spread);
+		y += general.rnd.Range (-spread, spread);
 		targetPos = new V2Int (x, y);
 
 		realSpeed = thingType.arrowSpeed;
@@ -131,7 +129,7 @@ public class Arrow : MonoBehaviour{
 	}
 	public void CustomUpdate () {
 		if (thingType.arrowRotateSpeed != -1) {
-			transform.Rotate (new Vector3 (0, 0, (float)360 * thingType.arrowRotateSpeed / 1000));
+			transform.Rotate (new Vector3 (0, 0, 360f * thingType.arrowRotateSpeed / 1000));
 		}
 		if (thingType.arrowScaleSpeed != -1) {
 			if (arrowScaleDirection < 0) {
@@ -143,7 +141,7 @@ public class Arrow : MonoBehaviour{
 					arrowScaleDirection = -1;
 				}
 			}
-			float addScale = ((float)arrowScaleDirection * thingType.arrowScaleSpeed / 1000);
+			float addScale = arrowScaleDirection * thingType.arrowScaleSpeed / 1000;
 			transform.localScale += new Vector3 (addScale, addScale, 0f);
 		}
 	}
@@ -276,7 +274,6 @@ public class Arrow : MonoBehaviour{
 	}
 	private void HitTargetPoint(int dontGainXp){
 
-		int dm = damage;
 		if (thingType.splashRadius <= 0) {
 			if (targetThing != null) {
 				if (targetThing.thingType.canBeAttacked > 0) {
@@ -286,7 +283,7 @@ public class Arrow : MonoBehaviour{
 						}
 						ApplyPoisonsAndOthers (targetThing);
 						if (targetThing.player != player) {
-							targetThing.TakeDamage (dm, shootingThing, 0, 0, startPos,
+							targetThing.TakeDamage (damage, shootingThing, 0, 0, startPos,
 								thingType.knockBackDistance, dontGainXp, 1000);
 						}
 					}
@@ -314,7 +311,7 @@ public class Arrow : MonoBehaviour{
 						if (V2Int.Distance (currentPos, circle.things[i].currentPos) <= thingType.splashRadius) {
 							Thing hit = circle.things [i];
 							ApplyPoisonsAndOthers (circle.things [i]);
-							circle.things[i].TakeDamage(dm, shootingThing, 0, 0, knockingPos, thingType.knockBackDistance, dontGainXp, 1000);
+							circle.things[i].TakeDamage(damage, shootingThing, 0, 0, knockingPos, thingType.knockBackDistance, dontGainXp, 1000);
 							if (circle.things.Contains (hit) == false) { //killed: the next thing has moved to this index
 								i--;
 							}
@@ -329,7 +326,7 @@ public class Arrow : MonoBehaviour{
 							if (V2Int.Distance (currentPos, neigh.things[i].currentPos) <= thingType.splashRadius) {
 								Thing hit = neigh.things [i];
 								ApplyPoisonsAndOthers (neigh.things [i]);
-								neigh.things[i].TakeDamage(dm, shootingThing, 0, 0, knockingPos, thingType.knockBackDistance, dontGainXp, 1000);
+								neigh.things[i].TakeDamage(damage, shootingThing, 0, 0, knockingPos, thingType.knockBackDistance, dontGainXp, 1000);
 								if (neigh.things.Contains (hit) == false) {
 									i--;
 								}
@@ -389,7 +386,7 @@ public class Arrow : MonoBehaviour{
 			droppableParticles.gameObject.SetActive (true);
 		} else {
 			Vector3 offset = new Vector3 ((float)currentPos.x / 1000, (float)currentPos.y / 1000 * general.angleY / 1000, 0);
-			GameObject g = (GameObject)Instantiate (prefab, offset, Quaternion.identity);
+			GameObject g = Instantiate (prefab, offset, Quaternion.identity);
 			g.transform.SetParent (visual.transform);
 			droppableParticles = g.GetComponent<DroppableParticles> ();
 			droppableParticles.Init (gameObject);

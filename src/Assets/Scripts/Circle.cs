@@ -792,7 +792,7 @@ public class Circle : MonoBehaviour
                             count = general.rnd.Range(terrainType.thingTypeCountMin[i], terrainType.thingTypeCountMax[i] + 1);
                             if (thisCircle == general.bossCircle)
                             {
-                                count = Mathf.RoundToInt(terrainType.thingTypeCountMax[i]);
+                                count = terrainType.thingTypeCountMax[i];
                             }
                             for (int j = 0; j < count; j++)
                             {
@@ -925,7 +925,7 @@ public class Circle : MonoBehaviour
             else
             {
                 tthing.MakeBoss();
-                int extraLives = Mathf.Clamp(Mathf.RoundToInt(general.difficulty / 1000) - 1, 0, 5);
+                int extraLives = Mathf.Clamp(general.difficulty / 1000 - 1, 0, 5);
                 tthing.GetExtraLives(extraLives, tthing.currentPos);
             }
         }
@@ -1014,8 +1014,6 @@ public class Circle : MonoBehaviour
 
         if (general.rnd.Range(0, 1001) >= oddsToNotAppear || thisCircle == general.bossCircle)
         {
-            int thingTypeIdTemp = thingTypeId;
-
             int count;
 
             if (thisCircle == general.bossCircle)
@@ -1029,11 +1027,11 @@ public class Circle : MonoBehaviour
 
             for (int i = 0; i < count; i++)
             {
-                if (aiValueBudget >= manageContent.thingTypes[thingTypeIdTemp].aiValue || ignoreAiValueBudget > 0)
+                if (aiValueBudget >= manageContent.thingTypes[thingTypeId].aiValue || ignoreAiValueBudget > 0)
                 {
-                    generateMap.CreateThing(currentPos.x, currentPos.y, manageContent.thingTypes[thingTypeIdTemp], thisCircle, general.players[playerId], w);
-                    aiValueBudget -= manageContent.thingTypes[thingTypeIdTemp].aiValue;
-                    totalCreated += manageContent.thingTypes[thingTypeIdTemp].aiValue;
+                    generateMap.CreateThing(currentPos.x, currentPos.y, manageContent.thingTypes[thingTypeId], thisCircle, general.players[playerId], w);
+                    aiValueBudget -= manageContent.thingTypes[thingTypeId].aiValue;
+                    totalCreated += manageContent.thingTypes[thingTypeId].aiValue;
                 }
             }
         }

@@ -85,7 +85,7 @@ public class GenerateMap : MonoBehaviour {
         playerStartOptions.Add (general.circlesGrid [general.mapSize - 1 - playerstartcircleindex, playerstartcircleindex]);
         playerStartOptions.Add (general.circlesGrid [playerstartcircleindex, general.mapSize - 1 - playerstartcircleindex]);
         playerStartOptions.Add (general.circlesGrid [general.mapSize - 1 - playerstartcircleindex, general.mapSize - 1 - playerstartcircleindex]);
-        int randomPlayStartindex = Mathf.RoundToInt (Mathf.Floor (general.rnd.Range (0, 4)));
+        int randomPlayStartindex = general.rnd.Range (0, 4);
         playerStartCircle = playerStartOptions [randomPlayStartindex];
         if (playerStartCircle == null) {
             Debug.LogError ("Generatemap: Playerstartcircle null!");
@@ -435,7 +435,7 @@ public class GenerateMap : MonoBehaviour {
             createdThing.MakeBoss ();
         }
         if (crt.usedUpResources != 0) {
-            createdThing.resourceAmountTotal = Mathf.RoundToInt(Mathf.Max (1, createdThing.resourceAmountTotal - (crt.usedUpResources)));
+            createdThing.resourceAmountTotal = Mathf.Max (1, createdThing.resourceAmountTotal - crt.usedUpResources);
         }
         if (crt.gainExtraLives > 0) {
             createdThing.GetExtraLives (crt.gainExtraLives, createdThing.currentPos);
@@ -487,7 +487,7 @@ public class GenerateMap : MonoBehaviour {
     }
     public SplashEffect CreateSplashEffect (float xx, float yy, ThingType tthingType) {
 
-        Vector3 tpos = new Vector3 ((float)xx / 1000, yy / 1000 * general.angleY / 1000, 0);
+        Vector3 tpos = new Vector3 (xx / 1000, yy / 1000 * general.angleY / 1000, 0);
         GameObject tgo = Instantiate (prefSplashEffect, tpos, Quaternion.identity);
         tgo.transform.SetParent (thingsGroup.transform);
         SplashEffect sp = tgo.GetComponent<SplashEffect> ();
@@ -557,8 +557,7 @@ public class GenerateMap : MonoBehaviour {
         if (prefParticles != null) {
             GameObject tgo = Instantiate (prefParticles, tpos, Quaternion.identity);
             tgo.transform.SetParent (thingsGroup.transform);
-            ParticlesInWorld particle = tgo.GetComponent<ParticlesInWorld> ();
-            return particle;
+            return tgo.GetComponent<ParticlesInWorld> ();
         } 
         return null;
     }

@@ -39,7 +39,7 @@ public class ManualAnimation : MonoBehaviour
         }
         if (randomizeStartFrame > 0)
         {
-            manualAnimationFrame = Mathf.FloorToInt(Random.Range(0, Mathf.Max(0, sprites.Count - 2)));
+            manualAnimationFrame = Random.Range(0, Mathf.Max(0, sprites.Count - 2));
         }
     }
 

@@ -63,10 +63,10 @@ public class Orb : MonoBehaviour
 
         targetThing = ttargetThing;
 
-        xOff = Mathf.RoundToInt(Random.Range(-250, 250));
-        yOff = Mathf.RoundToInt(Random.Range(-250, 250));
+        xOff = Random.Range(-250, 250);
+        yOff = Random.Range(-250, 250);
 
-        comfyDist = Mathf.RoundToInt(Random.Range(300, 700));
+        comfyDist = Random.Range(300, 700);
 
         currentPos = new V2Int(xx, yy);
         transform.position = new Vector3(currentPos.x / 1000f, (currentPos.y * general.angleY / 1000f/1000f), transform.position.z);
