@@ -319,10 +319,10 @@ public class AI : MonoBehaviour {
 
         if (p.things.Count < thingsCountLimit && gatherCircle != null)
         {
-            if (general.HasResourcesToBuy(p, manageContent.thingTypes[0], 1) > 0 ||
-                (p.thingsOfType[0] + p.thingsOfType[45] > 20 && p.thingsOfType[0] + p.thingsOfType[45] > 0.7 * p.things.Count))
+            if (general.HasResourcesToBuy(p, manageContent.thingTypes[ConstantsAndTools.WORKER], 1) > 0 ||
+                (p.thingsOfType[ConstantsAndTools.WORKER] + p.thingsOfType[45] > 20 && p.thingsOfType[ConstantsAndTools.WORKER] + p.thingsOfType[45] > 0.7 * p.things.Count))
             {
-                if(p.thingsOfType[124]< Mathf.Max(2,p.circles.Count/2) && p.things.Count - p.thingsOfType[0] - p.thingsOfType[45]>20 &&
+                if(p.thingsOfType[124]< Mathf.Max(2,p.circles.Count/2) && p.things.Count - p.thingsOfType[ConstantsAndTools.WORKER] - p.thingsOfType[45]>20 &&
                     general.HasResourcesToBuy(p, manageContent.thingTypes[124], 1) > 0)
                 {
                     foreach (Circle circle in p.circles)
@@ -334,7 +334,7 @@ public class AI : MonoBehaviour {
                     }
                 }
 
-                if (p.things.Count - p.thingsOfType[0] - p.thingsOfType[45] > 20)
+                if (p.things.Count - p.thingsOfType[ConstantsAndTools.WORKER] - p.thingsOfType[45] > 20)
                 {
                     foreach (TechType tech in manageContent.techTypes)
                     {
@@ -512,16 +512,16 @@ public class AI : MonoBehaviour {
     ThingType ChooseBuildableAgressiveThingType(Player p, Circle c)
     {
         int safetyBreaker = 100;
-        int whileThingMaxPriceAvailable = 0;
+        int maxGoldPrice = 0;
         if (p.thingsOfType[15] > 0)
         {
-            whileThingMaxPriceAvailable = 99999;
+            maxGoldPrice = 99999;
         }
 
         ThingType chosenThingType;
 
 
-        if (p.things.Count - p.thingsOfType[0] - p.thingsOfType[45] - //workerType, rafiterType
+        if (p.things.Count - p.thingsOfType[ConstantsAndTools.WORKER] - p.thingsOfType[45] - //workerType, rafiterType
             p.thingsOfType[2] - p.thingsOfType[114] -//stockpile, throne
             p.thingsOfType[3] <= 50)//farm
         {
@@ -529,7 +529,7 @@ public class AI : MonoBehaviour {
             while (safetyBreaker > 0 &&
                 (chosenThingType.isMobile <= 0 || chosenThingType.isWorker == 1 ||
                     chosenThingType.healAmount > 0 ||
-                    chosenThingType.prices[2] > whileThingMaxPriceAvailable))//wood
+                    chosenThingType.prices[ResourceType.GOLD] > maxGoldPrice))
             {
                 chosenThingType = manageContent.buildableInitially[general.rnd.Range(0, manageContent.buildableInitially.Count)];
                 safetyBreaker -= 1;
@@ -620,10 +620,10 @@ public class AI : MonoBehaviour {
 
         for (int i = 0; i < Mathf.Min(wantedWorkers - currentWorkers,10); i++)
         {
-            Thing boughtWorker = generateMap.Buy(c.currentPos.x, c.currentPos.y, manageContent.thingTypes[0], c, null, p);
+            Thing boughtWorker = generateMap.Buy(c.currentPos.x, c.currentPos.y, manageContent.thingTypes[ConstantsAndTools.WORKER], c, null, p);
             if (boughtWorker != null)
             {
-                boughtWorker.preferredResource = manageContent.resourceTypes[1];
+                boughtWorker.preferredResource = manageContent.resourceTypes[ResourceType.FOOD];
             }
             else
             {
@@ -638,11 +638,11 @@ public class AI : MonoBehaviour {
         {
             return;
         }
-        if (p.resources[0] < p.resources[1] && p.resources[1] > 800)
+        if (p.resources[ResourceType.WOOD] < p.resources[ResourceType.FOOD] && p.resources[ResourceType.FOOD] > 800)
         {
             return;
         }
-        if (p.resources[1] > 9000)
+        if (p.resources[ResourceType.FOOD] > 9000)
         {
             return; 
         }
@@ -654,7 +654,7 @@ public class AI : MonoBehaviour {
         int farmLimit = 2;
         foreach (Thing t in c.things)
         {
-            if (t.thingType.isHarvestable == 1 && t.thingType.resourceType == manageContent.resourceTypes[1])
+            if (t.thingType.isHarvestable == 1 && t.thingType.resourceType == manageContent.resourceTypes[ResourceType.FOOD])
             {
                 currentFarms++;
                 if (currentFarms >= farmLimit)

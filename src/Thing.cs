@@ -346,7 +346,7 @@ public class Thing :  MonoBehaviour {
 			unSpawnDelay = unSpawnDelay * thingType.aiUnspawnDelayFactor;
 		}
 		if(player.thingsOfType[thingType.id] <= 3) {
-			preferredResource =  manageContent.resourceTypes[1];
+			preferredResource =  manageContent.resourceTypes[ResourceType.FOOD];
 		} else {
 			preferredResource =  manageContent.resourceTypes[general.UnEvenlySplitZeroOrOne()];
 		}
@@ -1368,7 +1368,7 @@ public class Thing :  MonoBehaviour {
 	public void ActualUpgrade() {
 		general.net.AddLog("Actualupgrade " + thingType.name);
 		if(manageUI.CanUpgrade(thing, player) == 1) {
-			general.SpendResourcesList(player, manageUI.GetPricesForActionButton(6, thing));
+			general.SpendResourcesList(player, manageUI.GetPricesForActionButton(ConstantsAndTools.INGAMEACTIONS_UPGRADE, thing));
 			Debug.LogWarning("Restore here the deselction mechanism, this may have cause desync in cases where next level doesnt exist");
 			GainXp(xpMax - xp);
 		}
@@ -3401,9 +3401,9 @@ public class Thing :  MonoBehaviour {
 				if(resourceGain > 20) {
 					resourceGain = 20;
 				}
-				player.resources[2] += resourceGain;
+				player.resources[ResourceType.GOLD] += resourceGain;
 				if(circle.isVisible == 1) {
-					manageUI.CreateFlyingLabel(currentPos.x, currentPos.y + 500, "+" + resourceGain, manageContent.resourceTypes[2].color);
+					manageUI.CreateFlyingLabel(currentPos.x, currentPos.y + 500, "+" + resourceGain, manageContent.resourceTypes[ResourceType.GOLD].color);
 				}
 				break;
 		}

@@ -2607,13 +2607,13 @@ public class General : MonoBehaviour
                 }
 
                 List<int> resourcesWithSomethingBackThisMuch = new List<int>();
-                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[0] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
-                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[1] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
-                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[2] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
+                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[ResourceType.WOOD] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
+                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[ResourceType.FOOD] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
+                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[ResourceType.GOLD] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
 
-                tplayer.resources[0] += resourcesWithSomethingBackThisMuch[0];
-                tplayer.resources[1] += resourcesWithSomethingBackThisMuch[1];
-                tplayer.resources[2] += resourcesWithSomethingBackThisMuch[2];
+                tplayer.resources[ResourceType.WOOD] += resourcesWithSomethingBackThisMuch[ResourceType.WOOD];
+                tplayer.resources[ResourceType.FOOD] += resourcesWithSomethingBackThisMuch[ResourceType.FOOD];
+                tplayer.resources[ResourceType.GOLD] += resourcesWithSomethingBackThisMuch[ResourceType.GOLD];
 
                 string flyingLabelString = "";
                 for(int i = 0; i < resourcesWithSomethingBackThisMuch.Count; i++)
@@ -2972,9 +2972,9 @@ public class General : MonoBehaviour
         {
             if(tplayer.canDiscover > 0 && tplayer.isHumanPlayer <= 0)
             {
-                tplayer.resources[0] += aiDifficultyBonusResources[stepper];
-                tplayer.resources[1] += aiDifficultyBonusResources[stepper];
-                tplayer.resources[2] += aiDifficultyBonusResources[stepper];
+                tplayer.resources[ResourceType.WOOD] += aiDifficultyBonusResources[stepper];
+                tplayer.resources[ResourceType.FOOD] += aiDifficultyBonusResources[stepper];
+                tplayer.resources[ResourceType.GOLD] += aiDifficultyBonusResources[stepper];
             }
         }
     }

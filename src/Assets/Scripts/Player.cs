@@ -183,9 +183,9 @@ public class Player
             Debug.LogError("player.resources.count <= 0");
         }
 
-        resources[0] = general.startWood;
-        resources[1] = general.startFood;
-        resources[2] = general.startGold;
+        resources[ResourceType.WOOD] = general.startWood;
+        resources[ResourceType.FOOD] = general.startFood;
+        resources[ResourceType.GOLD] = general.startGold;
 
         for (int i = 0; i < manageContent.thingTypes.Count; i++)
         {
