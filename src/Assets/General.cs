@@ -2583,14 +2583,14 @@ public class General : MonoBehaviour
                     int createdSouls = 0;
                     for(int i = 0; i < owningThing.circle.things.Count; i++)
                     {
-                        transportingThing = owningThing.circle.things[i];
-                        for(int j = transportingThing.extraLives; j > 0; j--)
+                        Thing livesOwner = owningThing.circle.things[i];
+                        for(int j = livesOwner.extraLives; j > 0; j--)
                         {
                             createdSouls = 1;
-                            transportingThing.LooseExtraLife();
-                            CreateCreateThingRequest(transportingThing.currentPos.x, transportingThing.currentPos.y,
-                                transportingThing.manageContent.thingTypes[67], transportingThing.circle,
-                                transportingThing.player, null, 0, 0, 0, "", 0, null, 0, 0, 0, 0, 0, null, null);
+                            livesOwner.LooseExtraLife();
+                            CreateCreateThingRequest(livesOwner.currentPos.x, livesOwner.currentPos.y,
+                                livesOwner.manageContent.thingTypes[67], livesOwner.circle,
+                                livesOwner.player, null, 0, 0, 0, "", 0, null, 0, 0, 0, 0, 0, null, null);
                         }
                     }
                     if(createdSouls == 1)
@@ -2958,11 +2958,11 @@ public class General : MonoBehaviour
 
     void GiveAIBonusResources()
     {
-        int stepper = 0;
+        int aiLevel = 0;
 
-        for(stepper = 0; stepper < aiDifficultyLevelMultipliers.Count; stepper++)
+        for(aiLevel = 0; aiLevel < aiDifficultyLevelMultipliers.Count; aiLevel++)
         {
-            if(activeAIStrength == aiDifficultyLevelMultipliers[stepper])
+            if(activeAIStrength == aiDifficultyLevelMultipliers[aiLevel])
             {
                 break;
             }
@@ -2972,9 +2972,9 @@ public class General : MonoBehaviour
         {
             if(tplayer.canDiscover > 0 && tplayer.isHumanPlayer <= 0)
             {
-                tplayer.resources[ResourceType.WOOD] += aiDifficultyBonusResources[stepper];
-                tplayer.resources[ResourceType.FOOD] += aiDifficultyBonusResources[stepper];
-                tplayer.resources[ResourceType.GOLD] += aiDifficultyBonusResources[stepper];
+                tplayer.resources[ResourceType.WOOD] += aiDifficultyBonusResources[aiLevel];
+                tplayer.resources[ResourceType.FOOD] += aiDifficultyBonusResources[aiLevel];
+                tplayer.resources[ResourceType.GOLD] += aiDifficultyBonusResources[aiLevel];
             }
         }
     }
