@@ -405,7 +405,7 @@ public class General : MonoBehaviour
             manageUI.CameraDistanceReset();
             isPaused = 0;
             manageUI.UpdateDifficultyName();
-            ai.StarAIs();
+            ai.StartAIs();
 
             manageUI.cameraMoves.EnableSky();
 
@@ -908,8 +908,8 @@ public class General : MonoBehaviour
             return V2Int.Zero();
         }
         V2Int tv2 = V2Int.AMinusB(p2, p1);
-        V2Int phantomUv23 = V2Int.ADividedByIntB(tv2, tv2.magnitude);
-        return V2Int.ATimesIntB(phantomUv23, distance);
+        V2Int unitVector = V2Int.ADividedByIntB(tv2, tv2.magnitude);
+        return V2Int.ATimesIntB(unitVector, distance);
     }
 
     public static Vector2 TranslateTowardsPointVector2(Vector2 p1, Vector2 p2, float distance)
@@ -930,8 +930,7 @@ public class General : MonoBehaviour
             return V2Int.Zero();
         }
         V2Int tv2 = new V2Int(rnd.Range(-1000, 1001), rnd.Range(-1000, 1001));
-        V2Int phantomUv23 = V2Int.ADividedByIntB(V2Int.ATimesIntB(tv2, distance), tv2.magnitude);
-        return phantomUv23;
+        return V2Int.ADividedByIntB(V2Int.ATimesIntB(tv2, distance), tv2.magnitude);
     }
 
     public static int PointDirection(int x1, int y1, int x2, int y2)
@@ -954,11 +953,7 @@ public class General : MonoBehaviour
 
     public ThreadSafeList<V2Int> DoAstar(V2Int startV2, V2Int targetV2, Circle circle1, Circle circle2, int circleArea1, int circleArea2, Player tplayer)
     {
-        ThreadSafeList<V2Int> retListV2 = null;
-
-        retListV2 = aStar.Search(startV2, targetV2, circle1, circle2, circleArea1, circleArea2, tplayer);
-
-        return retListV2;
+        return aStar.Search(startV2, targetV2, circle1, circle2, circleArea1, circleArea2, tplayer);
     }
 
     public void CheckLossCondition()
@@ -1281,13 +1276,13 @@ public class General : MonoBehaviour
     public List<Thing> ListThingShuffledDeterministic(List<Thing> tthings)
     {
         Thing tResultingThing;
-        int rnd;
+        int swapIndex;
         for(int i = 0; i < tthings.Count; i++)
         {
             tResultingThing = tthings[i];
-            rnd = this.rnd.Range(i, tthings.Count);
-            tthings[i] = tthings[rnd];
-            tthings[rnd] = tResultingThing;
+            swapIndex = rnd.Range(i, tthings.Count);
+            tthings[i] = tthings[swapIndex];
+            tthings[swapIndex] = tResultingThing;
         }
         return tthings;
     }
@@ -1441,30 +1436,30 @@ public class General : MonoBehaviour
 
     public int EasierDifficulty()
     {
-        int multiplier = difficultyLevelMultipliers.IndexOf(difficulty);
-        multiplier = Mathf.Clamp(multiplier - 1, 0, difficultyLevelMultipliers.Count - 1);
-        return difficultyLevelMultipliers[multiplier];
+        int levelIndex = difficultyLevelMultipliers.IndexOf(difficulty);
+        levelIndex = Mathf.Clamp(levelIndex - 1, 0, difficultyLevelMultipliers.Count - 1);
+        return difficultyLevelMultipliers[levelIndex];
     }
 
     public int EasierAIDifficulty()
     {
-        int multiplier = aiDifficultyLevelMultipliers.IndexOf(activeAIStrength);
-        multiplier = Mathf.Clamp(multiplier - 1, 0, aiDifficultyLevelMultipliers.Count - 1);
-        return aiDifficultyLevelMultipliers[multiplier];
+        int levelIndex = aiDifficultyLevelMultipliers.IndexOf(activeAIStrength);
+        levelIndex = Mathf.Clamp(levelIndex - 1, 0, aiDifficultyLevelMultipliers.Count - 1);
+        return aiDifficultyLevelMultipliers[levelIndex];
     }
 
     public int HarderDifficulty()
     {
-        int multiplier = difficultyLevelMultipliers.IndexOf(difficulty);
-        multiplier = Mathf.Clamp(multiplier + 1, 0, difficultyLevelMultipliers.Count - 1);
-        return difficultyLevelMultipliers[multiplier];
+        int levelIndex = difficultyLevelMultipliers.IndexOf(difficulty);
+        levelIndex = Mathf.Clamp(levelIndex + 1, 0, difficultyLevelMultipliers.Count - 1);
+        return difficultyLevelMultipliers[levelIndex];
     }
 
     public int HarderAIDifficulty()
     {
-        int multiplier = aiDifficultyLevelMultipliers.IndexOf(activeAIStrength);
-        multiplier = Mathf.Clamp(multiplier + 1, 0, aiDifficultyLevelMultipliers.Count - 1);
-        return aiDifficultyLevelMultipliers[multiplier];
+        int levelIndex = aiDifficultyLevelMultipliers.IndexOf(activeAIStrength);
+        levelIndex = Mathf.Clamp(levelIndex + 1, 0, aiDifficultyLevelMultipliers.Count - 1);
+        return aiDifficultyLevelMultipliers[levelIndex];
     }
 
     public string DifficultyNameFromMultiplier(int m)
@@ -1635,11 +1630,11 @@ public class General : MonoBehaviour
 
     void GetAimMaps()
     {
-        int mapSize = 12;
-        aimMaps = new AimMap[mapSize + 1, mapSize + 1];
-        for(int i = 0; i < mapSize; i++)
+        int aimMapsPerSide = 12;
+        aimMaps = new AimMap[aimMapsPerSide + 1, aimMapsPerSide + 1];
+        for(int i = 0; i < aimMapsPerSide; i++)
         {
-            for(int j = 0; j < mapSize; j++)
+            for(int j = 0; j < aimMapsPerSide; j++)
             {
                 aimMaps[i, j] = new AimMap(i, j);
             }
@@ -2557,7 +2552,7 @@ public class General : MonoBehaviour
             Debug.LogWarning("Apply actionbuttonorder tplayer null");
         }
 
-        int buttonType = Mathf.RoundToInt(o.b);
+        int buttonType = o.b;
         int furtherType = o.i2;
         Thing owningThing = FindPlayerThing(tplayer, o.i1);
 
@@ -2588,14 +2583,14 @@ public class General : MonoBehaviour
                     int createdSouls = 0;
                     for(int i = 0; i < owningThing.circle.things.Count; i++)
                     {
-                        transportingThing = owningThing.circle.things[i];
-                        for(int j = transportingThing.extraLives; j > 0; j--)
+                        Thing livesOwner = owningThing.circle.things[i];
+                        for(int j = livesOwner.extraLives; j > 0; j--)
                         {
                             createdSouls = 1;
-                            transportingThing.LooseExtraLife();
-                            CreateCreateThingRequest(transportingThing.currentPos.x, transportingThing.currentPos.y,
-                                transportingThing.manageContent.thingTypes[67], transportingThing.circle,
-                                transportingThing.player, null, 0, 0, 0, "", 0, null, 0, 0, 0, 0, 0, null, null);
+                            livesOwner.LooseExtraLife();
+                            CreateCreateThingRequest(livesOwner.currentPos.x, livesOwner.currentPos.y,
+                                livesOwner.manageContent.thingTypes[67], livesOwner.circle,
+                                livesOwner.player, null, 0, 0, 0, "", 0, null, 0, 0, 0, 0, 0, null, null);
                         }
                     }
                     if(createdSouls == 1)
@@ -2612,13 +2607,13 @@ public class General : MonoBehaviour
                 }
 
                 List<int> resourcesWithSomethingBackThisMuch = new List<int>();
-                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[0] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
-                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[1] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
-                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[2] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
+                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[ResourceType.WOOD] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
+                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[ResourceType.FOOD] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
+                resourcesWithSomethingBackThisMuch.Add((int)((long)owningThing.hp * owningThing.thingType.prices[ResourceType.GOLD] / owningThing.hpMax * deconstructRefundFactor / 1000 / 10 * 10));
 
-                tplayer.resources[0] += resourcesWithSomethingBackThisMuch[0];
-                tplayer.resources[1] += resourcesWithSomethingBackThisMuch[1];
-                tplayer.resources[2] += resourcesWithSomethingBackThisMuch[2];
+                tplayer.resources[ResourceType.WOOD] += resourcesWithSomethingBackThisMuch[ResourceType.WOOD];
+                tplayer.resources[ResourceType.FOOD] += resourcesWithSomethingBackThisMuch[ResourceType.FOOD];
+                tplayer.resources[ResourceType.GOLD] += resourcesWithSomethingBackThisMuch[ResourceType.GOLD];
 
                 string flyingLabelString = "";
                 for(int i = 0; i < resourcesWithSomethingBackThisMuch.Count; i++)
@@ -2697,8 +2692,7 @@ public class General : MonoBehaviour
 
     public CheckSum CheckSumOfGame()
     {
-        CheckSum cs = new CheckSum();
-        return cs;
+        return new CheckSum();
     }
 
     void DeleteOldCheckSums()
@@ -2751,13 +2745,13 @@ public class General : MonoBehaviour
     public List<Player> ListPlayersShuffledPlayerScript(List<Player> tplayers)
     {
         Player tPlayer;
-        int rnd;
+        int swapIndex;
         for(int i = 0; i < tplayers.Count; i++)
         {
             tPlayer = tplayers[i];
-            rnd = playerScriptRnd.Range(i, tplayers.Count);
-            tplayers[i] = tplayers[rnd];
-            tplayers[rnd] = tPlayer;
+            swapIndex = playerScriptRnd.Range(i, tplayers.Count);
+            tplayers[i] = tplayers[swapIndex];
+            tplayers[swapIndex] = tPlayer;
         }
         return tplayers;
     }
@@ -2926,14 +2920,14 @@ public class General : MonoBehaviour
 
     public void CalculateScore(Player tplayer)
     {
-        int numerator = 0;
+        int total = 0;
         foreach(ThingType ttype in manageContent.thingTypes)
         {
-            numerator += tplayer.thingsOfTypeCreatedEver[ttype.id] * Mathf.Max(ttype.aiValue, ttype.richnessValue) / 10;
-            numerator += tplayer.thingsOfTypeFraggedEver[ttype.id] * Mathf.Max(ttype.aiValue, ttype.richnessValue) / 10;
+            total += tplayer.thingsOfTypeCreatedEver[ttype.id] * Mathf.Max(ttype.aiValue, ttype.richnessValue) / 10;
+            total += tplayer.thingsOfTypeFraggedEver[ttype.id] * Mathf.Max(ttype.aiValue, ttype.richnessValue) / 10;
         }
 
-        score = numerator;
+        score = total;
     }
 
     public void SetScores()
@@ -2964,11 +2958,11 @@ public class General : MonoBehaviour
 
     void GiveAIBonusResources()
     {
-        int stepper = 0;
+        int aiLevel = 0;
 
-        for(stepper = 0; stepper < aiDifficultyLevelMultipliers.Count; stepper++)
+        for(aiLevel = 0; aiLevel < aiDifficultyLevelMultipliers.Count; aiLevel++)
         {
-            if(activeAIStrength == aiDifficultyLevelMultipliers[stepper])
+            if(activeAIStrength == aiDifficultyLevelMultipliers[aiLevel])
             {
                 break;
             }
@@ -2978,9 +2972,9 @@ public class General : MonoBehaviour
         {
             if(tplayer.canDiscover > 0 && tplayer.isHumanPlayer <= 0)
             {
-                tplayer.resources[0] += aiDifficultyBonusResources[stepper];
-                tplayer.resources[1] += aiDifficultyBonusResources[stepper];
-                tplayer.resources[2] += aiDifficultyBonusResources[stepper];
+                tplayer.resources[ResourceType.WOOD] += aiDifficultyBonusResources[aiLevel];
+                tplayer.resources[ResourceType.FOOD] += aiDifficultyBonusResources[aiLevel];
+                tplayer.resources[ResourceType.GOLD] += aiDifficultyBonusResources[aiLevel];
             }
         }
     }

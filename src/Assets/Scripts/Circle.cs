@@ -83,7 +83,7 @@ public class Circle : MonoBehaviour
     public int freezeDurationMultiplier;
     public int freezeEffectMultiplier;
     public int reservationsOffX;
-    public int reservationsOffy;
+    public int reservationsOffY;
 
     public List<Circle> connectedCircles = new List<Circle>();
     public List<int> connectedCircleDirections = new List<int>();
@@ -179,7 +179,7 @@ public class Circle : MonoBehaviour
         reservationsGridSize = Mathf.CeilToInt(2 * (general.circleSizeInNodes / 1000 + 2 * general.halfConnectionLength / 1000));
 
         reservationsOffX = 250;
-        reservationsOffy = 500;
+        reservationsOffY = 500;
         
         for (int i = 0; i < general.players.Count; i++)
         {
@@ -792,7 +792,7 @@ public class Circle : MonoBehaviour
                             count = general.rnd.Range(terrainType.thingTypeCountMin[i], terrainType.thingTypeCountMax[i] + 1);
                             if (thisCircle == general.bossCircle)
                             {
-                                count = Mathf.RoundToInt(terrainType.thingTypeCountMax[i]);
+                                count = terrainType.thingTypeCountMax[i];
                             }
                             for (int j = 0; j < count; j++)
                             {
@@ -925,7 +925,7 @@ public class Circle : MonoBehaviour
             else
             {
                 tthing.MakeBoss();
-                int extraLives = Mathf.Clamp(Mathf.RoundToInt(general.difficulty / 1000) - 1, 0, 5);
+                int extraLives = Mathf.Clamp(general.difficulty / 1000 - 1, 0, 5);
                 tthing.GetExtraLives(extraLives, tthing.currentPos);
             }
         }
@@ -1014,8 +1014,6 @@ public class Circle : MonoBehaviour
 
         if (general.rnd.Range(0, 1001) >= oddsToNotAppear || thisCircle == general.bossCircle)
         {
-            int thingTypeIdTemp = thingTypeId;
-
             int count;
 
             if (thisCircle == general.bossCircle)
@@ -1029,11 +1027,11 @@ public class Circle : MonoBehaviour
 
             for (int i = 0; i < count; i++)
             {
-                if (aiValueBudget >= manageContent.thingTypes[thingTypeIdTemp].aiValue || ignoreAiValueBudget > 0)
+                if (aiValueBudget >= manageContent.thingTypes[thingTypeId].aiValue || ignoreAiValueBudget > 0)
                 {
-                    generateMap.CreateThing(currentPos.x, currentPos.y, manageContent.thingTypes[thingTypeIdTemp], thisCircle, general.players[playerId], w);
-                    aiValueBudget -= manageContent.thingTypes[thingTypeIdTemp].aiValue;
-                    totalCreated += manageContent.thingTypes[thingTypeIdTemp].aiValue;
+                    generateMap.CreateThing(currentPos.x, currentPos.y, manageContent.thingTypes[thingTypeId], thisCircle, general.players[playerId], w);
+                    aiValueBudget -= manageContent.thingTypes[thingTypeId].aiValue;
+                    totalCreated += manageContent.thingTypes[thingTypeId].aiValue;
                 }
             }
         }
@@ -1066,9 +1064,9 @@ public class Circle : MonoBehaviour
                 int r = general.rnd.Range(0, thingsWithXpPotential.Count);
                 Thing thingToGetXp = thingsWithXpPotential[r];
 
-                int amount = thingToGetXp.GainXp(100000);
+                int leveledUp = thingToGetXp.GainXp(100000);
 
-                if (amount == 1)
+                if (leveledUp == 1)
                 {
                     thingsWithXpPotential.RemoveAt(r);
                 }
@@ -1723,14 +1721,14 @@ public class Circle : MonoBehaviour
         reservationsValidNodes.Clear();
 
         reservationsOffX = 250;
-        reservationsOffy = 0;
+        reservationsOffY = 0;
 
         for (int x = 0; x < reservationsGridSize; x++)
         {
             for (int y = 0; y < reservationsGridSize; y++)
             {
                 if (PointIsInCircle(lowerLeftCornerPos.x + reservationsOffX + 500 * x
-                    , lowerLeftCornerPos.y + reservationsOffy + 500 * y
+                    , lowerLeftCornerPos.y + reservationsOffY + 500 * y
                     , 600
                     , 1)
                     <= 0)

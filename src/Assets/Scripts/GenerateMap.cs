@@ -85,7 +85,7 @@ public class GenerateMap : MonoBehaviour {
         playerStartOptions.Add (general.circlesGrid [general.mapSize - 1 - playerstartcircleindex, playerstartcircleindex]);
         playerStartOptions.Add (general.circlesGrid [playerstartcircleindex, general.mapSize - 1 - playerstartcircleindex]);
         playerStartOptions.Add (general.circlesGrid [general.mapSize - 1 - playerstartcircleindex, general.mapSize - 1 - playerstartcircleindex]);
-        int randomPlayStartindex = Mathf.RoundToInt (Mathf.Floor (general.rnd.Range (0, 4)));
+        int randomPlayStartindex = general.rnd.Range (0, 4);
         playerStartCircle = playerStartOptions [randomPlayStartindex];
         if (playerStartCircle == null) {
             Debug.LogError ("Generatemap: Playerstartcircle null!");
@@ -217,7 +217,7 @@ public class GenerateMap : MonoBehaviour {
         }
         foreach (ThingPack st in p.race.startThings) {
             int rInt = general.rnd.Range (st.countMin, st.countMax + 1);
-            for (int iiii = 0; iiii < rInt; iiii++) {
+            for (int i = 0; i < rInt; i++) {
 
                 CreateThing (c.currentPos.x, c.currentPos.y, st.thingType, c, p, null,0,0);
             }
@@ -435,7 +435,7 @@ public class GenerateMap : MonoBehaviour {
             createdThing.MakeBoss ();
         }
         if (crt.usedUpResources != 0) {
-            createdThing.resourceAmountTotal = Mathf.RoundToInt(Mathf.Max (1, createdThing.resourceAmountTotal - (crt.usedUpResources)));
+            createdThing.resourceAmountTotal = Mathf.Max (1, createdThing.resourceAmountTotal - crt.usedUpResources);
         }
         if (crt.gainExtraLives > 0) {
             createdThing.GetExtraLives (crt.gainExtraLives, createdThing.currentPos);
@@ -487,7 +487,7 @@ public class GenerateMap : MonoBehaviour {
     }
     public SplashEffect CreateSplashEffect (float xx, float yy, ThingType tthingType) {
 
-        Vector3 tpos = new Vector3 ((float)xx / 1000, yy / 1000 * general.angleY / 1000, 0);
+        Vector3 tpos = new Vector3 (xx / 1000, yy / 1000 * general.angleY / 1000, 0);
         GameObject tgo = Instantiate (prefSplashEffect, tpos, Quaternion.identity);
         tgo.transform.SetParent (thingsGroup.transform);
         SplashEffect sp = tgo.GetComponent<SplashEffect> ();
@@ -557,8 +557,7 @@ public class GenerateMap : MonoBehaviour {
         if (prefParticles != null) {
             GameObject tgo = Instantiate (prefParticles, tpos, Quaternion.identity);
             tgo.transform.SetParent (thingsGroup.transform);
-            ParticlesInWorld particle = tgo.GetComponent<ParticlesInWorld> ();
-            return particle;
+            return tgo.GetComponent<ParticlesInWorld> ();
         } 
         return null;
     }
@@ -624,7 +623,7 @@ public class GenerateMap : MonoBehaviour {
 
     public void CreateConnections () {
         List<Circle> closeCircles = new List<Circle> ();
-        int temp;
+        int closeCircleIndex;
         int connectionsForCircle;
         foreach (Circle c in general.circles) {
             closeCircles.Clear ();
@@ -653,10 +652,10 @@ public class GenerateMap : MonoBehaviour {
                 if (connectionsForCircle > 0 && general.rnd.Range(0,2 * connectionsForCircle)>=3 && general.IsAPlayersStartCircle(c) ==0) {
                     break;
                 }
-                temp = general.rnd.Range (0, closeCircles.Count);
-                if (ValidForNewConnection (c, closeCircles [temp]) == 1) {
-                    CreateConnection (c, closeCircles [temp], null, null);
-                    closeCircles.RemoveAt (temp);
+                closeCircleIndex = general.rnd.Range (0, closeCircles.Count);
+                if (ValidForNewConnection (c, closeCircles [closeCircleIndex]) == 1) {
+                    CreateConnection (c, closeCircles [closeCircleIndex], null, null);
+                    closeCircles.RemoveAt (closeCircleIndex);
                     connectionsForCircle++;
                 }
             }
