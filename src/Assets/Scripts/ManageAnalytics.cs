@@ -65,9 +65,9 @@ public class ManageAnalytics : MonoBehaviour {
 		int lastAiNumber = general.activePlayersNr - 1;
 		float lastAiDifficulty = general.activeAIStrength;
 		string version = general.buildNumber;
-		int endWood = general.locallyControlledPlayer.resources[0];
-		int endFood = general.locallyControlledPlayer.resources[1];
-		int endGold = general.locallyControlledPlayer.resources[2];
+		int endWood = general.locallyControlledPlayer.resources[ResourceType.WOOD];
+		int endFood = general.locallyControlledPlayer.resources[ResourceType.FOOD];
+		int endGold = general.locallyControlledPlayer.resources[ResourceType.GOLD];
 		IDictionary<string,object> parameters = new Dictionary<string,object> ();
 		parameters.Add ("user id", deviceId);
 		parameters.Add ("difficulty", difficulty);
@@ -89,9 +89,9 @@ public class ManageAnalytics : MonoBehaviour {
 		int lastAiNumber = general.activePlayersNr - 1;
 		float lastAiDifficulty = general.activeAIStrength;
 		string version = general.buildNumber;
-		int endWood = general.locallyControlledPlayer.resources[0];
-		int endFood = general.locallyControlledPlayer.resources[1];
-		int endGold = general.locallyControlledPlayer.resources[2];
+		int endWood = general.locallyControlledPlayer.resources[ResourceType.WOOD];
+		int endFood = general.locallyControlledPlayer.resources[ResourceType.FOOD];
+		int endGold = general.locallyControlledPlayer.resources[ResourceType.GOLD];
 		IDictionary<string,object> parameters = new Dictionary<string,object> ();
 		parameters.Add ("user id", deviceId);
 		parameters.Add ("difficulty", difficulty);
@@ -113,9 +113,9 @@ public class ManageAnalytics : MonoBehaviour {
 		int lastAiNumber = general.activePlayersNr - 1;
 		float lastAiDifficulty = general.activeAIStrength;
 		string version = general.buildNumber;
-		int endWood = general.locallyControlledPlayer.resources[0];
-		int endFood = general.locallyControlledPlayer.resources[1];
-		int endGold = general.locallyControlledPlayer.resources[2];
+		int endWood = general.locallyControlledPlayer.resources[ResourceType.WOOD];
+		int endFood = general.locallyControlledPlayer.resources[ResourceType.FOOD];
+		int endGold = general.locallyControlledPlayer.resources[ResourceType.GOLD];
 		IDictionary<string,object> parameters = new Dictionary<string,object> ();
 		parameters.Add ("user id", deviceId);
 		parameters.Add ("difficulty", difficulty);

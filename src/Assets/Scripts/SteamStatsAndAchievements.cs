@@ -177,15 +177,15 @@ public class SteamStatsAndAchievements : MonoBehaviour {
 					}
 					break;
 				case Achievement.INDUSTRIALIST:{
-						if(pPlayer.resources[0] >= 10000){ UnlockAchievement(ach); }
+						if(pPlayer.resources[ResourceType.WOOD] >= 10000){ UnlockAchievement(ach); }
 					}
 					break;
 				case Achievement.TASTE_COLLECTOR:{
-						if(pPlayer.resources[1] >= 10000){ UnlockAchievement(ach); }
+						if(pPlayer.resources[ResourceType.FOOD] >= 10000){ UnlockAchievement(ach); }
 					}
 					break;
 				case Achievement.GOLD_MINER:{
-						if(pPlayer.resources[2] >= 10000){ UnlockAchievement(ach); }
+						if(pPlayer.resources[ResourceType.GOLD] >= 10000){ UnlockAchievement(ach); }
 					}
 					break;
 				case Achievement.RAINBOW_GUARD:{
@@ -206,7 +206,7 @@ public class SteamStatsAndAchievements : MonoBehaviour {
 					}
 					break;
 				case Achievement.WORKER_ARMY:{
-						if(pPlayer.thingsOfType[0] >= 100){ UnlockAchievement(ach); }
+						if(pPlayer.thingsOfType[ConstantsAndTools.WORKER] >= 100){ UnlockAchievement(ach); }
 					}
 					break;
 				case Achievement.PUMPKIN_PATIENCE:{
@@ -316,15 +316,15 @@ public class SteamStatsAndAchievements : MonoBehaviour {
 					}
 					break;
 				case Achievement.GOLD_COLLECTOR:{ 
-						if(pPlayer.resources[2] >= 20000){ UnlockAchievement(ach); }
+						if(pPlayer.resources[ResourceType.GOLD] >= 20000){ UnlockAchievement(ach); }
 					}
 					break;
 				case Achievement.GOLD_PILER:{ 
-						if(pPlayer.resources[2] >= 50000){ UnlockAchievement(ach); }
+						if(pPlayer.resources[ResourceType.GOLD] >= 50000){ UnlockAchievement(ach); }
 					}
 					break;
 				case Achievement.GOLD_HOARDER:{
-						if(pPlayer.resources[2] >= 200000){ UnlockAchievement(ach); }
+						if(pPlayer.resources[ResourceType.GOLD] >= 200000){ UnlockAchievement(ach); }
 					}
 					break;
 				default:
