@@ -11,7 +11,7 @@ public class ThingData {
 	public int id;				//Index of this thing in general.allThings
 	public int x;
 	public int y;
-	public int thingTypeId;		//Index of thingType in general.thingTypes
+	public int thingTypeId;		//Index of thingType in manageContent.thingTypes
 	public int vspeed;
 	public int hspeed;
 	public int targetThingId;	//Index of targetThing in general.allThings
@@ -22,7 +22,7 @@ public class ThingData {
 	public float targetVisualScale;
 	public int hp;
 	public int circleId;
-	public int carringResourceTypeId;//Index of thingType in general.thingTypes
+	public int carringResourceTypeId;//Index of the carried resourceType in manageContent.resourceTypes, -1 when none
 	public int carringResourceAmount;
 	public int resourceAmountTotal;
 	public int playerId;
