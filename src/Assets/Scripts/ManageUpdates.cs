@@ -36,12 +36,12 @@ public class ManageUpdates : MonoBehaviour
         Debug.Log("Checking update");
         WWW www = new WWW(url);
         yield return www;
-        string startapistr = www.text;
-        startapistr = startapistr.Replace(" ", string.Empty);
-        Debug.Log("www: " + startapistr);
-        int sepIndex = startapistr.IndexOf(";");
-        newVersion = startapistr.Substring(0, sepIndex);
-        mandatoryStr = startapistr.Substring(sepIndex + 1, startapistr.Length - (sepIndex + 1)).ToLower();
+        string versionInfo = www.text;
+        versionInfo = versionInfo.Replace(" ", string.Empty);
+        Debug.Log("www: " + versionInfo);
+        int sepIndex = versionInfo.IndexOf(";");
+        newVersion = versionInfo.Substring(0, sepIndex);
+        mandatoryStr = versionInfo.Substring(sepIndex + 1, versionInfo.Length - (sepIndex + 1)).ToLower();
         Debug.Log("Mandatory: x" + mandatoryStr + "x");
         Debug.Log("New version: x" + newVersion + "x");
         if (general.buildNumber == newVersion)
