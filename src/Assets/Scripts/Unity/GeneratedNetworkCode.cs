@@ -52,7 +52,7 @@ namespace Unity
             ushort num2 = 0;
             while (num2 < value.Length)
             {
-                writer.WritePackedUInt32((uint)value[(int)num2]);
+                writer.WritePackedUInt32((uint)value[num2]);
                 num2 = (ushort)(num2 + 1);
             }
         }
@@ -76,7 +76,7 @@ namespace Unity
             ushort num2 = 0;
             while (num2 < value.Length)
             {
-                _WriteCheckSum_None(writer, value[(int)num2]);
+                _WriteCheckSum_None(writer, value[num2]);
                 num2 = (ushort)(num2 + 1);
             }
         }
@@ -93,7 +93,7 @@ namespace Unity
             ushort num2 = 0;
             while (num2 < value.Length)
             {
-                writer.WritePackedUInt32((uint)value[(int)num2]);
+                writer.WritePackedUInt32((uint)value[num2]);
                 num2 = (ushort)(num2 + 1);
             }
         }
@@ -110,7 +110,7 @@ namespace Unity
             ushort num2 = 0;
             while (num2 < value.Length)
             {
-                _WriteCheckSum_None(writer, value[(int)num2]);
+                _WriteCheckSum_None(writer, value[num2]);
                 num2 = (ushort)(num2 + 1);
             }
         }
