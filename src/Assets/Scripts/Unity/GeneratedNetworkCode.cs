@@ -47,13 +47,13 @@ namespace Unity
                 writer.Write((ushort)0);
                 return;
             }
-            ushort num = (ushort)value.Length;
-            writer.Write(num);
-            ushort num2 = 0;
-            while (num2 < value.Length)
+            ushort count = (ushort)value.Length;
+            writer.Write(count);
+            ushort i = 0;
+            while (i < value.Length)
             {
-                writer.WritePackedUInt32((uint)value[num2]);
-                num2 = (ushort)(num2 + 1);
+                writer.WritePackedUInt32((uint)value[i]);
+                i = (ushort)(i + 1);
             }
         }
         
@@ -71,13 +71,13 @@ namespace Unity
                 writer.Write((ushort)0);
                 return;
             }
-            ushort num = (ushort)value.Length;
-            writer.Write(num);
-            ushort num2 = 0;
-            while (num2 < value.Length)
+            ushort count = (ushort)value.Length;
+            writer.Write(count);
+            ushort i = 0;
+            while (i < value.Length)
             {
-                _WriteCheckSum_None(writer, value[num2]);
-                num2 = (ushort)(num2 + 1);
+                _WriteCheckSum_None(writer, value[i]);
+                i = (ushort)(i + 1);
             }
         }
         
@@ -88,13 +88,13 @@ namespace Unity
                 writer.Write((ushort)0);
                 return;
             }
-            ushort num = (ushort)value.Length;
-            writer.Write(num);
-            ushort num2 = 0;
-            while (num2 < value.Length)
+            ushort count = (ushort)value.Length;
+            writer.Write(count);
+            ushort i = 0;
+            while (i < value.Length)
             {
-                writer.WritePackedUInt32((uint)value[num2]);
-                num2 = (ushort)(num2 + 1);
+                writer.WritePackedUInt32((uint)value[i]);
+                i = (ushort)(i + 1);
             }
         }
         
@@ -105,13 +105,13 @@ namespace Unity
                 writer.Write((ushort)0);
                 return;
             }
-            ushort num = (ushort)value.Length;
-            writer.Write(num);
-            ushort num2 = 0;
-            while (num2 < value.Length)
+            ushort count = (ushort)value.Length;
+            writer.Write(count);
+            ushort i = 0;
+            while (i < value.Length)
             {
-                _WriteCheckSum_None(writer, value[num2]);
-                num2 = (ushort)(num2 + 1);
+                _WriteCheckSum_None(writer, value[i]);
+                i = (ushort)(i + 1);
             }
         }
         
