@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cursor = ConstantsAndTools;
 
 public class CameraMoves : MonoBehaviour {
 
@@ -182,7 +181,7 @@ public class CameraMoves : MonoBehaviour {
                 {
                     addedPos_X = -camDist * mul;
                     edgeScrolled = 1;
-                    if (manageCursors.cursorType == Cursor.EDGE_SCROLL_DEFAULT)
+                    if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {
                         manageCursors.SetCursorScrollLeft();
                     }
@@ -191,7 +190,7 @@ public class CameraMoves : MonoBehaviour {
                 {
                     addedPos_X = camDist * mul;
                     edgeScrolled = 1;
-                    if (manageCursors.cursorType == Cursor.EDGE_SCROLL_DEFAULT)
+                    if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {
                         manageCursors.SetCursorScrollRight();
                     }
@@ -200,7 +199,7 @@ public class CameraMoves : MonoBehaviour {
                 {
                     addedPos_Y = -camDist * mul;
                     edgeScrolled = 1;
-                    if (manageCursors.cursorType == Cursor.EDGE_SCROLL_DEFAULT)
+                    if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {
                         manageCursors.SetCursorScrollUp();
                     }
@@ -209,7 +208,7 @@ public class CameraMoves : MonoBehaviour {
                 {
                     addedPos_Y = camDist * mul;
                     edgeScrolled = 1;
-                    if (manageCursors.cursorType == Cursor.EDGE_SCROLL_DEFAULT)
+                    if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {
                         manageCursors.SetCursorScrollDown();
                     }
