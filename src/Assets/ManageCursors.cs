@@ -59,7 +59,7 @@ public class ManageCursors : MonoBehaviour
     private void SetCursorWithSize(int index, float offSetX = 0f, float offSetY = 0f)
     {
         cursorType = index;
-        Vector2 cursor = new Vector2(offSetX, offSetY);
-        Cursor.SetCursor(cursorsS[index], cursor, CursorMode.Auto);
+        Vector2 hotspot = new Vector2(offSetX, offSetY);
+        Cursor.SetCursor(cursorsS[index], hotspot, CursorMode.Auto);
     }
 }

@@ -242,11 +242,11 @@ public class ManageSound : MonoBehaviour
             volume = volume * general.soundSetting / 1000f;
         }
         Vector3 pos = new Vector3(0,0,0);
-        GameObject wAS = Instantiate(prefScreenAudioSource, pos, Quaternion.identity);
-        wAS.transform.SetParent(screenAudioSources.transform);
-        ScreenAudioSource wASS = wAS.GetComponent<ScreenAudioSource>();
-        wASS.PlaySound(sound, volume, loop);
-        return wASS;
+        GameObject screenAudioObject = Instantiate(prefScreenAudioSource, pos, Quaternion.identity);
+        screenAudioObject.transform.SetParent(screenAudioSources.transform);
+        ScreenAudioSource screenAudioSource = screenAudioObject.GetComponent<ScreenAudioSource>();
+        screenAudioSource.PlaySound(sound, volume, loop);
+        return screenAudioSource;
     }
 
     public ScreenAudioSource PlaySoundOnScreenRandom(List<Sound> soundList, int loop = 0, float volumeOverWrite = -1, int isMusic = 0)
@@ -269,10 +269,10 @@ public class ManageSound : MonoBehaviour
 
     public void DestroyAllAudioSources()
     {
-        List<GameObject> savableGameObjects = new List<GameObject>(GameObject.FindGameObjectsWithTag("AudioSourceGameObject"));
-        for (int i = 0; i < savableGameObjects.Count; i++)
+        List<GameObject> audioSourceObjects = new List<GameObject>(GameObject.FindGameObjectsWithTag("AudioSourceGameObject"));
+        for (int i = 0; i < audioSourceObjects.Count; i++)
         {
-            Destroy(savableGameObjects[i]);
+            Destroy(audioSourceObjects[i]);
         }
     }
 

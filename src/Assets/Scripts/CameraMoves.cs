@@ -229,14 +229,14 @@ public class CameraMoves : MonoBehaviour {
 
         float unitsInViewRange = centreX;
 
-        Vector3 temp1  = camTrans.position;
-        temp1.x = Mathf.Clamp(temp1.x, centre.x - unitsInViewRange
+        Vector3 cameraPosition  = camTrans.position;
+        cameraPosition.x = Mathf.Clamp(cameraPosition.x, centre.x - unitsInViewRange
             , centre.x + unitsInViewRange);
 
-        temp1.y = Mathf.Clamp(temp1.y, centre.y - unitsInViewRange
+        cameraPosition.y = Mathf.Clamp(cameraPosition.y, centre.y - unitsInViewRange
             , centre.y + unitsInViewRange);
 
-        camTrans.position = temp1;
+        camTrans.position = cameraPosition;
 
         mousePos = Input.mousePosition;
 

@@ -572,8 +572,8 @@ public class MainMenuButtons : MonoBehaviour
         }
 
         general.saving.GetListOfSaveGames();
-        int i = general.saving.saveFileInfos.GetLength(0);
-        for (int s = 0; s < i; s++)
+        int saveFileCount = general.saving.saveFileInfos.GetLength(0);
+        for (int s = 0; s < saveFileCount; s++)
         {
             GameObject newButtonObject = Instantiate(manageUI.loadThisGamePrefab, Vector2.zero, Quaternion.identity);
             newButtonObject.transform.SetParent(manageUI.loadGameContent.transform);
@@ -592,7 +592,7 @@ public class MainMenuButtons : MonoBehaviour
             }
         }
         RectTransform rtransform = manageUI.loadGameContent.GetComponent<RectTransform>();
-        rtransform.sizeDelta = new Vector2(0, i * 45);
+        rtransform.sizeDelta = new Vector2(0, saveFileCount * 45);
     }
 
     
@@ -634,8 +634,8 @@ public class MainMenuButtons : MonoBehaviour
         }
 
         general.saving.GetListOfSaveGames();
-        int i = general.saving.saveFileInfos.GetLength(0);
-        for (int s = 0; s < i; s++)
+        int saveFileCount = general.saving.saveFileInfos.GetLength(0);
+        for (int s = 0; s < saveFileCount; s++)
         {
             GameObject newButtonObject = Instantiate(manageUI.saveToThisFilePrefab, Vector2.zero, Quaternion.identity);
             newButtonObject.transform.SetParent(manageUI.saveGameContent.transform);
@@ -654,7 +654,7 @@ public class MainMenuButtons : MonoBehaviour
             }
         }
         RectTransform rtransform = manageUI.saveGameContent.GetComponent<RectTransform>();
-        rtransform.sizeDelta = new Vector2(0, i * 45);
+        rtransform.sizeDelta = new Vector2(0, saveFileCount * 45);
 
         //Set a default save file name    
         string fname = string.Empty;

@@ -209,7 +209,7 @@ public class ManageUI : MonoBehaviour {
     public GameObject unlockedMenu;
     private GameObject unlockedItemsContent;
     public GameObject unlockedItemPrefab;
-    private Scrollbar UnLockedItemsScrollbar;
+    private Scrollbar unlockedItemsScrollbar;
     public GameObject resourcesGroup;
     public GameObject workersGroup;
     public GameObject woodGroup;
@@ -368,7 +368,7 @@ public class ManageUI : MonoBehaviour {
         localizationOptionsContent = GameObject.Find("LocalizationOptionsContent");
         unlockedMenu = GameObject.Find("UnlockedMenu");
         unlockedItemsContent = GameObject.Find("UnLockedItemsContent");
-        UnLockedItemsScrollbar = GameObject.Find("UnLockedItemsScrollbar").GetComponent<Scrollbar>();
+        unlockedItemsScrollbar = GameObject.Find("UnLockedItemsScrollbar").GetComponent<Scrollbar>();
         mainCanvas = GameObject.Find("MainCanvas");
         canvasScaler = mainCanvas.GetComponent<CanvasScaler>();
         introMenu = GameObject.Find("IntroMenu");
@@ -2468,41 +2468,41 @@ public class ManageUI : MonoBehaviour {
     }
     public List<int> GetPricesForActionButton(int type, Thing owningThing, int furtherType = 0)
     {
-        List<int> tre = new List<int>();
+        List<int> prices = new List<int>();
         for (int i = 0; i < manageContent.resourceTypes.Count; i++)
         {
-            tre.Add(ConstantsAndTools.NO);
+            prices.Add(ConstantsAndTools.NO);
         }
         switch (type)
         {
             case ConstantsAndTools.INGAMEACTIONS_DROPEXTRALIVES:
-                tre[1] = ConstantsAndTools.COST_OF_RESPAWN;
+                prices[1] = ConstantsAndTools.COST_OF_RESPAWN;
                 break;
             case ConstantsAndTools.INGAMEACTIONS_REPAIR:
-                tre = CalculateRepairPrice(owningThing);
+                prices = CalculateRepairPrice(owningThing);
                 break;
             case ConstantsAndTools.INGAMEACTIONS_UPGRADE:
-                tre[0] = ConstantsAndTools.COST_OF_UPGRADE;
+                prices[0] = ConstantsAndTools.COST_OF_UPGRADE;
                 break;
             case ConstantsAndTools.INGAMEACTIONS_RESEARCHTECH:
-                tre[0] = manageContent.techTypes[furtherType].prices[0];
-                tre[1] = manageContent.techTypes[furtherType].prices[1];
-                tre[2] = manageContent.techTypes[furtherType].prices[2];
+                prices[0] = manageContent.techTypes[furtherType].prices[0];
+                prices[1] = manageContent.techTypes[furtherType].prices[1];
+                prices[2] = manageContent.techTypes[furtherType].prices[2];
                 break;
         }
-        return tre;
+        return prices;
     }
 
     private List<int> CalculateRepairPrice(Thing owningThing)
     {
         int toAdd;
-        List<int> tre = new List<int>();
+        List<int> prices = new List<int>();
         for (int i = 0; i < manageContent.resourceTypes.Count; i++)
         {
             toAdd = Mathf.RoundToInt(Mathf.Ceil(ConstantsAndTools.REPAIRCOSTRATIO * owningThing.thingType.prices[i]*(owningThing.hpMax-owningThing.hp)/owningThing.hpMax));
-            tre.Add(toAdd);
+            prices.Add(toAdd);
         }
-        return tre;
+        return prices;
     }
 
     public void ShowUpdateMenu(int mandatory)
@@ -2746,17 +2746,17 @@ public class ManageUI : MonoBehaviour {
         {
             Destroy(child.gameObject);
         }
-        int howMuchLocalization = general.recentlyUnlockedItems.Count;
-        for (int i = 0; i < howMuchLocalization; i++) { 
-            GameObject newLocalizationOption = Instantiate(unlockedItemPrefab, Vector2.zero, Quaternion.identity);
-            newLocalizationOption.transform.SetParent(unlockedItemsContent.transform);
-            MainMenuButtons thingButton = newLocalizationOption.GetComponent<MainMenuButtons>();
-            thingButton.UpdateWithUnlockedItemData(general.recentlyUnlockedItems[i]);
+        int unlockedItemsCount = general.recentlyUnlockedItems.Count;
+        for (int i = 0; i < unlockedItemsCount; i++) { 
+            GameObject unlockedItemObject = Instantiate(unlockedItemPrefab, Vector2.zero, Quaternion.identity);
+            unlockedItemObject.transform.SetParent(unlockedItemsContent.transform);
+            MainMenuButtons unlockedItemButton = unlockedItemObject.GetComponent<MainMenuButtons>();
+            unlockedItemButton.UpdateWithUnlockedItemData(general.recentlyUnlockedItems[i]);
         }
         general.recentlyUnlockedItems.Clear();
 
         RectTransform content = unlockedItemsContent.GetComponent<RectTransform>();
-        content.sizeDelta = new Vector2(0, howMuchLocalization * 182);
+        content.sizeDelta = new Vector2(0, unlockedItemsCount * 182);
         unlockedItemsContent.transform.parent.gameObject.SetActive(false);
         unlockedItemsContent.transform.parent.gameObject.SetActive(true);
     }

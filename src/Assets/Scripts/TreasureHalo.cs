@@ -9,8 +9,8 @@ public class TreasureHalo : MonoBehaviour {
 	[HideInInspector] public General general;
 	[HideInInspector] public ManageUI manageUI;
 	[HideInInspector] public Treasury treasury;
-	public float s;
-	public float targetS;
+	public float scale;
+	public float targetScale;
 
 	void Awake () {
 		manager = GameObject.Find ("Manager");
@@ -22,13 +22,13 @@ public class TreasureHalo : MonoBehaviour {
 	void Update () {
 		if (treasury != null) {
 			if (treasury.treasurePiecesCloseToGround.Count > 10) {
-				targetS = Mathf.Clamp (treasury.treasurePiecesCloseToGround.Count / 70.0f, 0.000001f, 3);
-				s += (targetS - s) / 10;
+				targetScale = Mathf.Clamp (treasury.treasurePiecesCloseToGround.Count / 70.0f, 0.000001f, 3);
+				scale += (targetScale - scale) / 10;
 			} else {
-				targetS = 0.0001f;
-				s = targetS;
+				targetScale = 0.0001f;
+				scale = targetScale;
 			}
-			transform.localScale = new Vector3 (s, s, 1);
+			transform.localScale = new Vector3 (scale, scale, 1);
 		} else {
 			treasury = general.treasury;
 		}
