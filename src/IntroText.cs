@@ -18,8 +18,8 @@ public class IntroText : MonoBehaviour
 		general = manager.GetComponent<General>();
         panel = transform.Find("Panel").gameObject;
         
-		title = (Text)panel.transform.Find("Title").GetComponent<Text>();
-		text = (Text)panel.transform.Find("Text").GetComponent<Text>();
+		title = panel.transform.Find("Title").GetComponent<Text>();
+		text = panel.transform.Find("Text").GetComponent<Text>();
 	}
 	
 	public void Click()

@@ -179,7 +179,7 @@ public class StatsRow : MonoBehaviour {
 				if (thing.sleepingInitially == 1)
 					desc = "<color=#ff6c6c>, " + dictionary["stats_sleeping_until_awaken"] + "</color>";
 				else
-					desc = "<color=#ff6c6c>, " + dictionary["stats_sleeping_for"] + " " + Mathf.CeilToInt((float)Mathf.FloorToInt(((thing.sleepingUntil - general.levelDuration)) / 1000)) + " " + dictionary["stats_second_time_unit"] + "</color>";
+					desc = "<color=#ff6c6c>, " + dictionary["stats_sleeping_for"] + " " + Mathf.CeilToInt(Mathf.FloorToInt((thing.sleepingUntil - general.levelDuration) / 1000)) + " " + dictionary["stats_second_time_unit"] + "</color>";
 			}
 			break;
 		case 113:

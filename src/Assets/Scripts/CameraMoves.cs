@@ -271,16 +271,14 @@ public class CameraMoves : MonoBehaviour {
 
     public float DistanceFromV2Point(V2Int v2)
     {
-        float d = Vector2.Distance(new Vector2((float)v2.x / 1000, (float)v2.y / 1000)
+        return Vector2.Distance(new Vector2((float)v2.x / 1000, (float)v2.y / 1000)
             , new Vector2(camTrans.position.x, camTrans.position.y));
-
-        return d;
     }
 
     public void ToV2Int(V2Int pos)
     {
         Vector3 toV3 = new Vector3((float)pos.x / 1000, (float)pos.y / 1000 *
-            (float)general.angleY / 1000, 0);
+            general.angleY / 1000, 0);
 
 		camTrans.Translate (new Vector3 (toV3.x, toV3.y, transform.position.z) 
 			- transform.position);

@@ -1582,7 +1582,6 @@ public class MainMenuButtons : MonoBehaviour
     {
         unlockedItemData = u;
         disabled = 1;
-        int hasIcon = -1;
         Dictionary<string, string> d = general.localizationManager.dictionary;
         if (u.mapsizeId > -1)
         {

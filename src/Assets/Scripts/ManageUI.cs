@@ -787,7 +787,6 @@ public class ManageUI : MonoBehaviour {
                         aiScore += t.thingType.aiValue;
                     }
                 }
-                aiScore = Mathf.RoundToInt(aiScore);
                 infoPanelLeftText.text = dict["other_selected"] + ": " + selectedThings.Count + "  |  " + dict["other_strength_rating"] + ": " + aiScore;
                 infoPanelLeftTextShadow.text = infoPanelLeftText.text;
             } else {
@@ -2558,14 +2557,14 @@ public class ManageUI : MonoBehaviour {
         }
         circlesText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, general.locallyControlledPlayer.circles.Count);
         circlesTextShadow.text = circlesText.text;
-        woodText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt((float)general.locallyControlledPlayer.resources[ConstantsAndTools.WOOD]));
+        woodText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt(general.locallyControlledPlayer.resources[ConstantsAndTools.WOOD]));
         woodTextShadow.text = woodText.text;
-        foodText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt((float)general.locallyControlledPlayer.resources[ConstantsAndTools.FOOD]));
+        foodText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt(general.locallyControlledPlayer.resources[ConstantsAndTools.FOOD]));
         foodTextShadow.text = foodText.text;
         if (general.locallyControlledPlayer.resourcesHarvestedEver[ConstantsAndTools.GOLD] > 0 || general.locallyControlledPlayer.resources[ConstantsAndTools.GOLD] > 0)
         {
             goldGroup.SetActive(true);
-            goldText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt((float)general.locallyControlledPlayer.resources[ConstantsAndTools.GOLD]));
+            goldText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt(general.locallyControlledPlayer.resources[ConstantsAndTools.GOLD]));
             goldTextShadow.text = goldText.text;
         }
         else

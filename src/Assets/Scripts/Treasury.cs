@@ -150,7 +150,7 @@ public class Treasury : MonoBehaviour
                                 {
                                     TreasureType newTreasurType = treasureTypes[3];
                                     newTreasurType = GetTreasureTypeOfDifficultyLevel(v);
-                                    TreasurePiece newItem = CreateTreasurePiece(newTreasurType, -1, -1);
+                                    CreateTreasurePiece(newTreasurType, -1, -1);
                                     spawnedVictoryCounts[v]++;
                                 }
                             }
@@ -174,7 +174,7 @@ public class Treasury : MonoBehaviour
                                             break;
                                         }
                                     }
-                                    TreasurePiece newItem = CreateTreasurePiece(newTreasurType, -1, -1);
+                                    CreateTreasurePiece(newTreasurType, -1, -1);
                                     spawnedAiVictoryCounts[v]++;
                                 }
                             }
@@ -196,7 +196,7 @@ public class Treasury : MonoBehaviour
 
         //1.0 gives 100 copper coins, rest of the content only spawns after copper coins are all spawned
         //In the beginning, caps are small, and then are grown with equation. At some point it caps to a100 pieces
-        treasureCap = Mathf.Clamp((float)minCap + Mathf.Pow((float)general.totalScoreEver, 0.5f), (float)minCap, (float)treasureHardCap) * 100;
+        treasureCap = Mathf.Clamp(minCap + Mathf.Pow(general.totalScoreEver, 0.5f), minCap, treasureHardCap) * 100;
     }
 
     TreasurePiece CreateTreasurePiece(TreasureType treasureType, float x=-1, float y=-1)
@@ -211,7 +211,7 @@ public class Treasury : MonoBehaviour
             pos = new Vector3(x, y, treasureCreationArea.transform.position.z);
         }
 
-        var newTreasurePieceObject = GameObject.Instantiate(treasurePiecePrefab, pos, Quaternion.identity) as GameObject;
+        var newTreasurePieceObject = GameObject.Instantiate(treasurePiecePrefab, pos, Quaternion.identity);
         TreasurePiece newTreasurePiece = newTreasurePieceObject.GetComponent<TreasurePiece>();
         newTreasurePieceObject.transform.SetParent(treasureContainer.transform);
         treasurePieces.Add(newTreasurePiece);
@@ -565,7 +565,6 @@ public class TreasureType
         this.name = name;
         this.technicalName = technicalName;
         this.value = value;
-        this.rarity = rarity;
         this.rarity = rarity;
         this.description = description;
         minScale = 0.75f;
