@@ -74,7 +74,7 @@ public class InGameActionButton : MonoBehaviour
 				toolTip = d["other_back_to_basic_buttons"];
 				break;
 				
-			case 1:
+			case ConstantsAndTools.INGAMEACTIONS_LOADORUNLOADORANYEVENTS:
 				image.sprite = manageUI.unloadSprite;
 				toolTip = d["other_drop_carried_thing"];
 				break;
@@ -84,28 +84,28 @@ public class InGameActionButton : MonoBehaviour
 				toolTip = d["other_select_carried_thing"];
 				break;
 				
-			case 3:
+			case ConstantsAndTools.INGAMEACTIONS_DROPEXTRALIVES:
 				image.sprite = manageUI.unloadSprite;
 				toolTip = d["other_drop_extra_lives"];
 				toolTip += "\n" + manageContent.PricesString(prices);
 				break;
 				
-			case 4:
+			case ConstantsAndTools.INGAMEACTIONS_DECONSTRUCT:
 				image.sprite = manageUI.deConstructSprite;
 				toolTip = d["other_deconstruct_description"];
 				break;
 				
-			case 5:
+			case ConstantsAndTools.INGAMEACTIONS_REPAIR:
 				image.sprite = manageUI.repairSprite;
 				UpdateRepairPricesToolTip();
 				break;
 			
-			case 6:
+			case ConstantsAndTools.INGAMEACTIONS_UPGRADE:
 				image.sprite = owningThing.thingType.nextLevelThingType.sprite;
 				toolTip = d["other_upgrade_to"] + ": " + owningThing.thingType.nextLevelThingType.name + "\n" + manageContent.PricesString(prices);
 				break;
 				
-			case 7:
+			case ConstantsAndTools.INGAMEACTIONS_RESEARCHTECH:
 				image.sprite = manageContent.techTypes[furtherType].sprite;
 				textComponent.text = manageContent.techTypes[furtherType].name;
 				toolTip = manageContent.techTypes[furtherType].name + "\n" + manageContent.techTypes[furtherType].description + "\n" + manageContent.PricesString(prices);
@@ -146,7 +146,7 @@ public class InGameActionButton : MonoBehaviour
 		
 		switch (type)
 		{
-			case 1:
+			case ConstantsAndTools.INGAMEACTIONS_LOADORUNLOADORANYEVENTS:
 				if (manageUI.FirstSelectedTransportWithThing(owningPlayer) != null)
 				{
 					button.interactable = true;
@@ -173,7 +173,7 @@ public class InGameActionButton : MonoBehaviour
 				}
 				break;
 				
-			case 3:
+			case ConstantsAndTools.INGAMEACTIONS_DROPEXTRALIVES:
 				if (manageUI.CanDropExtraLives(owningThing) == 1)
 				{
 					button.interactable = true;
@@ -186,7 +186,7 @@ public class InGameActionButton : MonoBehaviour
 				}
 				break;
 				
-			case 5:
+			case ConstantsAndTools.INGAMEACTIONS_REPAIR:
 				prices = manageUI.GetPricesForActionButton((int)InGameActionButtonType.Repair, owningThing, furtherType);
 				UpdateRepairPricesToolTip();
 				if (manageUI.CanRepair(owningThing) == 1)
@@ -201,7 +201,7 @@ public class InGameActionButton : MonoBehaviour
 				}
 				break;
 				
-			case 6:
+			case ConstantsAndTools.INGAMEACTIONS_UPGRADE:
 				if (manageUI.CanUpgrade(owningThing, owningPlayer) == 1)
 				{
 					button.interactable = true;
@@ -214,7 +214,7 @@ public class InGameActionButton : MonoBehaviour
 				}
 				break;
 				
-			case 7:
+			case ConstantsAndTools.INGAMEACTIONS_RESEARCHTECH:
 				if (manageUI.CanResearch(furtherType, owningPlayer) == 1)
 				{
 					button.interactable = true;
@@ -251,7 +251,7 @@ public class InGameActionButton : MonoBehaviour
 				manageUI.SelectRemoveAllOrder();
 				break;
 			
-			case 1: //unload
+			case ConstantsAndTools.INGAMEACTIONS_LOADORUNLOADORANYEVENTS: //unload
 				Thing transport = manageUI.FirstSelectedTransportWithThing(owningPlayer);
 				if (transport != null)
 				{
@@ -266,7 +266,7 @@ public class InGameActionButton : MonoBehaviour
 				}
 				break;
 				
-			case 3:
+			case ConstantsAndTools.INGAMEACTIONS_DROPEXTRALIVES:
 				if (manageUI.CanDropExtraLives(owningThing) <= 0)
 				{
 					break;
@@ -287,15 +287,15 @@ public class InGameActionButton : MonoBehaviour
 				}
 				break;
 				
-			case 4: //deconstruct
+			case ConstantsAndTools.INGAMEACTIONS_DECONSTRUCT:
 				general.AddOrderActionButton(type, 0, owningThing, owningPlayer);
 				break;
 				
-			case 5: //repair
+			case ConstantsAndTools.INGAMEACTIONS_REPAIR:
 				general.AddOrderActionButton(type, 0, owningThing, owningPlayer);
 				break;
 				
-			case 6: //upgrade
+			case ConstantsAndTools.INGAMEACTIONS_UPGRADE:
 				if (owningThing == null)
 				{
 					Debug.LogError("Owningthing null");
@@ -310,7 +310,7 @@ public class InGameActionButton : MonoBehaviour
 				}
 				break;
 				
-			case 7: //research, furtherType ist der laufende Index des Techs
+			case ConstantsAndTools.INGAMEACTIONS_RESEARCHTECH: //research, furtherType ist der laufende Index des Techs
 				if (manageUI.CanResearch(furtherType, owningPlayer) == 1)
 				{
 					general.AddOrderActionButton(type, furtherType, owningThing, owningPlayer);

@@ -25,7 +25,7 @@ public class ManageCursors : MonoBehaviour
 
     public void SetCursorDefault()
     {
-        SetCursorWithSize(1);
+        SetCursorWithSize(ConstantsAndTools.CURSOR_DEFAULT);
     }
 
     public void SetCursorAttack()

@@ -774,7 +774,7 @@ public class MainMenuButtons : MonoBehaviour
 
     public void ExitStatsOption()
     {
-        if (general.levelFinishResult == 1) //came from victory
+        if (general.levelFinishResult == ConstantsAndTools.LEVELFINISH_VICTORY) //came from victory
         {
             manageUI.enteredTreasuryFromMainMenu = 0;
             ShowTreasureMenu(0); //Go to treasury
@@ -1241,10 +1241,10 @@ public class MainMenuButtons : MonoBehaviour
         if (general.ignoreToggleActions == 1) { return; }
         if (toggle.isOn)
         {
-            general.SetFullScreen(1);
+            general.SetFullScreen(ConstantsAndTools.IS_FULLSCREEN);
         }else
         {
-            general.SetFullScreen(0);
+            general.SetFullScreen(ConstantsAndTools.IS_NOT_FULLSCREEN);
         }
 
     }

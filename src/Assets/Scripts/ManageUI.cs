@@ -561,7 +561,7 @@ public class ManageUI : MonoBehaviour {
         currentRow = 0;
         switch (groupId)
         {
-            case 0:
+            case ConstantsAndTools.DEFAULTBUTTONSGROUP:
                 for (int i = 0; i < pl.race.reqruitList.Count; i++) {
                     ThingType t = pl.race.reqruitList[i];
                     if (pl.thingTypeIsLocked[t.id] == 0) {
@@ -579,7 +579,7 @@ public class ManageUI : MonoBehaviour {
                 CreateInGameActionButton(ConstantsAndTools.INGAMEACTIONS_STOPFIGHTING, owningThing, -1);
                 CreateInGameActionButton(ConstantsAndTools.INGAMEACTIONS_CONTINUEFIGHTING, owningThing, -1);
                 break;
-            case 2:
+            case ConstantsAndTools.BARRACKSBUTTONSGROUP:
                 CreateInGameActionButton(ConstantsAndTools.INGAMEACTIONS_LOADORUNLOADORANYEVENTS, owningThing, -1);
                 for (int i = 0; i < manageContent.thingTypesInUiOrder.Count; i++)
                 {
@@ -1124,7 +1124,7 @@ public class ManageUI : MonoBehaviour {
         
         selectedThings.Clear();
         lastThingToShowStatsFor = null;
-        if (activeButtonsGroup != 0) {
+        if (activeButtonsGroup != ConstantsAndTools.DEFAULTBUTTONSGROUP) {
             refreshButtonsGroup = 1;
         }
         if (refreshButtonsGroup > 0)
@@ -2475,13 +2475,13 @@ public class ManageUI : MonoBehaviour {
         switch (type)
         {
             case ConstantsAndTools.INGAMEACTIONS_DROPEXTRALIVES:
-                prices[1] = ConstantsAndTools.COST_OF_RESPAWN;
+                prices[ConstantsAndTools.FOOD] = ConstantsAndTools.COST_OF_RESPAWN;
                 break;
             case ConstantsAndTools.INGAMEACTIONS_REPAIR:
                 prices = CalculateRepairPrice(owningThing);
                 break;
             case ConstantsAndTools.INGAMEACTIONS_UPGRADE:
-                prices[0] = ConstantsAndTools.COST_OF_UPGRADE;
+                prices[ConstantsAndTools.WOOD] = ConstantsAndTools.COST_OF_UPGRADE;
                 break;
             case ConstantsAndTools.INGAMEACTIONS_RESEARCHTECH:
                 prices[0] = manageContent.techTypes[furtherType].prices[0];
