@@ -138,23 +138,23 @@ public class CameraMoves : MonoBehaviour {
 
         float addedPos_X = 0, addedPos_Y = 0;
 
-        float camDist = general.cameraDistance * 5 * general.dTime / 1000 * scrollSpeed / 4f;
+        float scrollStep = general.cameraDistance * 5 * general.dTime / 1000 * scrollSpeed / 4f;
 
         if (Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow))
         {
-            addedPos_X = -camDist;
+            addedPos_X = -scrollStep;
         }
         if (Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow))
         {
-            addedPos_X = camDist;
+            addedPos_X = scrollStep;
         }
         if (Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.UpArrow))
         {
-            addedPos_Y = camDist;
+            addedPos_Y = scrollStep;
         }
         if (Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.DownArrow))
         {
-            addedPos_Y = -camDist;
+            addedPos_Y = -scrollStep;
         }
         camTrans.Translate(new Vector3(addedPos_X + Random.Range(-visualScreenShake, visualScreenShake),
             addedPos_Y + Random.Range(-visualScreenShake, visualScreenShake), 0));
@@ -179,7 +179,7 @@ public class CameraMoves : MonoBehaviour {
 
                 if (Input.mousePosition.x <= edge)
                 {
-                    addedPos_X = -camDist * mul;
+                    addedPos_X = -scrollStep * mul;
                     edgeScrolled = 1;
                     if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {
@@ -188,7 +188,7 @@ public class CameraMoves : MonoBehaviour {
                 }
                 if (Input.mousePosition.x >= Screen.width - edge)
                 {
-                    addedPos_X = camDist * mul;
+                    addedPos_X = scrollStep * mul;
                     edgeScrolled = 1;
                     if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {
@@ -197,7 +197,7 @@ public class CameraMoves : MonoBehaviour {
                 }
                 if (Input.mousePosition.y <= edge)
                 {
-                    addedPos_Y = -camDist * mul;
+                    addedPos_Y = -scrollStep * mul;
                     edgeScrolled = 1;
                     if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {
@@ -206,7 +206,7 @@ public class CameraMoves : MonoBehaviour {
                 }
                 if (Input.mousePosition.y >= Screen.height - edge)
                 {
-                    addedPos_Y = camDist * mul;
+                    addedPos_Y = scrollStep * mul;
                     edgeScrolled = 1;
                     if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {

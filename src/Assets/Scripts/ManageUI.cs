@@ -680,8 +680,8 @@ public class ManageUI : MonoBehaviour {
         {
             manageCursors.SetCursorDefault();
         }
-        Vector2 rMP = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        mouseWorldPos = new V2Int(Mathf.RoundToInt(rMP.x * ConstantsAndTools.FLOATTOGAMESCALE), Mathf.RoundToInt(rMP.y * ConstantsAndTools.FLOATTOGAMESCALE * ConstantsAndTools.FLOATTOMICROSCALE / general.angleY));
+        Vector2 mouseWorldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        mouseWorldPos = new V2Int(Mathf.RoundToInt(mouseWorldPoint.x * ConstantsAndTools.FLOATTOGAMESCALE), Mathf.RoundToInt(mouseWorldPoint.y * ConstantsAndTools.FLOATTOGAMESCALE * ConstantsAndTools.FLOATTOMICROSCALE / general.angleY));
         currentMouseWorldPos = new V2Int(mouseWorldPos.x, mouseWorldPos.y);
         previousUpdateCurrentCircle = currentCircle;
         if (general.isPaused == ConstantsAndTools.ISNOTPAUSED) {
@@ -1013,10 +1013,10 @@ public class ManageUI : MonoBehaviour {
         float badgeWidth = 34f; //badgeSize + spacing
         float y = (eventBadges.Count * (badgeWidth + (3 * spacing)));
         Vector3 position = new Vector3(0, y, 0);
-        GameObject actionBadgeObject = Instantiate(prefEventBadge, position, Quaternion.identity);
-        actionBadgeObject.transform.SetParent(EventBadgesGroup.transform);
-        actionBadgeObject.transform.localPosition = actionBadgeObject.transform.position;
-        EventBadge eventBadgeScript = actionBadgeObject.GetComponent<EventBadge>();
+        GameObject eventBadgeObject = Instantiate(prefEventBadge, position, Quaternion.identity);
+        eventBadgeObject.transform.SetParent(EventBadgesGroup.transform);
+        eventBadgeObject.transform.localPosition = eventBadgeObject.transform.position;
+        EventBadge eventBadgeScript = eventBadgeObject.GetComponent<EventBadge>();
         eventBadges.Add(eventBadgeScript);
         eventBadgeScript.Init(type, eventPos);
         return eventBadgeScript;
