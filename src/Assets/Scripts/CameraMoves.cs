@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cursor = ConstantsAndTools;
 
 public class CameraMoves : MonoBehaviour {
 
@@ -78,7 +77,7 @@ public class CameraMoves : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        if (general.manageUI.activeMenu != ActiveMenu.NA)
+        if (general.manageUI.activeMenu != ActiveMenu.None)
 		{
             return;
 		}
@@ -139,23 +138,23 @@ public class CameraMoves : MonoBehaviour {
 
         float addedPos_X = 0, addedPos_Y = 0;
 
-        float camDist = general.cameraDistance * 5 * general.dTime / 1000 * scrollSpeed / 4f;
+        float scrollStep = general.cameraDistance * 5 * general.dTime / 1000 * scrollSpeed / 4f;
 
         if (Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow))
         {
-            addedPos_X = -camDist;
+            addedPos_X = -scrollStep;
         }
         if (Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow))
         {
-            addedPos_X = camDist;
+            addedPos_X = scrollStep;
         }
         if (Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.UpArrow))
         {
-            addedPos_Y = camDist;
+            addedPos_Y = scrollStep;
         }
         if (Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.DownArrow))
         {
-            addedPos_Y = -camDist;
+            addedPos_Y = -scrollStep;
         }
         camTrans.Translate(new Vector3(addedPos_X + Random.Range(-visualScreenShake, visualScreenShake),
             addedPos_Y + Random.Range(-visualScreenShake, visualScreenShake), 0));
@@ -180,36 +179,36 @@ public class CameraMoves : MonoBehaviour {
 
                 if (Input.mousePosition.x <= edge)
                 {
-                    addedPos_X = -camDist * mul;
+                    addedPos_X = -scrollStep * mul;
                     edgeScrolled = 1;
-                    if (manageCursors.cursorType == Cursor.EDGE_SCROLL_DEFAULT)
+                    if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {
                         manageCursors.SetCursorScrollLeft();
                     }
                 }
                 if (Input.mousePosition.x >= Screen.width - edge)
                 {
-                    addedPos_X = camDist * mul;
+                    addedPos_X = scrollStep * mul;
                     edgeScrolled = 1;
-                    if (manageCursors.cursorType == Cursor.EDGE_SCROLL_DEFAULT)
+                    if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {
                         manageCursors.SetCursorScrollRight();
                     }
                 }
                 if (Input.mousePosition.y <= edge)
                 {
-                    addedPos_Y = -camDist * mul;
+                    addedPos_Y = -scrollStep * mul;
                     edgeScrolled = 1;
-                    if (manageCursors.cursorType == Cursor.EDGE_SCROLL_DEFAULT)
+                    if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {
                         manageCursors.SetCursorScrollUp();
                     }
                 }
                 if (Input.mousePosition.y >= Screen.height - edge)
                 {
-                    addedPos_Y = camDist * mul;
+                    addedPos_Y = scrollStep * mul;
                     edgeScrolled = 1;
-                    if (manageCursors.cursorType == Cursor.EDGE_SCROLL_DEFAULT)
+                    if (manageCursors.cursorType == ConstantsAndTools.EDGE_SCROLL_DEFAULT)
                     {
                         manageCursors.SetCursorScrollDown();
                     }
@@ -230,14 +229,14 @@ public class CameraMoves : MonoBehaviour {
 
         float unitsInViewRange = centreX;
 
-        Vector3 temp1  = camTrans.position;
-        temp1.x = Mathf.Clamp(temp1.x, centre.x - unitsInViewRange
+        Vector3 cameraPosition  = camTrans.position;
+        cameraPosition.x = Mathf.Clamp(cameraPosition.x, centre.x - unitsInViewRange
             , centre.x + unitsInViewRange);
 
-        temp1.y = Mathf.Clamp(temp1.y, centre.y - unitsInViewRange
+        cameraPosition.y = Mathf.Clamp(cameraPosition.y, centre.y - unitsInViewRange
             , centre.y + unitsInViewRange);
 
-        camTrans.position = temp1;
+        camTrans.position = cameraPosition;
 
         mousePos = Input.mousePosition;
 
@@ -272,16 +271,14 @@ public class CameraMoves : MonoBehaviour {
 
     public float DistanceFromV2Point(V2Int v2)
     {
-        float d = Vector2.Distance(new Vector2((float)v2.x / 1000, (float)v2.y / 1000)
+        return Vector2.Distance(new Vector2((float)v2.x / 1000, (float)v2.y / 1000)
             , new Vector2(camTrans.position.x, camTrans.position.y));
-
-        return d;
     }
 
     public void ToV2Int(V2Int pos)
     {
         Vector3 toV3 = new Vector3((float)pos.x / 1000, (float)pos.y / 1000 *
-            (float)general.angleY / 1000, 0);
+            general.angleY / 1000, 0);
 
 		camTrans.Translate (new Vector3 (toV3.x, toV3.y, transform.position.z) 
 			- transform.position);

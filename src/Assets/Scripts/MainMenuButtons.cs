@@ -572,8 +572,8 @@ public class MainMenuButtons : MonoBehaviour
         }
 
         general.saving.GetListOfSaveGames();
-        int i = general.saving.saveFileInfos.GetLength(0);
-        for (int s = 0; s < i; s++)
+        int saveFileCount = general.saving.saveFileInfos.GetLength(0);
+        for (int s = 0; s < saveFileCount; s++)
         {
             GameObject newButtonObject = Instantiate(manageUI.loadThisGamePrefab, Vector2.zero, Quaternion.identity);
             newButtonObject.transform.SetParent(manageUI.loadGameContent.transform);
@@ -592,7 +592,7 @@ public class MainMenuButtons : MonoBehaviour
             }
         }
         RectTransform rtransform = manageUI.loadGameContent.GetComponent<RectTransform>();
-        rtransform.sizeDelta = new Vector2(0, i * 45);
+        rtransform.sizeDelta = new Vector2(0, saveFileCount * 45);
     }
 
     
@@ -634,8 +634,8 @@ public class MainMenuButtons : MonoBehaviour
         }
 
         general.saving.GetListOfSaveGames();
-        int i = general.saving.saveFileInfos.GetLength(0);
-        for (int s = 0; s < i; s++)
+        int saveFileCount = general.saving.saveFileInfos.GetLength(0);
+        for (int s = 0; s < saveFileCount; s++)
         {
             GameObject newButtonObject = Instantiate(manageUI.saveToThisFilePrefab, Vector2.zero, Quaternion.identity);
             newButtonObject.transform.SetParent(manageUI.saveGameContent.transform);
@@ -654,7 +654,7 @@ public class MainMenuButtons : MonoBehaviour
             }
         }
         RectTransform rtransform = manageUI.saveGameContent.GetComponent<RectTransform>();
-        rtransform.sizeDelta = new Vector2(0, i * 45);
+        rtransform.sizeDelta = new Vector2(0, saveFileCount * 45);
 
         //Set a default save file name    
         string fname = string.Empty;
@@ -774,7 +774,7 @@ public class MainMenuButtons : MonoBehaviour
 
     public void ExitStatsOption()
     {
-        if (general.levelFinishResult == 1) //came from victory
+        if (general.levelFinishResult == ConstantsAndTools.LEVELFINISH_VICTORY) //came from victory
         {
             manageUI.enteredTreasuryFromMainMenu = 0;
             ShowTreasureMenu(0); //Go to treasury
@@ -1241,10 +1241,10 @@ public class MainMenuButtons : MonoBehaviour
         if (general.ignoreToggleActions == 1) { return; }
         if (toggle.isOn)
         {
-            general.SetFullScreen(1);
+            general.SetFullScreen(ConstantsAndTools.IS_FULLSCREEN);
         }else
         {
-            general.SetFullScreen(0);
+            general.SetFullScreen(ConstantsAndTools.IS_NOT_FULLSCREEN);
         }
 
     }
@@ -1582,7 +1582,6 @@ public class MainMenuButtons : MonoBehaviour
     {
         unlockedItemData = u;
         disabled = 1;
-        int hasIcon = -1;
         Dictionary<string, string> d = general.localizationManager.dictionary;
         if (u.mapsizeId > -1)
         {

@@ -209,7 +209,7 @@ public class ManageUI : MonoBehaviour {
     public GameObject unlockedMenu;
     private GameObject unlockedItemsContent;
     public GameObject unlockedItemPrefab;
-    private Scrollbar UnLockedItemsScrollbar;
+    private Scrollbar unlockedItemsScrollbar;
     public GameObject resourcesGroup;
     public GameObject workersGroup;
     public GameObject woodGroup;
@@ -368,7 +368,7 @@ public class ManageUI : MonoBehaviour {
         localizationOptionsContent = GameObject.Find("LocalizationOptionsContent");
         unlockedMenu = GameObject.Find("UnlockedMenu");
         unlockedItemsContent = GameObject.Find("UnLockedItemsContent");
-        UnLockedItemsScrollbar = GameObject.Find("UnLockedItemsScrollbar").GetComponent<Scrollbar>();
+        unlockedItemsScrollbar = GameObject.Find("UnLockedItemsScrollbar").GetComponent<Scrollbar>();
         mainCanvas = GameObject.Find("MainCanvas");
         canvasScaler = mainCanvas.GetComponent<CanvasScaler>();
         introMenu = GameObject.Find("IntroMenu");
@@ -561,7 +561,7 @@ public class ManageUI : MonoBehaviour {
         currentRow = 0;
         switch (groupId)
         {
-            case 0:
+            case ConstantsAndTools.DEFAULTBUTTONSGROUP:
                 for (int i = 0; i < pl.race.reqruitList.Count; i++) {
                     ThingType t = pl.race.reqruitList[i];
                     if (pl.thingTypeIsLocked[t.id] == 0) {
@@ -579,7 +579,7 @@ public class ManageUI : MonoBehaviour {
                 CreateInGameActionButton(ConstantsAndTools.INGAMEACTIONS_STOPFIGHTING, owningThing, -1);
                 CreateInGameActionButton(ConstantsAndTools.INGAMEACTIONS_CONTINUEFIGHTING, owningThing, -1);
                 break;
-            case 2:
+            case ConstantsAndTools.BARRACKSBUTTONSGROUP:
                 CreateInGameActionButton(ConstantsAndTools.INGAMEACTIONS_LOADORUNLOADORANYEVENTS, owningThing, -1);
                 for (int i = 0; i < manageContent.thingTypesInUiOrder.Count; i++)
                 {
@@ -680,8 +680,8 @@ public class ManageUI : MonoBehaviour {
         {
             manageCursors.SetCursorDefault();
         }
-        Vector2 rMP = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        mouseWorldPos = new V2Int(Mathf.RoundToInt(rMP.x * ConstantsAndTools.FLOATTOGAMESCALE), Mathf.RoundToInt(rMP.y * ConstantsAndTools.FLOATTOGAMESCALE * ConstantsAndTools.FLOATTOMICROSCALE / general.angleY));
+        Vector2 mouseWorldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        mouseWorldPos = new V2Int(Mathf.RoundToInt(mouseWorldPoint.x * ConstantsAndTools.FLOATTOGAMESCALE), Mathf.RoundToInt(mouseWorldPoint.y * ConstantsAndTools.FLOATTOGAMESCALE * ConstantsAndTools.FLOATTOMICROSCALE / general.angleY));
         currentMouseWorldPos = new V2Int(mouseWorldPos.x, mouseWorldPos.y);
         previousUpdateCurrentCircle = currentCircle;
         if (general.isPaused == ConstantsAndTools.ISNOTPAUSED) {
@@ -787,7 +787,6 @@ public class ManageUI : MonoBehaviour {
                         aiScore += t.thingType.aiValue;
                     }
                 }
-                aiScore = Mathf.RoundToInt(aiScore);
                 infoPanelLeftText.text = dict["other_selected"] + ": " + selectedThings.Count + "  |  " + dict["other_strength_rating"] + ": " + aiScore;
                 infoPanelLeftTextShadow.text = infoPanelLeftText.text;
             } else {
@@ -1014,10 +1013,10 @@ public class ManageUI : MonoBehaviour {
         float badgeWidth = 34f; //badgeSize + spacing
         float y = (eventBadges.Count * (badgeWidth + (3 * spacing)));
         Vector3 position = new Vector3(0, y, 0);
-        GameObject actionBadgeObject = Instantiate(prefEventBadge, position, Quaternion.identity);
-        actionBadgeObject.transform.SetParent(EventBadgesGroup.transform);
-        actionBadgeObject.transform.localPosition = actionBadgeObject.transform.position;
-        EventBadge eventBadgeScript = actionBadgeObject.GetComponent<EventBadge>();
+        GameObject eventBadgeObject = Instantiate(prefEventBadge, position, Quaternion.identity);
+        eventBadgeObject.transform.SetParent(EventBadgesGroup.transform);
+        eventBadgeObject.transform.localPosition = eventBadgeObject.transform.position;
+        EventBadge eventBadgeScript = eventBadgeObject.GetComponent<EventBadge>();
         eventBadges.Add(eventBadgeScript);
         eventBadgeScript.Init(type, eventPos);
         return eventBadgeScript;
@@ -1125,7 +1124,7 @@ public class ManageUI : MonoBehaviour {
         
         selectedThings.Clear();
         lastThingToShowStatsFor = null;
-        if (activeButtonsGroup != 0) {
+        if (activeButtonsGroup != ConstantsAndTools.DEFAULTBUTTONSGROUP) {
             refreshButtonsGroup = 1;
         }
         if (refreshButtonsGroup > 0)
@@ -2468,41 +2467,41 @@ public class ManageUI : MonoBehaviour {
     }
     public List<int> GetPricesForActionButton(int type, Thing owningThing, int furtherType = 0)
     {
-        List<int> tre = new List<int>();
+        List<int> prices = new List<int>();
         for (int i = 0; i < manageContent.resourceTypes.Count; i++)
         {
-            tre.Add(ConstantsAndTools.NO);
+            prices.Add(ConstantsAndTools.NO);
         }
         switch (type)
         {
             case ConstantsAndTools.INGAMEACTIONS_DROPEXTRALIVES:
-                tre[1] = ConstantsAndTools.COST_OF_RESPAWN;
+                prices[ConstantsAndTools.FOOD] = ConstantsAndTools.COST_OF_RESPAWN;
                 break;
             case ConstantsAndTools.INGAMEACTIONS_REPAIR:
-                tre = CalculateRepairPrice(owningThing);
+                prices = CalculateRepairPrice(owningThing);
                 break;
             case ConstantsAndTools.INGAMEACTIONS_UPGRADE:
-                tre[0] = ConstantsAndTools.COST_OF_UPGRADE;
+                prices[ConstantsAndTools.WOOD] = ConstantsAndTools.COST_OF_UPGRADE;
                 break;
             case ConstantsAndTools.INGAMEACTIONS_RESEARCHTECH:
-                tre[0] = manageContent.techTypes[furtherType].prices[0];
-                tre[1] = manageContent.techTypes[furtherType].prices[1];
-                tre[2] = manageContent.techTypes[furtherType].prices[2];
+                prices[0] = manageContent.techTypes[furtherType].prices[0];
+                prices[1] = manageContent.techTypes[furtherType].prices[1];
+                prices[2] = manageContent.techTypes[furtherType].prices[2];
                 break;
         }
-        return tre;
+        return prices;
     }
 
     private List<int> CalculateRepairPrice(Thing owningThing)
     {
         int toAdd;
-        List<int> tre = new List<int>();
+        List<int> prices = new List<int>();
         for (int i = 0; i < manageContent.resourceTypes.Count; i++)
         {
             toAdd = Mathf.RoundToInt(Mathf.Ceil(ConstantsAndTools.REPAIRCOSTRATIO * owningThing.thingType.prices[i]*(owningThing.hpMax-owningThing.hp)/owningThing.hpMax));
-            tre.Add(toAdd);
+            prices.Add(toAdd);
         }
-        return tre;
+        return prices;
     }
 
     public void ShowUpdateMenu(int mandatory)
@@ -2558,14 +2557,14 @@ public class ManageUI : MonoBehaviour {
         }
         circlesText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, general.locallyControlledPlayer.circles.Count);
         circlesTextShadow.text = circlesText.text;
-        woodText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt((float)general.locallyControlledPlayer.resources[ConstantsAndTools.WOOD]));
+        woodText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt(general.locallyControlledPlayer.resources[ConstantsAndTools.WOOD]));
         woodTextShadow.text = woodText.text;
-        foodText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt((float)general.locallyControlledPlayer.resources[ConstantsAndTools.FOOD]));
+        foodText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt(general.locallyControlledPlayer.resources[ConstantsAndTools.FOOD]));
         foodTextShadow.text = foodText.text;
         if (general.locallyControlledPlayer.resourcesHarvestedEver[ConstantsAndTools.GOLD] > 0 || general.locallyControlledPlayer.resources[ConstantsAndTools.GOLD] > 0)
         {
             goldGroup.SetActive(true);
-            goldText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt((float)general.locallyControlledPlayer.resources[ConstantsAndTools.GOLD]));
+            goldText.text = string.Empty + Mathf.Max(ConstantsAndTools.NO, Mathf.FloorToInt(general.locallyControlledPlayer.resources[ConstantsAndTools.GOLD]));
             goldTextShadow.text = goldText.text;
         }
         else
@@ -2746,17 +2745,17 @@ public class ManageUI : MonoBehaviour {
         {
             Destroy(child.gameObject);
         }
-        int howMuchLocalization = general.recentlyUnlockedItems.Count;
-        for (int i = 0; i < howMuchLocalization; i++) { 
-            GameObject newLocalizationOption = Instantiate(unlockedItemPrefab, Vector2.zero, Quaternion.identity);
-            newLocalizationOption.transform.SetParent(unlockedItemsContent.transform);
-            MainMenuButtons thingButton = newLocalizationOption.GetComponent<MainMenuButtons>();
-            thingButton.UpdateWithUnlockedItemData(general.recentlyUnlockedItems[i]);
+        int unlockedItemsCount = general.recentlyUnlockedItems.Count;
+        for (int i = 0; i < unlockedItemsCount; i++) { 
+            GameObject unlockedItemObject = Instantiate(unlockedItemPrefab, Vector2.zero, Quaternion.identity);
+            unlockedItemObject.transform.SetParent(unlockedItemsContent.transform);
+            MainMenuButtons unlockedItemButton = unlockedItemObject.GetComponent<MainMenuButtons>();
+            unlockedItemButton.UpdateWithUnlockedItemData(general.recentlyUnlockedItems[i]);
         }
         general.recentlyUnlockedItems.Clear();
 
         RectTransform content = unlockedItemsContent.GetComponent<RectTransform>();
-        content.sizeDelta = new Vector2(0, howMuchLocalization * 182);
+        content.sizeDelta = new Vector2(0, unlockedItemsCount * 182);
         unlockedItemsContent.transform.parent.gameObject.SetActive(false);
         unlockedItemsContent.transform.parent.gameObject.SetActive(true);
     }
