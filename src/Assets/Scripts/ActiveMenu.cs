@@ -2,5 +2,5 @@ using UnityEngine;
 
 public class ActiveMenu
 {
-    public const int None = ConstantsAndTools.NOMENUS;
+    public const int NA = ConstantsAndTools.NOMENUS;
 }

@@ -77,7 +77,7 @@ public class CameraMoves : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        if (general.manageUI.activeMenu != ActiveMenu.None)
+        if (general.manageUI.activeMenu != ActiveMenu.NA)
 		{
             return;
 		}
